@@ -1,0 +1,10 @@
+namespace MiraRio.Core.Framework.Interfaces
+{
+    /// <summary>
+    /// Returns whether the implementer's state is valid.
+    /// </summary>
+    public interface IValidator
+    {
+        bool Validate();
+    }
+}
