@@ -32,7 +32,7 @@ namespace MiraRio.Schema
         [JsonProperty("metododepagodrdesc")]
         public string Metododepagodrdesc { get; set; }
 
-        [JsonProperty("n<   º umeroparcialidaddr")]
+        [JsonProperty("numeroparcialidaddr")]
         public string Numeroparcialidaddr { get; set; }
 
         /// <summary>
