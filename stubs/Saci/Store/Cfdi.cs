@@ -78,7 +78,9 @@ namespace Saci.Store
         /// <summary>Parses a stamped CFDI; cat(catalogue, code) gives a code's description.</summary>
         public static Document Parse(string xml, Func<string, string, string> cat)
         {
-            var c = XDocument.Parse(xml).Root;
+            XElement c;
+            try { c = XDocument.Parse(xml).Root; }
+            catch (System.Xml.XmlException ex) { throw new ArgumentException("El archivo no es un XML válido: " + ex.Message); }
             var tfd = c.Name.LocalName == "Comprobante" ? Find(c, "TimbreFiscalDigital") : null;
             if (tfd == null || !Guid.TryParse((string)tfd.Attribute("UUID"), out var uuid))
                 throw new ArgumentException("El archivo no es un CFDI timbrado");

@@ -51,19 +51,22 @@ namespace Saci.Store
         readonly List<string[]> catalogue;
 
         public string DataFolder { get; }
+        /// <summary>Where tags.txt and catalogos.txt are; the data folder unless given.</summary>
+        public string CatalogueFolder { get; }
 
-        public SaciStore(string dataFolder)
+        public SaciStore(string dataFolder, string catalogueFolder = null)
         {
             DataFolder = dataFolder;
-            catalogue = Lines("catalogos.txt");
+            CatalogueFolder = catalogueFolder ?? dataFolder;
+            catalogue = Lines(Path.Combine(CatalogueFolder, "catalogos.txt"));
         }
 
-        List<string[]> Lines(string file) => File.ReadAllLines(Path.Combine(DataFolder, file)).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split('|')).ToList();
+        static List<string[]> Lines(string file) => File.ReadAllLines(file).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split('|')).ToList();
 
         /// <summary>Description of a code in a SAT catalogue (catalogos.txt), "" when not listed.</summary>
         public string Catalogue(string name, string code) => catalogue.FirstOrDefault(x => x[0] == name && x[1] == code)?[2] ?? "";
 
-        public List<Company> Companies() => Lines("companies.txt").Select(x => new Company
+        public List<Company> Companies() => Lines(Path.Combine(DataFolder, "companies.txt")).Select(x => new Company
         {
             Guid = Guid.Parse(x[0]), Alias = x[1], Rfc = x[2], Name = x[3], Provider = x[4], ProviderVersion = x[5], AddVersion = x[6],
             Folder = Path.Combine(DataFolder, x[1])
@@ -77,7 +80,7 @@ namespace Saci.Store
             var letter = new Dictionary<string, string> { { "factura", "F" }, { "pago", "P" }, { "nomina", "N" }, { "nómina", "N" } };
             if (!letter.TryGetValue((document ?? "").ToLower(), out var l)) return new List<Tag>();
             int order = 0;
-            return Lines("tags.txt").Select((x, i) => new { x, i }).Where(t => t.x[0].Contains(l)).Select(t => new Tag
+            return Lines(Path.Combine(CatalogueFolder, "tags.txt")).Select((x, i) => new { x, i }).Where(t => t.x[0].Contains(l)).Select(t => new Tag
             {
                 idetiqueta = t.i + 1, nombre = t.x[1], descripcion = t.x[2], agrupador = t.x[3], tipo = t.x[4],
                 suma = t.x[5].Contains("s"), visible = !t.x[5].Contains("h"), orden = (++order).ToString()
