@@ -46,7 +46,7 @@ namespace Saci.Store
     {
         static readonly JsonSerializerSettings NoDates = new JsonSerializerSettings { DateParseHandling = DateParseHandling.None };
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-        static readonly string[] DateFormats = { "dd/MM/yyyy", "d/M/yyyy", "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-dd" };
+        static readonly string[] DateFormats = { "dd/MM/yyyy", "d/M/yyyy", "dd.MM.yyyy", "dd-MM-yyyy", "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-dd" };
         readonly Dictionary<string, Tuple<DateTime, Document>> cache = new Dictionary<string, Tuple<DateTime, Document>>();
         readonly List<string[]> catalogue;
 
