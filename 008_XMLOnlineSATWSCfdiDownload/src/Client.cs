@@ -1,9 +1,7 @@
-using BritevexNode.CryptoGateway.Client;
 using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BritevexNode.CryptoGateway.Schema;
 using XMLOnline.SATWS.CfdiDownload.Clients.DataLake.Entities;
 using XMLOnline.SATWS.CfdiDownload.Models;
 using XMLOnline.SATWS.CfdiDownload.Utilities;

@@ -409,9 +409,9 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
 
             if (!response.IsSuccessful)
             {
+                Logout();
                 _data.StatusCode = response.StatusCode;
                 _data.StatusMsg = response.StatusCode == System.Net.HttpStatusCode.OK ? "El usuario no tiene licencia" : response.StatusDescription;
-                Logout();
                 throw new CustomException(_data.StatusCode.ToString(), _data.StatusMsg);
             }
 
@@ -422,9 +422,9 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
 
             if (app == null)
             {
+                Logout();
                 _data.StatusCode = response.StatusCode;
                 _data.StatusMsg = response.StatusCode == System.Net.HttpStatusCode.OK ? "El usuario no tiene licencia para el servicio" : response.StatusDescription;
-                Logout();
                 throw new CustomException(_data.StatusCode.ToString(), _data.StatusMsg);
             }
 
@@ -445,9 +445,9 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
 
             if (!response.IsSuccessful)
             {
+                Logout();
                 _data.StatusCode = response.StatusCode;
                 _data.StatusMsg = response.StatusCode == System.Net.HttpStatusCode.OK ? "No se pudo obtener la licencia del usuario" : response.StatusDescription;
-                Logout();
                 throw new CustomException(_data.StatusCode.ToString(), _data.StatusMsg);
             }
 
@@ -459,7 +459,7 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
             {
                 _data.InstanceID = instanceLicense.InstanceID;
                 _data.ResourceID = instanceLicense.ResourceID;
-                _data.BritevexApplicationID = instanceLicense.AppID;
+                _data.ContpaqiApplicationID = instanceLicense.AppID;
             }
             else
             {
@@ -493,9 +493,9 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
 
             if (!response.IsSuccessful)
             {
+                Logout();
                 _data.StatusCode = response.StatusCode;
                 _data.StatusMsg = response.StatusCode == System.Net.HttpStatusCode.OK ? "El usuario no tiene permisos para el RFC = " + _config.Rfc : response.StatusDescription;
-                Logout();
                 throw new CustomException(_data.StatusCode.ToString(), _data.StatusMsg);
             }
 
