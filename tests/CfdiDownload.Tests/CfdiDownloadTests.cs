@@ -18,10 +18,10 @@ using Xunit;
 
 namespace CfdiDownload.Tests
 {
-    /// <summary>The stand-in server on a free loopback port, requests ready after 1 s; key.pem and ExceptionManager's log go to a temporary working directory.</summary>
+    /// <summary>The stand-in server on a free loopback port, requests ready after 3 s; key.pem and ExceptionManager's log go to a temporary working directory.</summary>
     public class StandInFixture : IDisposable
     {
-        public readonly StandIn Server = new StandIn(1);
+        public readonly StandIn Server = new StandIn(3);
         public readonly string Url;
 
         public StandInFixture()
@@ -29,7 +29,7 @@ namespace CfdiDownload.Tests
             int port = FreePort();
             Server.Start(port);
             Url = "http://127.0.0.1:" + port + "/";
-            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cfdidownload-tests-" + port)).FullName);
+            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cfdidownload-tests-" + Guid.NewGuid())).FullName);
             Directory.CreateDirectory("C:/DescargasXMLenlinea/Bitacoras servicios"); // the log's folder as MONO_IOMAP maps it
         }
 
@@ -103,7 +103,7 @@ namespace CfdiDownload.Tests
             Guid id = client.SendRequest(Request);
             var pending = client.GetStatusOfCollection(new List<Guid> { id }).Single();
             Assert.Equal((1, 2), (pending.StatusID, pending.NumberDocuments)); // the invoice and the payroll issued in January
-            Thread.Sleep(1100);
+            Thread.Sleep(3100);
             Assert.Equal("Listo", client.GetStatus(id).Single().Status);
 
             var urls = client.GetInfoRequest(id);
@@ -121,7 +121,7 @@ namespace CfdiDownload.Tests
             Guid id = new Client(Sat(), ClientType.SERVICIOS_SAT).SendRequest(Request);
             var client = DataLake("demo123");
             Assert.Equal(CFDIRequestStatusEnum.Pendiente, client.GetStatus(id).Single().StatusId);
-            Thread.Sleep(1100);
+            Thread.Sleep(3100);
             var ready = client.GetStatusOfCollection(new List<Guid> { id }).Single();
             Assert.Equal((CFDIRequestStatusEnum.Listo, "2", 2), (ready.StatusId, ready.Count, ready.CfdisURLs.Count));
             Assert.Equal(NoConnection, Assert.Throws<Exception>(() => client.GetStatus(Guid.NewGuid())).Message);
