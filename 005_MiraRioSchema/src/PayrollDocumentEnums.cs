@@ -12,6 +12,8 @@ namespace MiraRio.Schema
         Partial = 0,
         [Description("Todos")]
         All,
+        [Description("Ocho dígitos")]
+        Eight,
     }
 
     /// <summary>
@@ -24,7 +26,12 @@ namespace MiraRio.Schema
         [Description("Receptor")]
         receiver,
         [Description("Empleado")]
-        employee
+        employee,
+        // The names the dialogs (001) give the same roles.
+        Emission = issuer,
+        Invoiced = issuer,
+        Reception = receiver,
+        Receiver = receiver
     }
 
     /// <summary>
@@ -33,7 +40,10 @@ namespace MiraRio.Schema
     public enum ConceptsFilterType
     {
         SATKEY,
-        ID
+        ID,
+        // The names the dialogs (001) give the same filters.
+        KeySAT = SATKEY,
+        CodIdentification = ID
     };
 
     /// <summary>

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using SDKCONTPAQNGLib;
-using ConfigurationManagement;
 
 
 using System.Web;

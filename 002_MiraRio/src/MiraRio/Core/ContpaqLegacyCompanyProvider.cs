@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Net.Http;
 using SDKCONTPAQNGLib;
-using ConfigurationManagement;
 
 
 using System.Web;

@@ -1,8 +1,6 @@
 using SDKCONTPAQNGLib;
 using System;
 using MiraRio.Schema;
-using MiraRio.Configuration;
-using MiraRio.Configuration.Models;
 using System.Runtime.InteropServices;
 using MiraRio.Core.Schema;
 
@@ -96,7 +94,7 @@ namespace MiraRio.Core
             var journalEntries = new System.Collections.Generic.List<JournalEntry>();
             var originSystemList = new System.Collections.Generic.List<string>(){
                  "1", "3", "4", "5", "6", "7", "9", "10", "11", "12"
-                 , "101", "201", "202", "203", "204", "205", "206", "207", "207", "300", "301", "302", "303", "401"
+                 , "101", "201", "202", "203", "204", "205", "206", "207", "300", "301", "302", "303", "401"
             };
 
             System.Collections.Generic.List<string> journalTypes = new System.Collections.Generic.List<string>();
@@ -369,8 +367,8 @@ namespace MiraRio.Core
         }
 
         /// <summary>
-        /// Overwrites UUIDReferencesList on each entry with the associations found by its Guid. The
-        /// same SDK object is reused for every lookup.
+        /// Overwrites UUIDReferencesList and UUIDReferences ('|'-joined) on each entry with the
+        /// associations found by its Guid. The same SDK object is reused for every lookup.
         /// </summary>
         private void GetAsociations(Schema.Session session, System.Collections.Generic.List<JournalEntry> journalEntries)
         {
@@ -382,6 +380,7 @@ namespace MiraRio.Core
             {
                 cfdisdk.buscaPorGuid(je.Guid.ToString());
                 je.UUIDReferencesList = cfdisdk.getListaAsociaciones();
+                je.UUIDReferences = cfdisdk.getAsociaciones();
             });
         }
 
@@ -448,7 +447,7 @@ namespace MiraRio.Core
                 return SearchRuleResult.ValidResult;
             }
 
-            if (filter.AccountType == MiraRio.Schema.AccountingAccountOptions.Account)
+            if (filter.AccountType == MiraRio.Schema.AccountingAccountOptions.SeleccionRango)
             {
                 // When the initial and final accounts are equal, only an exact code match is
                 // accepted.

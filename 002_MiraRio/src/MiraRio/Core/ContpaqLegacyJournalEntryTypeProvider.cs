@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Net.Http;
 using SDKCONTPAQNGLib;
-using ConfigurationManagement;
 
 
 using System.Web;
@@ -28,16 +27,17 @@ namespace MiraRio.Core
             oPolizas.setSesion(sesion);
             // The first record is added without checking its Id, so the list always holds at least
             // one entry, even when nothing is found.
-            oPolizas.consultaPorNumero_buscaPrimero(1);
+            int pValRet = 1;
+            oPolizas.consultaPorNumero_buscaPrimero(ref pValRet);
             JournalEntryType tipo = new JournalEntryType { Name = oPolizas.Nombre, Number = oPolizas.Numero, Id = oPolizas.Id };
             tiposPolizas.Add(tipo);
-            oPolizas.consultaPorNumero_buscaSiguiente(1);
+            oPolizas.consultaPorNumero_buscaSiguiente(ref pValRet);
             // An Id of zero is taken as the end of the records.
             while (oPolizas.Id != 0)
             {
                 tipo = new JournalEntryType { Name = oPolizas.Nombre, Number = oPolizas.Numero, Id = oPolizas.Id };
                 tiposPolizas.Add(tipo);
-                oPolizas.consultaPorNumero_buscaSiguiente(1);
+                oPolizas.consultaPorNumero_buscaSiguiente(ref pValRet);
             }
             return tiposPolizas;
         }

@@ -1,10 +1,8 @@
 using MiraRio.Schema;
-using ConfigurationManagement;
 using MiraRio.Schema;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SDKCONTPAQNGLib;
-using SdkHojaElectronica;
 using System;
 using System.Globalization;
 using System.Linq;

@@ -15,9 +15,9 @@ namespace MiraRio.Core
 {
     public class HEManager
     {
-        private readonly IMemoryCache voucherInfoCache;
-        private readonly IMemoryCache voucherConceptsCache;
-        private readonly IMemoryCache voucherConceptsTaxCache;
+        private readonly Microsoft.Extensions.Caching.Memory.IMemoryCache voucherInfoCache;
+        private readonly Microsoft.Extensions.Caching.Memory.IMemoryCache voucherConceptsCache;
+        private readonly Microsoft.Extensions.Caching.Memory.IMemoryCache voucherConceptsTaxCache;
         private readonly MemoryCacheEntryOptions cacheEntryOptions;        
         /// <summary>
         /// Paging values are strings because the document service takes them as text. The loops
@@ -104,9 +104,9 @@ namespace MiraRio.Core
             {
                 Global global = new Global();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                // The key joins series, number and type with no separator: "A"+"12"+"I" and
+                // The key joins company, series, number and type with no separator: "A"+"12"+"I" and
                 // "A1"+"2"+"I" give the same key "A12I".
-                bool isInDictionary = voucherInfoCache.TryGetValue(string.Concat(series, number, type), out global);
+                bool isInDictionary = voucherInfoCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type), out global);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataDocumentBySeriesNumberType(addCompanyID, series, number, type);
@@ -117,7 +117,7 @@ namespace MiraRio.Core
                     }
 
                     global = invoice;
-                    voucherInfoCache.Set(string.Concat(series, number, type), invoice, cacheEntryOptions);
+                    voucherInfoCache.Set(string.Concat(addCompanyID.ToString(), series, number, type), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoice(global, field);
             }
@@ -154,7 +154,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConcept = invoice;
-                    voucherInfoCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConcept(invoiceConcept, field);
             }
@@ -179,7 +179,7 @@ namespace MiraRio.Core
             {
                 InvoiceConcept invoiceConcept = new InvoiceConcept();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(series, number, type, movementNumber.ToString()), out invoiceConcept);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), out invoiceConcept);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataDocumentConceptBySeriesNumberType(addCompanyID, series, number, type);
@@ -190,7 +190,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConcept = invoice;
-                    voucherInfoCache.Set(string.Concat(series, number, type, movementNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConcept(invoiceConcept, field);
             }
@@ -244,7 +244,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConceptTax = invoice;
-                    voucherInfoCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConceptTax(invoiceConceptTax, field);
             }
@@ -282,7 +282,7 @@ namespace MiraRio.Core
 
                 // The series, number, type and movement prefix sits before the seven concept
                 // values and NumImp in this key.
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(series, number, type, movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataConceptTaxBySeriesNumberType(addCompanyID, series, number, type, cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad);
@@ -293,7 +293,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConceptTax = invoice;
-                    voucherInfoCache.Set(string.Concat(series, number, type, movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConceptTax(invoiceConceptTax, field);
             }
@@ -329,7 +329,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceLocalTax = invoice;
-                    voucherInfoCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceLocalTax(invoiceLocalTax, field);
             }
@@ -355,7 +355,7 @@ namespace MiraRio.Core
             {
                 InvoiceLocalTax invoiceLocalTax = new InvoiceLocalTax();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(series, number, type, movementNumber.ToString()), out invoiceLocalTax);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), out invoiceLocalTax);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataLocalTaxBySeriesNumberType(addCompanyID, series, number, type);
@@ -366,7 +366,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceLocalTax = invoice;
-                    voucherInfoCache.Set(string.Concat(series, number, type, movementNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceLocalTax(invoiceLocalTax, field);
             }
@@ -815,7 +815,7 @@ namespace MiraRio.Core
                     }
 
                     paymentComplement = invoice;
-                    voucherInfoCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromPaymentComplement(paymentComplement, field);
             }
@@ -852,11 +852,11 @@ namespace MiraRio.Core
                 string cuentaBen = GetDataPaymentComplementByUUID(addCompanyID, uuid, paymentNumber, TagDomain.ConvertFromEntry("CtaBancoBenef", TagDomain.PaymentComplementFields));
                 string cuentaOrd = GetDataPaymentComplementByUUID(addCompanyID, uuid, paymentNumber, TagDomain.ConvertFromEntry("CtaBancoOrden", TagDomain.PaymentComplementFields));
 
-                // These six values come after the UUID and payment number in the cache key.
-                // docNumber is not part of the key.
+                // These six values come after the UUID and payment number in the cache key,
+                // and docNumber after them.
                 string keyDic_01 = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
 
-                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01), out paymentAsocDocument);
+                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString()), out paymentAsocDocument);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataPaymentAsocDocByUUID(addCompanyID, uuid, fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
@@ -869,7 +869,7 @@ namespace MiraRio.Core
                     }
 
                     paymentAsocDocument = invoice;
-                    voucherInfoCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromPaymentASocDocTax(paymentAsocDocument, field);
             }
@@ -881,8 +881,8 @@ namespace MiraRio.Core
 
         /// <summary>
         /// Returns one field of a tax on a related document of a payment. docNumber, tasaImp and
-        /// tipoImp pick the tax inside the response. The cache key holds only the UUID, payment
-        /// number and the six payment values.
+        /// tipoImp pick the tax inside the response. The cache key holds the UUID, payment number,
+        /// the six payment values and those three.
         /// </summary>
         public string GetDataPaymentAsocDocTaxByUUID(Guid addCompanyID, Guid uuid, int paymentNumber, int docNumber, int tasaImp, int tipoImp, TagDomain field)
         {
@@ -901,7 +901,7 @@ namespace MiraRio.Core
 
                 string keyDic_01 = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
 
-                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01), out paymentAsocDocument);
+                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), out paymentAsocDocument);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataPaymentAsocDocTaxByUUID(addCompanyID, uuid, fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
@@ -912,7 +912,7 @@ namespace MiraRio.Core
                     }
 
                     paymentAsocDocument = invoice;
-                    voucherInfoCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromPaymentASocDocTaxes(paymentAsocDocument, field);
             }
@@ -1541,10 +1541,10 @@ namespace MiraRio.Core
         /// </summary>
         private List<JournalEntry> GetJournalEntryDataByFilterWindow(JournalEntryFilterWindowModel filterWindowModel, List<TagDomain> documentFields, string pageNumber, string itemsPerPage)
         {
-            ILoginService session = new LoginService(new LorlerelLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new LorlerelLegacyCompanyProvider());
-            IJournalEntryTypeService setVoucherType = new JournalEntryTypeService(new LorlerelLegacyJournalEntryTypeProvider());
-            IJournalEntryService getJournalStart = new JournalEntryService(new LorlerelLegacyJournalEntryProvider());
+            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IJournalEntryTypeService setVoucherType = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
+            IJournalEntryService getJournalStart = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
             AccountingManager journalEntryManager = new AccountingManager(session, openCompany, setVoucherType, getJournalStart);
             Schema.Session lSession = journalEntryManager.GetLogin();
             journalEntryManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());
@@ -1553,10 +1553,10 @@ namespace MiraRio.Core
 
         private List<JournalEntryMovement> GetJournalEntryMovementDataByFilterWindow(JournalEntryMovementFilterWindowModel filterWindowModel, List<TagDomain> documentFields, string pageNumber, string itemsPerPage)
         {
-            ILoginService session = new LoginService(new LorlerelLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new LorlerelLegacyCompanyProvider());
-            IJournalEntryTypeService setVoucherType = new JournalEntryTypeService(new LorlerelLegacyJournalEntryTypeProvider());
-            IJournalEntryService getJournalStart = new JournalEntryService(new LorlerelLegacyJournalEntryProvider());
+            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IJournalEntryTypeService setVoucherType = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
+            IJournalEntryService getJournalStart = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
             AccountingManager journalEntryMovementManager = new AccountingManager(session, openCompany, setVoucherType, getJournalStart);
             Schema.Session lSession = journalEntryMovementManager.GetLogin();
             journalEntryMovementManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());
@@ -1616,9 +1616,9 @@ namespace MiraRio.Core
         /// <returns></returns>
         private List<BankDocument> GetBankDocumentDataByFilterWindow(BankDocumentFilterWindowModel filterWindowModel, List<TagDomain> documentFields)
         {
-            ILoginService session = new LoginService(new LorlerelLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new LorlerelLegacyCompanyProvider());
-            IBankDocumentService getBankDocuments = new BankDocumentService(new LorlerelLegacyBankDocumentProvider());
+            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IBankDocumentService getBankDocuments = new BankDocumentService(new ContpaqLegacyBankDocumentProvider());
             BankingManager bankDocumentManager = new BankingManager(session, openCompany, getBankDocuments);
             Schema.Session lSession = bankDocumentManager.GetLogin();
             bankDocumentManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());

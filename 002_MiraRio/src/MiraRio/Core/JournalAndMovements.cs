@@ -83,7 +83,7 @@ namespace MiraRio.Core
 
             // The legacy session is bound after OpenCompany, so the search runs against the
             // company opened above.
-            var account = (TSdkCuenta)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("875F5741-8B0D-4538-A5BF-484557F6A9BC")));
+            var account = new TSdkCuenta();
 
             //Cargamos la sesion activa
             account.setSesion(session.LegacySession);
@@ -109,7 +109,7 @@ namespace MiraRio.Core
 
             // Same order as SelectAccount: the company is opened first, then the legacy session is
             // bound before Mascarilla is read.
-            var company = (TSdkEmpresa)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("781A44B8-2E03-49F4-83A9-40945605595C")));
+            var company = new TSdkEmpresa();
             company.setSesion(session.LegacySession);
             return company.Mascarilla;
         }

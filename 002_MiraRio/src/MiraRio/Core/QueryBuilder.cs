@@ -464,7 +464,7 @@ namespace MiraRio.Core
 				// The company RFC is matched against the side it plays: issuer role filters
 				// RFCEmisor, any other role filters RFCReceptor. The range filter further down
 				// uses the opposite side, so the two never constrain the same column.
-				var type = filterWindowModel.CompanyRole == RfcType.Issuer ? "RFCEmisor" : "RFCReceptor";
+				var type = filterWindowModel.CompanyRole == RfcType.issuer ? "RFCEmisor" : "RFCReceptor";
 				queryByRFCCompany = (new QueryBasicSet()
 				{
 					C = type.ToString(),
@@ -485,7 +485,7 @@ namespace MiraRio.Core
 			// without null checks, so each must be set on the model even when disabled.
 			if (filterWindowModel.RFCRangeFilter.Enable)
 			{
-				var type = filterWindowModel.CompanyRole == RfcType.Issuer ? "RFCReceptor" : "RFCEmisor";
+				var type = filterWindowModel.CompanyRole == RfcType.issuer ? "RFCReceptor" : "RFCEmisor";
 				queryByRFCRange = (new QueryBasicSet()
 				{
 					C = type.ToString(),
@@ -527,8 +527,8 @@ namespace MiraRio.Core
 			if (filterWindowModel.ConceptsFilter.Enable)
 			{
 				// Concept range applies to NoIdentificacion only when ConceptsFilterType is
-				// NoIdentification; every other value falls back to ProductoServicio.
-				var type = filterWindowModel.ConceptsFilter.ConceptsFilterType == ConceptsFilterType.NoIdentification ? "NoIdentificacion" : "ProductoServicio";
+				// ID; every other value falls back to ProductoServicio.
+				var type = filterWindowModel.ConceptsFilter.ConceptsFilterType == ConceptsFilterType.ID ? "NoIdentificacion" : "ProductoServicio";
 				queryByConceptKeys = (new QueryBasicSet()
 				{
 					C = type.ToString(),

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Net.Http;
 using SDKCONTPAQNGLib;
-using ConfigurationManagement;
 
 
 using System.Web;
@@ -63,7 +62,7 @@ namespace MiraRio.Core
         public Session GetLogin()
         {
             Session session = new Session();
-            TSdkSesion sesion = ADDOpenCompanies.AddInSession;
+            TSdkSesion sesion = AddOpenCompaniesManager.AddInSession;
             session.IsValid = Convert.ToBoolean(sesion.conexionActiva);
             session.LegacySession = sesion;
             return session;

@@ -1,4 +1,4 @@
-using SDKLORLERELNGLib;
+using SDKCONTPAQNGLib;
 
 namespace MiraRio.Core.Schema
 {

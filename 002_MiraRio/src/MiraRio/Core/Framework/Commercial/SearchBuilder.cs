@@ -17,7 +17,7 @@ namespace MiraRio.Core.Framework.Commercial
     {
         private static SearchBuilder instance;
 
-        private List<Filter> keyValues = new List<Filter>();
+        private List<Interfaces.Filter> keyValues = new List<Interfaces.Filter>();
 
         private const string SELECT = "select";
         private string _columnsSentence;
@@ -139,7 +139,7 @@ namespace MiraRio.Core.Framework.Commercial
         /// </summary>
         public ISearchBuilder SetFilter(string key, object value, TypeFilter typeFilter, string tableName = null, TypeData typeData = TypeData.Varchar)
         {
-            keyValues.Add(new Filter
+            keyValues.Add(new Interfaces.Filter
             {
                 FilterObj = value,
                 TypeFilter = typeFilter,
@@ -288,7 +288,7 @@ namespace MiraRio.Core.Framework.Commercial
 
             for (int i = 0; i < keyValues.Count; i++)
             {
-                Filter filter = keyValues.ElementAt(i);
+                Interfaces.Filter filter = keyValues.ElementAt(i);
                 sb.Append(filter.Column + " ");
                 switch (filter.TypeFilter)
                 {
