@@ -1,5 +1,6 @@
 using MiraRio.Core.Schema;
 using MiraRio.Schema;
+using ConfigurationManagement;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

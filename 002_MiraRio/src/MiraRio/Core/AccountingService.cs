@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using SDKCONTPAQNGLib;
+using ConfigurationManagement;
 
 
 using System.Web;

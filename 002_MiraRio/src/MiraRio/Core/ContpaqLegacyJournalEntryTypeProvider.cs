@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Net.Http;
 using SDKCONTPAQNGLib;
+using ConfigurationManagement;
 
 
 using System.Web;

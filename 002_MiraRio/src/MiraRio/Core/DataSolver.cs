@@ -1,8 +1,10 @@
 using MiraRio.Schema;
+using ConfigurationManagement;
 using MiraRio.Schema;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SDKCONTPAQNGLib;
+using SdkHojaElectronica;
 using System;
 using System.Globalization;
 using System.Linq;

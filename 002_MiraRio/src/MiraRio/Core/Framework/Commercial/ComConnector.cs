@@ -79,7 +79,7 @@ namespace MiraRio.Core.Framework.Commercial
             _tTInterfazTabla.InicializarComunicacion(endPoint, "CONTPAQ I Comercial", 10, "", out _gGuidCom, out _lConfig);
             // Rows are not parsed here because the column count is 0. Success depends only on the
             // result code being 0.
-            return ExecuteFunction("SetUrl", endPoint + kTokenSeparadorSACICOM + _gGuidCom, "", 0);
+            return _successfulConnection = ExecuteFunction("SetUrl", endPoint + kTokenSeparadorSACICOM + _gGuidCom, "", 0);
         }
 
         public bool Initialize(ref CompanyInitiator companyInitiator)
@@ -89,7 +89,7 @@ namespace MiraRio.Core.Framework.Commercial
 
             if (Initialize())
             {
-                if (ExecuteFunction("EjecutarConsulta", "select CGUIDDSL,CNOMBRECORTO, CRFCEMPRESA from admParametros", CompanyPath, 3))
+                if (_successfulConnection = ExecuteFunction("EjecutarConsulta", "select CGUIDDSL,CNOMBRECORTO, CRFCEMPRESA from admParametros", CompanyPath, 3))
                 {
                     // A bare "~" means every field came back empty, so the initiator is left
                     // unchanged. Three fields are expected in the order guid, alias, rfc.
@@ -103,8 +103,7 @@ namespace MiraRio.Core.Framework.Commercial
                 }
             }
 
-            // Returns _successfulConnection, which this class never sets to false, rather than the
-            // result of Initialize or of the query.
+            // False when the communication or the company's query failed.
             return _successfulConnection;
         }
 

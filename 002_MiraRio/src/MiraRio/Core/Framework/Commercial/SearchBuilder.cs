@@ -188,8 +188,8 @@ namespace MiraRio.Core.Framework.Commercial
             {
                 string filter = getFilters();
                 string query = $"{SELECT} {TOP} {TOPN} {_columnsSentence} {FROM} {tables} {filter} " +
-                    (string.IsNullOrWhiteSpace(filter) ? " where " : " and ") +
-                    (_pagination ? string.Format(" ({0} <= {1} and {2} > {3} )", PaginationId, ToSqlNumber(PaginationValue), PaginationId, ToSqlNumber(PaginationPrevValue)) : "");
+                    (_pagination ? (string.IsNullOrWhiteSpace(filter) ? " where " : " and ") +
+                    string.Format(" ({0} <= {1} and {2} > {3} )", PaginationId, ToSqlNumber(PaginationValue), PaginationId, ToSqlNumber(PaginationPrevValue)) : "");
 
                 return func.Invoke(query, _columnsSize);
             }
@@ -349,11 +349,12 @@ namespace MiraRio.Core.Framework.Commercial
 
 
         /// <summary>
-        /// Only filters, columns, tables and the column count are reset; the pagination flag,
-        /// column and values keep their state.
+        /// Filters, columns, tables, the column count and the pagination flag are reset; the
+        /// pagination column and values are set again by SetPaginationFilter.
         /// </summary>
         private void Clear()
         {
+            _pagination = false;
             keyValues.Clear();
             _columnsSentence = "";
             tables = "";
