@@ -50,13 +50,15 @@ namespace MiraRio.Connectors.Tests
         }
 
         [Fact]
-        public void Commercial_company_start_writes_guid_alias_and_rfc_back_or_fails_for_a_missing_company()
+        public void Commercial_start_writes_guid_alias_and_rfc_back_each_list_replaces_the_last_and_a_missing_company_fails()
         {
             var connector = Commercial(@"C:\Compac\Empresas\adMiraRio", out var company, out bool started);
             Assert.True(started);
             Assert.Equal(new[] { Guid, "MIRARIO", "CMR180512KT3" }, new[] { company.Guid, company.Alias, company.RFC });
             Assert.True(connector.GetColumns());
             Assert.Equal(new[] { "7 Devolución", "4 Factura", "9 Pago del Cliente" }, connector.ListResult.Select(r => string.Join(" ", r)));
+            Assert.True(connector.GetConcepts("2"));
+            Assert.Empty(connector.ListResult);
             connector.CloseConnection();
 
             connector = Commercial(@"C:\Compac\Empresas\adOtra", out company, out started);

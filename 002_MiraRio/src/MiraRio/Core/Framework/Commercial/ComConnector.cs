@@ -40,8 +40,8 @@ namespace MiraRio.Core.Framework.Commercial
         private List<string> _columns;
 
         /// <summary>
-        /// Replaced only when a call returns non-blank text with a positive column count. Otherwise
-        /// it keeps the previous query's rows.
+        /// Replaced by every call with a positive column count; a query with no rows leaves it
+        /// empty.
         /// </summary>
         private ICollection<object[]> _listResult;
 
@@ -206,9 +206,9 @@ namespace MiraRio.Core.Framework.Commercial
 
             _comercial.ProcesarUnaFuncion(functionName, paramStr, rutaEmp, out _result, out _lResultado);
 
-            // Blank results leave _listResult from the previous call untouched. Callers should
-            // check the return value before reading it.
-            if (!string.IsNullOrWhiteSpace(_result) && nColumns > 0)
+            // A blank result is a query with no rows. Callers should check the return value
+            // before reading it.
+            if (nColumns > 0)
             {
                 _listResult = StringUtilities.ToDoubleCollection(_result, nColumns, '~');
             }
