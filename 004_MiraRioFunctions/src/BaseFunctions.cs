@@ -156,7 +156,7 @@ namespace MiraRio.Functions
                         {
                             Tag = searchField,
                             MultipleValue = multipleFilterValues.OfType<string>().ToList(),
-                            Operator = OperatorEnum.IN
+                            O = (int)OperatorEnum.IN
                         });
                     }
                 }

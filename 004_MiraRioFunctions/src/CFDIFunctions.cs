@@ -1180,7 +1180,7 @@ namespace MiraRio.Functions
                 // Here the dates are passed directly rather than as a Between filter. The
                 // product/service range travels as two separate strings, which stay empty when no
                 // such filter was given.
-                string returnValue = provider.GetSumTotalConceptsTax(fieldTodo, DateStart, DateEnd, Guidempresa, filtersAdd, strValueStart, strValueEnd);
+                string returnValue = provider.GetSumTotalLocalTax(fieldTodo, DateStart, DateEnd, Guidempresa, filtersAdd, strValueStart, strValueEnd);
 
                 // An empty converted result becomes 0.0, so the cell shows a numeric zero that
                 // other formulas can add. The result is converted twice, once for the test and

@@ -161,9 +161,8 @@ namespace MiraRio.Functions
         /// </summary>
         static void getAddin()
         {
-            // Attaches to an Excel instance that is already running, not the one hosting this code
-            // by reference.
-            var xlApp = Marshal.GetActiveObject("Excel.Application") as Application;
+            // The Excel that hosts this add-in.
+            var xlApp = ExcelDnaUtil.Application as Application;
             foreach (COMAddIn addin in xlApp.COMAddIns)
             {
                 MiraRio.Core.Logging.LogMessageToFile("Nombre AddIn:" + addin.Description.ToUpper());

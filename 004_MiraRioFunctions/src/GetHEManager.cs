@@ -22,7 +22,7 @@ namespace MiraRio.Functions
                     _provider = new HEManager() { ServerURL = SaciServerEP.getServer };
                 }
 
-                if (!MiraRio.Schema.TagDomain.Initialized && GetCompanyInfo.GetGUID() != null)
+                if (!MiraRio.Schema.TagDomain.Initialized && !string.IsNullOrEmpty(GetCompanyInfo.GetGUID()))
                 {
                     _provider.InitializeTags(Guid.Parse(GetCompanyInfo.GetGUID()));
                 }

@@ -12,7 +12,7 @@ namespace MiraRio.Core.Tests
     /// </summary>
     public class HEManagerStorageTests : IDisposable
     {
-        private static readonly Guid Company = new Guid("802d8e28-2a7a-4c90-8536-b598edef407e");
+        private static readonly Guid Company = new Guid("3f2b8c1e-7a4d-4e2b-9c61-5d8e0f1a2b3c");
         private static readonly Guid Other = new Guid("0f5e8a71-3b2c-4d9e-a6f1-7c8b9d0e1f2a");
         private readonly StorageServer server = new StorageServer();
         private readonly HEManager manager;
@@ -106,7 +106,7 @@ namespace MiraRio.Core.Tests
             server.Answer = r => $"{{'TotalItems':2,'Data':[{{'uuid':'U{r.Page}'}}]}}";
             var model = new FilterDocumentModel
             {
-                CompanyID = Company, CompanyRFC = "MRD150101AB1", CompanyRole = RfcType.Emission, VoucherType = "Todos",
+                CompanyID = Company, CompanyRFC = "CMR180512KT3", CompanyRole = RfcType.Emission, VoucherType = "Todos",
                 DateRangeFilter = new DateRangeFilter { InitialDate = new DateTime(2024, 1, 1), FinalDate = new DateTime(2024, 1, 31) },
                 RFCRangeFilter = new RFCRangeFilter { InitialRFC = "A", FinalRFC = "M", Enable = true },
                 DocumentFilter = new DocumentFilter(),
@@ -115,7 +115,7 @@ namespace MiraRio.Core.Tests
             };
 
             Assert.Equal(new[] { "U1", "U2" }, manager.GetDocumentDataByFilterDocumentModel(model).Select(g => g.Uuid));
-            Assert.True(JToken.DeepEquals(JToken.Parse(@"[{'C':'Fecha','V':['01/01/2024','31/01/2024'],'O':2,'I':0},{'C':'RFCEmisor','V':['MRD150101AB1'],'O':0,'I':0},
+            Assert.True(JToken.DeepEquals(JToken.Parse(@"[{'C':'Fecha','V':['01/01/2024','31/01/2024'],'O':2,'I':0},{'C':'RFCEmisor','V':['CMR180512KT3'],'O':0,'I':0},
                 {'C':'TipoComprobante','V':['P','N'],'O':3,'I':1},{'C':'RFCReceptor','V':['A','M'],'O':2,'I':0},
                 {'C':'NoIdentificacion','V':['P-001','P-009'],'O':2,'I':0}]"), JToken.Parse(server.DataRequests[0].QuerySet)));
         }

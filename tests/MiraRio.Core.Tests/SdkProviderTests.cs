@@ -20,7 +20,7 @@ namespace MiraRio.Core.Tests
             session.firmaUsuarioParams("SUPERVISOR", "");
             AddOpenCompaniesManager.AddInSession = session;
             AddOpenCompaniesManager.Companies.Clear();
-            AddOpenCompaniesManager.Companies.Add(new CompanyInitiator { Alias = "ctMiraRio", Guid = "802d8e28-2a7a-4c90-8536-b598edef407e" });
+            AddOpenCompaniesManager.Companies.Add(new CompanyInitiator { Alias = "ctMiraRio", Guid = "3f2b8c1e-7a4d-4e2b-9c61-5d8e0f1a2b3c" });
             AddOpenCompaniesManager.CompanyActiveIndex = 1;
         }
 
@@ -35,8 +35,8 @@ namespace MiraRio.Core.Tests
                 DateRangeFilter = Range(1, 1), BankDocumentFilter = new BankDocumentFilter(),
                 Fields = new List<string> { "Fecha", "Cuenta bancaria", "Documento de", "Folio", "UUID relacionado" },
             });
-            Assert.Equal(new[] { "101 BAN01 Ingresos Transferencia A1B2C3D4-0001-4000-8000-000000000001", "201 BAN01 Egresos Transferencia ",
-                "301 BAN02 Depósitos Depósito en efectivo A1B2C3D4-0003-4000-8000-000000000003", "301 BAN02 Depósitos Depósito en efectivo A1B2C3D4-0004-4000-8000-000000000004",
+            Assert.Equal(new[] { "101 BAN01 Ingresos Transferencia 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61", "201 BAN01 Egresos Transferencia ",
+                "301 BAN02 Depósitos Depósito en efectivo 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C62", "301 BAN02 Depósitos Depósito en efectivo 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C63",
                 "401 BAN02 Cheques Cheque " }, all.Select(d => $"{d.Number} {d.BankAccount} {d.BankDocumentType} {d.DocumentType} {d.UUIDReferences}"));
 
             var income = new HEManager().GetBankDocumentDataByFilter(new BankDocumentFilterWindowModel
@@ -55,8 +55,8 @@ namespace MiraRio.Core.Tests
                 DateRangeFilter = Range(1, 2), NumberRangeFilter = new NumberRangeFilter(),
                 Fields = new List<string> { "Fecha", "Tipo de póliza", "Folio", "UUID relacionado póliza" },
             });
-            Assert.Equal(new[] { "10/01/2024 Ingresos 1 A1B2C3D4-0001-4000-8000-000000000001", "05/02/2024 Ingresos 2 A1B2C3D4-0003-4000-8000-000000000003",
-                "05/02/2024 Ingresos 2 A1B2C3D4-0004-4000-8000-000000000004", "20/01/2024 Diario 1 ", "15/01/2024 Egresos 1 " },
+            Assert.Equal(new[] { "10/01/2024 Ingresos 1 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61", "05/02/2024 Ingresos 2 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C62",
+                "05/02/2024 Ingresos 2 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C63", "20/01/2024 Diario 1 ", "15/01/2024 Egresos 1 " },
                 entries.Select(e => $"{e.Date} {e.Type} {e.Number} {e.UUIDReferences}"));
 
             var second = new HEManager().GetJournalEntryDataByFilter(new JournalEntryFilterWindowModel
@@ -76,9 +76,9 @@ namespace MiraRio.Core.Tests
                 Fields = new List<string> { "Folio", "Cuenta", "UUID relacionado movimiento" },
             });
             Assert.Equal(8, movements.Count);
-            Assert.Equal(new[] { "A1B2C3D4-0001-4000-8000-000000000001 ", "A1B2C3D4-0001-4000-8000-000000000001 ", "A1B2C3D4-0001-4000-8000-000000000001 " },
+            Assert.Equal(new[] { "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 ", "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 ", "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 " },
                 movements.Where(m => m.JournalEntryType == "Ingresos").Select(m => $"{m.JournalEntryUUIDReferences} {m.UUIDReferences}"));
-            Assert.Equal(new[] { "5101-00-000  A1B2C3D4-0002-4000-8000-000000000002", "1102-01-000  " },
+            Assert.Equal(new[] { "5101-00-000  8D2A6F10-4B7C-4E1D-A3B5-C7D9E1F20378", "1102-01-000  " },
                 movements.Where(m => m.JournalEntryType == "Egresos").Select(m => $"{m.Account} {m.JournalEntryUUIDReferences} {m.UUIDReferences}"));
 
             var bank = new HEManager().GetJournalEntryMovementDataByFilter(new JournalEntryMovementFilterWindowModel

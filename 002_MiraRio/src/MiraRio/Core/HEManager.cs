@@ -938,7 +938,7 @@ namespace MiraRio.Core
                 string total = "0";
                 short pageNumber = Convert.ToInt16(initialPageNumber);
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                string response = GetDataPaymentByDates(addCompanyID, DateStart, DateEnd, Filters, pageNumber.ToString(), itemsPerPage);
+                string response = GetDataPaymentByDates(addCompanyID, DateStart, DateEnd, Filters, pageNumber.ToString(), itemsPerPage, field);
                 if (string.IsNullOrEmpty(response))
                 {
                     return total;
@@ -953,7 +953,7 @@ namespace MiraRio.Core
                 while (invoiceList.Count < metaResponse.TotalItems)
                 {
                     pageNumber++;
-                    string nextResponse = GetDataPaymentByDates(addCompanyID, DateStart, DateEnd, Filters, pageNumber.ToString(), itemsPerPage);
+                    string nextResponse = GetDataPaymentByDates(addCompanyID, DateStart, DateEnd, Filters, pageNumber.ToString(), itemsPerPage, field);
                     if (string.IsNullOrEmpty(nextResponse))
                     {
                         return total;
@@ -1635,11 +1635,13 @@ namespace MiraRio.Core
         /// <param name="pageNumber"></param>
         /// <param name="itemsPerPage"></param>
         /// <returns></returns>
-        private string GetDataPaymentByDates(Guid addCompanyID, DateTime DateStart, DateTime DateEnd, List<Filter> Filters, string pageNumber, string itemsPerPage)
+        private string GetDataPaymentByDates(Guid addCompanyID, DateTime DateStart, DateTime DateEnd, List<Filter> Filters, string pageNumber, string itemsPerPage, TagDomain field)
         {
             DateRangeFilter dateRangeFilter = new DateRangeFilter { InitialDate = DateStart, FinalDate = DateEnd };
             List<QuerySet> querySets = QueryBuilder.GetQueryByPaymentDateRangeFilters(dateRangeFilter, Filters, string.Empty, string.Empty);
-            List<TagDomain> fields = TagDomain.PaymentComplementFields;
+            // Only the summed field is asked, as in GetSumGeneral: a related-document column would give one row per
+            // related document and count each payment's amount once for each of them.
+            List<TagDomain> fields = new List<TagDomain> { field };
             var docHelper = DocumentServicesFactory.CreateDocumentServices(this.ServerURL);
             string responseText = docHelper.GetMedatadaDocument(addCompanyID, fields, querySets, pageNumber, itemsPerPage, ADDocumentType.document);
             return responseText;

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Linq;
+using MiraRio.Core;
+using MiraRio.Schema.Framework.Schemas.AddConnection;
+
+namespace MiraRio.Addin
+{
+    public partial class ThisAddIn
+    {
+        private AddInUtilities utilities;
+
+        /// <summary>
+        /// Opens the companies of AddOpenCompanies.txt (beside the add-in) and checks each against the environment of
+        /// its document storage index: an error answer sets AddCodeError, an index not in SQL sets ProviderError. The
+        /// first company with neither is active (else the first one, whose error the ribbon then shows), with the
+        /// systems of its workbook model, and the tags of its index are read for the dialogs and the functions.
+        /// </summary>
+        private void ThisAddIn_Startup(object sender, EventArgs e)
+        {
+            var manager = new HEManager { ServerURL = SaciServerEP.getServer };
+            var settings = Path.Combine(Path.GetDirectoryName(typeof(ThisAddIn).Assembly.Location), "AddOpenCompanies.txt");
+            foreach (var x in File.ReadAllLines(settings).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split('|')))
+            {
+                var company = new CompanyInitiator { Guid = x[0], RFC = x[1], Alias = x[2], Path = x[3], Other = x[4].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) };
+                try
+                {
+                    var environment = manager.GetEnvironment(Guid.Parse(company.Guid));
+                    company.AddCodeError = environment == null ? "Sin respuesta del ADD" : environment.Code;
+                    company.ProviderError = environment != null && environment.Provider != null && !environment.Provider.Equals("sql", StringComparison.OrdinalIgnoreCase);
+                }
+                catch (Exception ex)
+                {
+                    company.AddCodeError = ex.GetBaseException().Message;
+                }
+                AddOpenCompaniesManager.Companies.Add(company);
+            }
+
+            var companies = AddOpenCompaniesManager.Companies;
+            int usable = companies.FindIndex(c => !c.ProviderError && string.IsNullOrWhiteSpace(c.AddCodeError));
+            AddOpenCompaniesManager.CompanyActiveIndex = usable >= 0 ? usable + 1 : Math.Min(1, companies.Count);
+            var active = AddOpenCompaniesManager.CompanyActive;
+            if (active == null)
+                return;
+            AddOpenCompaniesManager.Systems.AddRange(active.Other.Select(s => (SystemName)Enum.Parse(typeof(SystemName), s)));
+            if (!active.ProviderError && string.IsNullOrWhiteSpace(active.AddCodeError))
+                manager.InitializeTags(Guid.Parse(active.Guid));
+        }
+
+        /// <summary>
+        /// The object that Excel hands out as this add-in's COMAddIn.Object, which the worksheet functions call.
+        /// </summary>
+        protected override object RequestComAddInAutomationService()
+        {
+            return utilities ?? (utilities = new AddInUtilities());
+        }
+
+        #region VSTO generated code
+
+        private void InternalStartup()
+        {
+            this.Startup += new System.EventHandler(ThisAddIn_Startup);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Starts the add-in as a user meets it, after the build: the document storage stand-in (stubs/Saci, on 127.0.0.1:8731,
+# unless one already answers there) and Excel (stubs/ExcelHost) with the add-in (003) and its worksheet functions (004),
+# from the repository root with the Mono registry folder that points the core at the stand-in. Commands come from stdin.
+cd "$(dirname "$0")/../.."
+if ! (exec 3<>/dev/tcp/127.0.0.1/8731) 2>/dev/null; then
+  mono stubs/Saci/Server/bin/Debug/net48/Saci.Server.exe 8731 stubs/Saci/data >/dev/null &
+  server=$!
+  trap 'kill $server' EXIT
+  until (exec 3<>/dev/tcp/127.0.0.1/8731) 2>/dev/null; do sleep 0.2; done
+fi
+LANG=es_MX.UTF-8 MONO_REGISTRY_PATH=stubs/Saci/settings/registry mono stubs/ExcelHost/bin/Debug/net48/ExcelHost.exe \
+  003_MiraRioAddin/bin/Debug/net48/MiraRio.Addin.dll 004_MiraRioFunctions/bin/Debug/net48/MiraRio.Functions.dll
