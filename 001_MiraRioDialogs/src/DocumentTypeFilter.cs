@@ -1,4 +1,4 @@
-using MiraRio.CORE;
+using MiraRio.Core;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Windows.Forms;

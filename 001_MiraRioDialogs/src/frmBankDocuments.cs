@@ -80,10 +80,10 @@ namespace MiraRio.Dialogs
             // Update worksheet.
             List<string> selectedItems = documentFieldSelector.SelectedItems;
             Cursor.Current = Cursors.WaitCursor;
-            // Works on the running Excel instance. Screen updating, the status bar, recalculation
+            // Works on the Excel instance of the dialog's sheet. Screen updating, the status bar, recalculation
             // and events are switched off for the write loop. They are turned back on only when
             // the method ends normally, so an exception leaves them off.
-            Microsoft.Office.Interop.Excel.Application objExcel = Marshal.GetActiveObject("Excel.Application") as Microsoft.Office.Interop.Excel.Application;
+            Microsoft.Office.Interop.Excel.Application objExcel = F3Worksheet.Application;
             objExcel.ScreenUpdating = false;
             objExcel.DisplayStatusBar = false;
             objExcel.Calculation = XlCalculation.xlCalculationManual;

@@ -1,5 +1,6 @@
 using MiraRio.Core;
 using MiraRio.Dialogs.Controls.Selectors;
+using MiraRio.Dialogs.Helpers;
 using MiraRio.Dialogs.Utilities;
 using MiraRio.Schema;
 using MiraRio.Schema;
@@ -692,7 +693,7 @@ namespace MiraRio.Dialogs
             // Fields already listed under "Campos Principales" are removed from the other sections
             // by Name, so no field appears twice. Only the document section is renumbered.
             var docs = documentFields.Where(p => !configuredFieldTagDomain.Any(p2 => p2.Name == p.Name));
-            this.documentFieldSelector.FillListViewSection("Documentos", "Documentos", SetOrder(docs, 2), 1);
+            this.documentFieldSelector.FillListViewSection("Documentos", "Documentos", TagDomainHelper.SetOrder(docs, 2), 1);
 
             var concepts = conceptFields.Where(p => !configuredFieldTagDomain.Any(p2 => p2.Name == p.Name));
             this.documentFieldSelector.FillListViewSection("Conceptos", "Conceptos", concepts, 1);
@@ -702,29 +703,6 @@ namespace MiraRio.Dialogs
 
             var taxes = localTaxFields.Where(p => !configuredFieldTagDomain.Any(p2 => p2.Name == p.Name));
             this.documentFieldSelector.FillListViewSection("ImpLocal", "Impuestos Locales", taxes, 1);
-        }
-
-        private IEnumerable<MiraRio.Schema.TagDomain> SetOrder(IEnumerable<MiraRio.Schema.TagDomain> tagDomains, int index)
-        {
-            // Order is compared as it is stored, before renumbering, so the input order decides
-            // the new sequence.
-            var chosen = tagDomains.OrderBy(x => x.Order);
-            var chosenCopy = new List<MiraRio.Schema.TagDomain>();
-            decimal a = (decimal)index;
-            foreach (var item in chosen)
-            {
-                // Renumbers in steps of 0.01 from the given index, so with index 2 three items get
-                // "2.01", "2.02" and "2.03". The 100th item reaches "3.00" and would collide with
-                // a section numbered 3. The text comes from decimal.ToString in the current
-                // culture.
-                a += 0.01M;
-                // This writes Order on the TagDomain objects taken from the shared field list, so
-                // the new value stays on those instances after this call.
-                item.Order = a.ToString();
-                chosenCopy.Add(item);
-            }
-
-            return chosenCopy;
         }
 
         private List<MiraRio.Schema.TagDomain> GetTagDomain(List<string> configuredFields)

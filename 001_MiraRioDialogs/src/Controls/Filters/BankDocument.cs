@@ -90,7 +90,7 @@ namespace MiraRio.Dialogs.Controls.Filters
                     return false;
                 }
 
-                if(cbDocumentoDe.Items.Count == 0)
+                if(cbCuentaBancaria.Items.Count == 0)
                 {
                     stringMsg = "Debe de seleccionar un valor para Cuenta Bancaria.";
                     MessageBox.Show(stringMsg, title);
@@ -107,9 +107,9 @@ namespace MiraRio.Dialogs.Controls.Filters
         /// </summary>
         private List<BankAccount> LoadBankAccounts()
         {
-            ILoginService loginService = new LoginService(new LorlerelLegacySessionProvider());
-            ICompanyService companyService = new CompanyService(new LorlerelLegacyCompanyProvider());
-            IBankDocumentService loggingHistoryService = new BankDocumentService(new LorlerelLegacyBankDocumentProvider());
+            ILoginService loginService = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService companyService = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IBankDocumentService loggingHistoryService = new BankDocumentService(new ContpaqLegacyBankDocumentProvider());
 
             BankingManager bankingManager = new BankingManager(loginService, companyService, loggingHistoryService);
 

@@ -6,7 +6,8 @@ namespace MiraRio.Schema.Framework.Interfaces
     {
         void Finish();
         /// <summary>
-        /// When skipFirst is true, the first row of results is left out.
+        /// When skipFirst is true, the first column of every row is left out (the paging id that the
+        /// connectors' queries select first: SearchBuilder.ExecuteQuery2's skipFirstColumn).
         /// </summary>
         void Print(ICollection<object[]> results, bool skipFirst = false);
         /// <summary>
