@@ -14,13 +14,15 @@ namespace MiraRio.Addin
         /// Opens the companies of AddOpenCompanies.txt (beside the add-in) and checks each against the environment of
         /// its document storage index: an error answer sets AddCodeError, an index not in SQL sets ProviderError. The
         /// first company with neither is active (else the first one, whose error the ribbon then shows), with the
-        /// systems of its workbook model, and the tags of its index are read for the dialogs and the functions.
+        /// systems of its workbook model, and the tags of its index are read for the dialogs and the functions. An
+        /// accounting model also signs in to the accounting SDK with the user (and password) of the company's line.
         /// </summary>
         private void ThisAddIn_Startup(object sender, EventArgs e)
         {
             var manager = new HEManager { ServerURL = SaciServerEP.getServer };
             var settings = Path.Combine(Path.GetDirectoryName(typeof(ThisAddIn).Assembly.Location), "AddOpenCompanies.txt");
-            foreach (var x in File.ReadAllLines(settings).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split('|')))
+            var lines = File.ReadAllLines(settings).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split('|')).ToList();
+            foreach (var x in lines)
             {
                 var company = new CompanyInitiator { Guid = x[0], RFC = x[1], Alias = x[2], Path = x[3], Other = x[4].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) };
                 try
@@ -43,6 +45,11 @@ namespace MiraRio.Addin
             if (active == null)
                 return;
             AddOpenCompaniesManager.Systems.AddRange(active.Other.Select(s => (SystemName)Enum.Parse(typeof(SystemName), s)));
+            // An accounting model reads the company through the accounting SDK: the add-in signs in once, as the SDK user of
+            // the active company's line, and the dialogs and the SDK providers share that session.
+            var line = lines[AddOpenCompaniesManager.CompanyActiveIndex - 1];
+            if (line.Length > 5 && (AddOpenCompaniesManager.IsSystemOf(SystemName.SistemaContableComercial) || AddOpenCompaniesManager.IsSystemOf(SystemName.SistemaContableCorporativo)))
+                AddOpenCompaniesManager.AddInSession = new ContpaqLegacySessionProvider().DoLogin(line[5], line.Length > 6 ? line[6] : "").LegacySession;
             if (!active.ProviderError && string.IsNullOrWhiteSpace(active.AddCodeError))
                 manager.InitializeTags(Guid.Parse(active.Guid));
         }

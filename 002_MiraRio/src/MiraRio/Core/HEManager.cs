@@ -1835,7 +1835,7 @@ namespace MiraRio.Core
                 List<JObject> documents = response.Data;
 
                 if (documents == null || !documents.Any())
-                    return;
+                    break;
 
 
                 // The -1 start value must not be added in, so the first page sets the count
