@@ -212,6 +212,16 @@ namespace MiraRio.Dialogs.Controls.Selectors
             this.lvCamposDisponibles.Groups.Add(lvGroup);
         }
 
+        /// <summary>
+        /// Empties both lists and the sections, for a dialog whose fields change with the kind of document.
+        /// </summary>
+        public void ClearListViewSections()
+        {
+            lvCamposDisponibles.Items.Clear();
+            lvCamposDisponibles.Groups.Clear();
+            lvCamposSeleccionados.Items.Clear();
+        }
+
         public void ResizeSelectors(int width, int height)
         {
             this.lvCamposDisponibles.Height = height - 30;

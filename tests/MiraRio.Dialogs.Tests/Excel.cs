@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using ExcelHost;
+using Microsoft.Office.Interop.Excel;
+using Saci.Server;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MiraRio.Dialogs.Tests
+{
+    /// <summary>
+    /// Excel (the host) with the add-in started over the storage stand-in (sample data, free loopback port) and the
+    /// accounting SDK stand-in: its settings make the accounting model of ctMiraRio active, so that the add-in signs in
+    /// to the SDK as the README says a user does. Dialogs open as the ribbon's handlers open them, on DISPLAY.
+    /// </summary>
+    public sealed class Excel : IDisposable
+    {
+        public readonly Host Host = new Host(TextWriter.Null);
+        readonly SaciHttpServer server;
+        readonly string settings = Path.Combine(Path.GetTempPath(), "mirario-dialogs-" + Guid.NewGuid().ToString("N"));
+
+        public Excel()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var bin = AppDomain.CurrentDomain.BaseDirectory;
+            var root = bin;
+            while (!Directory.Exists(Path.Combine(root, "stubs", "Saci", "data"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+            server = new SaciHttpServer(Path.Combine(root, "stubs", "Saci", "data"), port);
+            var key = Path.Combine(settings, "registry", "LocalMachine", "software", "computación en acción, sa cv", "lorlerel i almacen digital");
+            Directory.CreateDirectory(key);
+            File.WriteAllText(Path.Combine(key, "values.xml"), $"<values><value name=\"DIRECTORIOBASE\" type=\"string\">{settings}/ADD</value></values>");
+            // SaciServerEP tests the file by its name with backslashes and reads it by the path they give as a URI.
+            var config = Path.Combine(settings, "ADD", "ConfiguradorADD", "ConfigurationClient.config");
+            Directory.CreateDirectory(Path.GetDirectoryName(config));
+            File.WriteAllText(config, $"<configuration><SaciClient><SaciClientSection><add key=\"SaciEndPoint\" value=\"http://127.0.0.1:{port}/\"/></SaciClientSection></SaciClient></configuration>");
+            File.Copy(config, settings + "/ADD\\ConfiguradorADD\\ConfigurationClient.config");
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(settings, "registry"));
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("es-MX");
+            File.WriteAllText(Path.Combine(bin, "AddOpenCompanies.txt"), "3f2b8c1e-7a4d-4e2b-9c61-5d8e0f1a2b3c|CMR180512KT3|ctMiraRio|C:\\Compac\\Empresas\\ctMiraRio|SistemaContableComercial CONTABILIDAD BANCOS|SUPERVISOR\n");
+            Host.Load(Path.Combine(bin, "MiraRio.Addin.dll"));
+        }
+
+        public Worksheet Sheet => (Worksheet)Host.Application.ActiveSheet;
+
+        /// <summary>The rows written from the cell, as "a|b" texts, down to the first empty row.</summary>
+        public string[] Rows(string from, int columns)
+        {
+            var rows = new List<string>();
+            for (Range row = Sheet.Range[from]; row.Value != null; row = row.Offset[1, 0])
+                rows.Add(string.Join("|", Enumerable.Range(0, columns).Select(c => Convert.ToString(((Range)row.Offset[0, c]).Value, CultureInfo.InvariantCulture))));
+            return rows.ToArray();
+        }
+
+        /// <summary>
+        /// Opens the dialog over the active sheet and cell as the ribbon's handler does (ShowDialog), sets its controls
+        /// once it is shown and presses Aceptar. Gives the captions of the message boxes shown, which are closed; after
+        /// one the dialog, left open for another try, is closed too.
+        /// </summary>
+        public List<string> Open(Form dialog, Action<Form> fill)
+        {
+            dynamic d = dialog;
+            d.FormBorderStyle = FormBorderStyle.FixedDialog;
+            d.StartPosition = FormStartPosition.CenterScreen;
+            d.F3Worksheet = Sheet;
+            d.F3Cell = Host.Application.ActiveCell;
+            dialog.Shown += (s, e) => { fill(dialog); Find<Button>(dialog, "btnAceptar").PerformClick(); };
+            return Messages(() => dialog.ShowDialog(new NativeWindow()), dialog);
+        }
+
+        /// <summary>Runs the action, closing each message box it shows (and then the dialog, if one is given).</summary>
+        public static List<string> Messages(Action action, Form dialog = null)
+        {
+            var captions = new List<string>();
+            bool done = false;
+            var watcher = new Thread(() =>
+            {
+                while (!done)
+                {
+                    Thread.Sleep(100);
+                    var box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.IsHandleCreated);
+                    if (box == null) continue;
+                    lock (captions) captions.Add(box.Text);
+                    box.Invoke((Action)box.Close);
+                    if (dialog != null) dialog.Invoke((Action)dialog.Close);
+                }
+            });
+            watcher.Start();
+            try { action(); }
+            finally { done = true; watcher.Join(); }
+            return captions;
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).First();
+
+        public void Dispose()
+        {
+            Host.Close();
+            server.Dispose();
+            Directory.Delete(settings, true);
+        }
+    }
+
+    [CollectionDefinition("Excel")]
+    public class ExcelCollection : ICollectionFixture<Excel> { }
+}
