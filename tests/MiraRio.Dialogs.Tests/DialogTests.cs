@@ -12,7 +12,7 @@ namespace MiraRio.Dialogs.Tests
         readonly Excel excel;
         public DialogTests(Excel excel) { this.excel = excel; }
 
-        static void Choose(Form dialog, params string[] fields)
+        internal static void Choose(Form dialog, params string[] fields)
         {
             var available = Find<ListView>(dialog, "lvCamposDisponibles");
             foreach (var field in fields)
@@ -40,7 +40,7 @@ namespace MiraRio.Dialogs.Tests
             Assert.Equal(new[] { "Folio|Total", "101|29580", "102|7466.66" }, excel.Rows("C3", 2));
         }
     
-        static void Dates(Control range, int fromDay, int toDay, int month = 3)
+        internal static void Dates(Control range, int fromDay, int toDay, int month = 3)
         {
             Find<DateTimePicker>(range, "dtpFechaInicial").Value = new DateTime(2024, month, fromDay);
             Find<DateTimePicker>(range, "dtpFechaFinal").Value = new DateTime(2024, month, toDay);

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Office.Interop.Excel;
+using MiraRio.Dialogs.Controls.Filters;
+using MiraRio.Dialogs.Utilities;
+using Xunit;
+using static MiraRio.Dialogs.Tests.Excel;
+
+namespace MiraRio.Dialogs.Tests
+{
+    [Collection("Excel")]
+    public class RuleTests
+    {
+        readonly Excel excel;
+        public RuleTests(Excel excel) { this.excel = excel; }
+
+        [Fact]
+        public void ExcelUtility_clears_the_last_result_as_wide_as_the_new_columns_and_writes_headers_and_rows_under_the_cell()
+        {
+            var app = new Microsoft.Office.Interop.Excel.Application();
+            var book = app.Workbooks.Add();
+            var sheet = book.Worksheets[0];
+            foreach (var cell in new[] { "C3", "D3", "E3", "C4", "D4", "E4", "C5", "C6" }) sheet.Range[cell].Value = "old";
+            var printer = new ExcelUtility(sheet, sheet.Range["C3"], book);
+
+            printer.PrintColumns(new[] { "Serie", "Folio" });
+            Assert.False(app.ScreenUpdating || app.EnableEvents || app.DisplayStatusBar || app.Calculation == XlCalculation.xlCalculationAutomatic);
+            printer.Print(new List<object[]> { new object[] { 7, "F", 101 } }, skipFirst: true);
+            printer.Print(new List<object[]> { new object[] { "NC", 15 } });
+            printer.Finish();
+
+            Assert.True(app.ScreenUpdating && app.EnableEvents && app.DisplayStatusBar && app.Calculation == XlCalculation.xlCalculationAutomatic);
+            var block = (object[,])sheet.Range["C3:E6"].Value;
+            Assert.Equal(new object[] { "Serie", "Folio", "old", "F", 101.0, "old", "NC", 15.0, null, null, null, null }, block.Cast<object>());
+            Assert.True(sheet.Range["D3"].Font.Bold && !sheet.Range["D4"].Font.Bold);
+        }
+
+        [Fact]
+        public void Date_RFC_and_document_filters_take_a_forward_range_both_RFC_ends_and_a_folio()
+        {
+            var dates = new DateRange();
+            var rfc = new RFCRange();
+            var document = new Document();
+            var valid = new List<bool>();
+            var captions = Messages(() =>
+            {
+                DialogTests.Dates(dates, 2, 1);
+                valid.Add(dates.IsValidInput());
+                DialogTests.Dates(dates, 1, 1);
+                valid.Add(dates.IsValidInput());
+                valid.Add(rfc.IsValidInput());
+                Find<CheckBox>(rfc, "chbRFC").Checked = true;
+                Find<TextBox>(rfc, "tbRFCFinal").Text = "ZZZ";
+                valid.Add(rfc.IsValidInput());
+                Find<TextBox>(rfc, "tbRFCInicial").Text = "AAA";
+                valid.Add(rfc.IsValidInput());
+                Find<CheckBox>(document, "chbDocument").Checked = true;
+                Find<TextBox>(document, "tbSerie").Text = "F";
+                valid.Add(document.IsValidInput());
+                Find<TextBox>(document, "tbFolio").Text = "101";
+                valid.Add(document.IsValidInput());
+            });
+            Assert.Equal(new[] { false, true, true, false, true, false, true }, valid);
+            Assert.Equal(new[] { "Rango de Fechas", "RFC Emisor/Receptor", "Documentos" }, captions);
+            Assert.Equal(("AAA", "ZZZ", true, "F", "101"), (rfc.FilterData.InitialRFC, rfc.FilterData.FinalRFC, rfc.FilterData.Enable, document.FilterData.Series, document.FilterData.Number));
+        }
+
+        /// <summary>frmCFDI's filters: the company's role, each voucher type ("Todos" leaves out payments and payroll)
+        /// and each concept mode (product code range, 8-digit SAT key range, SAT key that contains the value).</summary>
+        [Theory]
+        [InlineData(0, 0, -1, "", "", "F|101 F|102 NC|15")]
+        [InlineData(0, 1, -1, "", "", "F|101 F|102")]
+        [InlineData(0, 2, -1, "", "", "NC|15")]
+        [InlineData(0, 3, -1, "", "", "")]
+        [InlineData(1, 1, -1, "", "", "A|778")]
+        [InlineData(0, 0, 0, "LAP-01", "NC-01", "F|101 NC|15")]
+        [InlineData(0, 0, 1, "80101500", "80101599", "F|102")]
+        [InlineData(0, 0, 2, "8111", "", "F|101")]
+        public void Facturas_filters_by_role_voucher_type_and_concept_mode(int role, int voucher, int concept, string from, string to, string expected)
+        {
+            excel.Host.Execute("select A30");
+            Assert.Empty(excel.Open(new frmCFDI(), f =>
+            {
+                Find<DateTimePicker>(f, "dtpFechaIni").Value = new DateTime(2024, 3, 1);
+                Find<DateTimePicker>(f, "dtpFechaFin").Value = new DateTime(2024, 3, 31);
+                Find<ComboBox>(f, "cmbEmitRecib").SelectedIndex = role;
+                Find<ComboBox>(f, "cmbTipoComprobante").SelectedIndex = voucher;
+                if (concept >= 0)
+                {
+                    Find<CheckBox>(f, "chkFiltroConcepto").Checked = true;
+                    Find<ComboBox>(f, "cmbConceptoTipo").SelectedIndex = concept;
+                    Find<TextBox>(f, "txtConceptoIni").Text = from;
+                    Find<TextBox>(f, "txtConceptoFin").Text = to;
+                }
+                DialogTests.Choose(f, "Serie", "Folio");
+            }));
+            Assert.Equal(expected, string.Join(" ", excel.Rows("A30", 2).Skip(1)));
+            Assert.True(excel.Host.Application.ScreenUpdating);
+        }
+    }
+}
