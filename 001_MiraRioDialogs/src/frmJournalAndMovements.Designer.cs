@@ -132,7 +132,7 @@ namespace MiraRio.Dialogs
             // chkFolio
             // 
             this.chkFolio.AutoSize = true;
-            this.chkFolio.Location = new System.Drawing.Point(19, 190);
+            this.chkFolio.Location = new System.Drawing.Point(19, 204);
             this.chkFolio.Name = "chkFolio";
             this.chkFolio.Size = new System.Drawing.Size(129, 21);
             this.chkFolio.TabIndex = 4;
@@ -146,7 +146,7 @@ namespace MiraRio.Dialogs
             this.grpFolio.Controls.Add(this.txtFolioInicial);
             this.grpFolio.Controls.Add(this.lblFolioFinal);
             this.grpFolio.Controls.Add(this.txtFolioFinal);
-            this.grpFolio.Location = new System.Drawing.Point(7, 192);
+            this.grpFolio.Location = new System.Drawing.Point(7, 206);
             this.grpFolio.Name = "grpFolio";
             this.grpFolio.Size = new System.Drawing.Size(557, 64);
             this.grpFolio.TabIndex = 5;
@@ -189,7 +189,7 @@ namespace MiraRio.Dialogs
             // chkCuentas
             // 
             this.chkCuentas.AutoSize = true;
-            this.chkCuentas.Location = new System.Drawing.Point(19, 262);
+            this.chkCuentas.Location = new System.Drawing.Point(19, 276);
             this.chkCuentas.Name = "chkCuentas";
             this.chkCuentas.Size = new System.Drawing.Size(81, 21);
             this.chkCuentas.TabIndex = 6;
@@ -207,7 +207,7 @@ namespace MiraRio.Dialogs
             this.grpCuentas.Controls.Add(this.lblCuentaFinal);
             this.grpCuentas.Controls.Add(this.mtbCuentaFinal);
             this.grpCuentas.Controls.Add(this.btnCuentaFinal);
-            this.grpCuentas.Location = new System.Drawing.Point(7, 264);
+            this.grpCuentas.Location = new System.Drawing.Point(7, 278);
             this.grpCuentas.Name = "grpCuentas";
             this.grpCuentas.Size = new System.Drawing.Size(557, 130);
             this.grpCuentas.TabIndex = 7;
@@ -286,7 +286,7 @@ namespace MiraRio.Dialogs
             // chkAsociaciones
             // 
             this.chkAsociaciones.AutoSize = true;
-            this.chkAsociaciones.Location = new System.Drawing.Point(19, 404);
+            this.chkAsociaciones.Location = new System.Drawing.Point(19, 418);
             this.chkAsociaciones.Name = "chkAsociaciones";
             this.chkAsociaciones.Size = new System.Drawing.Size(330, 21);
             this.chkAsociaciones.TabIndex = 8;

@@ -155,6 +155,8 @@ namespace MiraRio.Dialogs
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.btnCancelar;
             this.ClientSize = new System.Drawing.Size(1212, 576);
+            this.Controls.Add(this.btnCancelar);
+            this.Controls.Add(this.btnAceptar);
             this.Controls.Add(this.documentFieldSelector);
             this.Controls.Add(this.documentFilter);
             this.Controls.Add(this.rfcRangeFilter);
@@ -162,8 +164,6 @@ namespace MiraRio.Dialogs
             this.Controls.Add(this.lblRFCEmpresa);
             this.Controls.Add(this.lblGUIDEmp);
             this.Controls.Add(this.txtGUIDEmpresa);
-            this.Controls.Add(this.btnCancelar);
-            this.Controls.Add(this.btnAceptar);
             this.Controls.Add(this.dateRangeFilter);
             this.Margin = new System.Windows.Forms.Padding(4);
             this.Name = "frmPayrolls";
