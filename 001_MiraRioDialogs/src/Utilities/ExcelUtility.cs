@@ -10,20 +10,19 @@ namespace MiraRio.Dialogs.Utilities
     /// Writes a query's result into the dialog's sheet from its active cell, as frmBankDocuments writes its own:
     /// PrintColumns switches Excel's screen updating, status bar, calculation and events off, clears the block
     /// that an earlier result left under the cell (as wide as the new columns) and writes the bold headers;
-    /// each Print writes its rows under the last ones; Finish switches Excel's settings back on.
+    /// each Print writes its rows under the last ones; Finish switches Excel's settings back on. The workbook that the
+    /// dialogs hand in is not needed: the sheet knows its Application.
     /// </summary>
     public class ExcelUtility : IExcelPrinter
     {
         private readonly Worksheet worksheet;
         private readonly Range f3Cell;
-        private readonly Workbook workbook;
         private int nextRow;
 
         public ExcelUtility(Worksheet worksheet, Range f3Cell, Workbook workbook)
         {
             this.worksheet = worksheet;
             this.f3Cell = f3Cell;
-            this.workbook = workbook;
         }
 
         public void PrintColumns(ICollection<string> columns, List<TagDomain> tags = null, int totalResult = 0)
