@@ -8,6 +8,12 @@ namespace MiraRio.Addin
             Globals.ThisAddIn = this;
             InternalStartup();
         }
+
+        protected override Microsoft.Office.Tools.Ribbon.IRibbonExtension[] CreateRibbonObjects()
+        {
+            Globals.Ribbons = new ThisRibbonCollection { Ribbon1 = new rbnBriteVex_ZALVARIA() };
+            return new Microsoft.Office.Tools.Ribbon.IRibbonExtension[] { Globals.Ribbons.Ribbon1 };
+        }
     }
 
     internal sealed partial class Globals
@@ -17,5 +23,16 @@ namespace MiraRio.Addin
         }
 
         internal static ThisAddIn ThisAddIn { get; set; }
+
+        internal static ThisRibbonCollection Ribbons { get; set; }
+
+        internal static Microsoft.Office.Tools.Excel.ApplicationFactory Factory { get; } = new Microsoft.Office.Tools.Excel.ApplicationFactory();
+    }
+
+    /// <summary>
+    /// The add-in's ribbons, each under its accessor (in the ribbon's designer file).
+    /// </summary>
+    internal sealed partial class ThisRibbonCollection
+    {
     }
 }

@@ -9,6 +9,12 @@ namespace MiraRio.Addin
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
+        public rbnBriteVex_ZALVARIA()
+            : base(Globals.Factory.GetRibbonFactory())
+        {
+            InitializeComponent();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
@@ -179,5 +185,23 @@ namespace MiraRio.Addin
         }
 
         #endregion
+
+        internal Microsoft.Office.Tools.Ribbon.RibbonTab tabCTi_ZALVARIA;
+        internal Microsoft.Office.Tools.Ribbon.RibbonGroup grpCFDI;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnGetDocuments;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnREP;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnNom;
+        internal Microsoft.Office.Tools.Ribbon.RibbonGroup grpDocumentos;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnContabilidad;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnBancos;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnComercial;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnNominas;
+        internal Microsoft.Office.Tools.Ribbon.RibbonGroup grpAyuda;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnAyuda;
+    }
+
+    partial class ThisRibbonCollection
+    {
+        internal rbnBriteVex_ZALVARIA Ribbon1 { get; set; }
     }
 }

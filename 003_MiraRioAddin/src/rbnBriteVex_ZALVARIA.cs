@@ -3,12 +3,17 @@ using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Tools.Ribbon;
 using MiraRio.Dialogs;
 using MiraRio.Core;
-using MiraRio.Schema.Framework.Schemas;
+using AddConnection = MiraRio.Schema.Framework.Schemas.AddConnection;
 
 namespace MiraRio.Addin
 {
     public partial class rbnBriteVex_ZALVARIA
     {
+        // The storage index of the active company is not in SQL (ProviderError), or no company has a current one.
+        private const string LuceneErrorMessage = "Las funciones de BriteVex® Hoja Electrónica del ADD solo estarán disponibles para ADD en base de datos SQL.";
+        private const string LuceneCaptionMessage = "Empresa activa.";
+        private const string NuevoADDError = "No se cuenta con un ADD activo en la última versión.";
+
         #region Events
         private void btnGetDocuments_Click(object sender, RibbonControlEventArgs e)
         {

@@ -18,14 +18,14 @@ create table admAgentes (CIDAGENTE integer primary key, CCODIGOAGENTE text colla
 insert into admAgentes values (1, 'A01'), (2, 'A02');
 
 create table admDocumentos (CIDDOCUMENTO integer primary key, CIDDOCUMENTODE integer, CIDCONCEPTODOCUMENTO integer, CSERIEDOCUMENTO text collate nocase,
-  CFOLIO real, CFECHA text, CIDCLIENTEPROVEEDOR integer, CIDAGENTE integer, CNATURALEZA integer, CGUIDDOCUMENTO text collate nocase);
+  CFOLIO real, CFECHA text, CIDCLIENTEPROVEEDOR integer, CIDAGENTE integer, CNATURALEZA integer, CGUIDDOCUMENTO text collate nocase, CIMPUESTO1 real, CIMPUESTO2 real, CIMPUESTO3 real);
 insert into admDocumentos values
-  (1, 4, 1, 'F', 101, '2024-03-05 00:00:00', 1, 1, 0, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61'),
-  (2, 4, 1, 'F', 102, '2024-03-08 00:00:00', 1, 2, 0, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C62'),
-  (3, 7, 4, 'NC', 15, '2024-03-10 00:00:00', 1, 1, 1, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C63'),
-  (4, 9, 5, 'P', 20, '2024-03-20 00:00:00', 1, 0, 1, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C64'),
-  (5, 4, 2, 'F', 103, '2024-04-02 00:00:00', 2, 1, 0, ''),
-  (6, 2, 6, 'PE', 7, '2024-04-03 00:00:00', 2, 2, 2, '');
+  (1, 4, 1, 'F', 101, '2024-03-05 00:00:00', 1, 1, 0, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61', 4080, 0, 0),
+  (2, 4, 1, 'F', 102, '2024-03-08 00:00:00', 1, 2, 0, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C62', 1280, 0, 800),
+  (3, 7, 4, 'NC', 15, '2024-03-10 00:00:00', 1, 1, 1, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C63', 80, 0, 0),
+  (4, 9, 5, 'P', 20, '2024-03-20 00:00:00', 1, 0, 1, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C64', 0, 0, 0),
+  (5, 4, 2, 'F', 103, '2024-04-02 00:00:00', 2, 1, 0, '', 160, 0, 0),
+  (6, 2, 6, 'PE', 7, '2024-04-03 00:00:00', 2, 2, 2, '', 0, 0, 0);
 
 create table admFoliosDigitales (CIDDOCUMENTO integer, CUUID text collate nocase);
 insert into admFoliosDigitales values (1, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61'), (2, '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C62'),

@@ -1,6 +1,6 @@
 -- Sample database of the payroll system (SQL Server stand-in): company nmMiraRio, the storage's empresa1.
--- Only the tables and columns that PayrollConnector's queries name, with their keys; Empresa holds the company
--- data that TSdkHojaElectronica.DatoEmpresa reads.
+-- Only the tables and columns that PayrollConnector's queries and the receipts of frmPayrollReceipts name, with their
+-- keys; Empresa holds the company data that TSdkHojaElectronica.DatoEmpresa reads.
 create table Empresa (guiddsl text, rfc text, nombrecorto text);
 insert into Empresa values ('3f2b8c1e-7a4d-4e2b-9c61-5d8e0f1a2b3c', 'CMR180512KT3', 'MIRARIO');
 
@@ -15,3 +15,11 @@ insert into nom10003 values (1, 'Ventas'), (2, 'Almacén'), (3, 'Administración
 
 create table nom10035 (idregistropatronal integer primary key, cregistroimss text);
 insert into nom10035 values (1, 'B5510768108'), (2, '00000000000');
+
+create table nomRecibos (idrecibo integer primary key, idempleado integer, idtipoperiodo integer, numeroperiodo integer, fechapago text,
+  iddepartamento integer, idregistropatronal integer, totalpercepciones real, totaldeducciones real, estatus text, uuid text collate nocase);
+insert into nomRecibos values
+  (1, 1, 3, 5, '2024-03-15 00:00:00', 1, 1, 8100, 1030.8, '3', '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C65'),
+  (2, 2, 3, 6, '2024-03-31 00:00:00', 2, 1, 5000, 450.3, '3', '5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C66'),
+  (3, 3, 1, 11, '2024-03-15 00:00:00', 3, 1, 2500, 150, '1', ''),
+  (4, 1, 3, 7, '2024-04-15 00:00:00', 1, 1, 8100, 1030.8, '0', '');
