@@ -96,6 +96,7 @@ namespace ExcelHost
                 case "select": Application.ActiveCell = Sheet.Range[arg]; break;
                 case "print": Print(arg == "" ? Application.ActiveCell : Sheet.Range[arg]); break;
                 case "press": Press(arg); break;
+                case "close": Application.Workbooks.Close(); break;
                 case "help": Help(); break;
                 case "quit": case "exit": return false;
                 default: output.WriteLine("unknown command (help lists them)"); break;
@@ -211,6 +212,7 @@ A1 = =Name(""text"", 3, B2, , TRUE)   a formula: calculated at once with A1 as t
 select A1                        make A1 the active cell
 print A1 | print A1:C3 | print   print a cell or a range (tab-separated rows), or the active cell
 press NAME                       press a ribbon button by its name or label
+close                            close the workbook (then no sheet is active)
 help | quit");
             output.WriteLine("functions: " + string.Join(", ", ExcelRegistration.Functions.Keys.OrderBy(k => k)));
             foreach (var (b, shown) in Buttons())

@@ -55,6 +55,15 @@ namespace Microsoft.Office.Interop.Excel
             return book;
         }
 
+        /// <summary>Closes the active workbook; with none left, no workbook, sheet or cell is active, as in Excel.</summary>
+        internal void Close()
+        {
+            list.Remove(app.ActiveWorkbook);
+            app.ActiveWorkbook = list.LastOrDefault();
+            app.ActiveSheet = app.ActiveWorkbook?.Worksheets[0];
+            app.ActiveCell = app.ActiveWorkbook?.Worksheets[0].Range["A1"];
+        }
+
         public IEnumerator<Workbook> GetEnumerator() => list.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

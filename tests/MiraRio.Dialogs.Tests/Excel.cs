@@ -101,6 +101,37 @@ namespace MiraRio.Dialogs.Tests
             return captions;
         }
 
+        /// <summary>
+        /// Presses a ribbon button on the host. Gives the caption of each window that opens: the dialog of the button's
+        /// handler, filled (once it is shown) and accepted (or closed when there is no fill), and each message box,
+        /// closed (and then the dialog too).
+        /// </summary>
+        public List<string> Press(string button, Action<Form> fill = null)
+        {
+            var captions = new List<string>();
+            bool done = false;
+            var watcher = new Thread(() =>
+            {
+                var seen = new HashSet<Form>();
+                while (!done)
+                {
+                    Thread.Sleep(300);
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated && f.Visible && seen.Add(f)).ToList())
+                    {
+                        captions.Add(form.Text);
+                        bool box = form.GetType().Name == "MessageBoxForm";
+                        form.Invoke((Action)(() => { if (box || fill == null) form.Close(); else { fill(form); Find<Button>(form, "btnAceptar").PerformClick(); } }));
+                        foreach (var dialog in seen.Where(f => box && f != form && f.Visible))
+                            try { dialog.BeginInvoke((Action)dialog.Close); } catch (InvalidOperationException) { }
+                    }
+                }
+            });
+            watcher.Start();
+            try { Host.Execute("press " + button); }
+            finally { done = true; watcher.Join(); }
+            return captions;
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).First();
 
         public void Dispose()
