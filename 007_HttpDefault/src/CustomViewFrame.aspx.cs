@@ -25,7 +25,7 @@ namespace HttpDefault
         public struct CustomViewFrameData
         {
             public string description;
-            public MetadataDocumentRefApplicationType refApplicationType;
+            public DSLCommon.MetadataDocumentRefApplicationType refApplicationType;
             public DSLCommon.Add.ViewType viewType;
             public DSLCommon.Add.PreFilter preFilter;
             public DSLCommon.Add.EnableRemoveAsoc enableRemoveAsoc;
@@ -69,9 +69,9 @@ namespace HttpDefault
                     dataOfCustomViewFrame.description = Request["description"] == null ? "" : Request["description"];
                     dataOfCustomViewFrame.guidReference = Request["guidReference"] == null ? "" : Request["guidReference"];
 
-                    if (Enum.IsDefined(typeof(MetadataDocumentRefApplicationType), iRefApplicationType))
+                    if (Enum.IsDefined(typeof(DSLCommon.MetadataDocumentRefApplicationType), iRefApplicationType))
                     {
-                        dataOfCustomViewFrame.refApplicationType = (MetadataDocumentRefApplicationType)iRefApplicationType;
+                        dataOfCustomViewFrame.refApplicationType = (DSLCommon.MetadataDocumentRefApplicationType)iRefApplicationType;
                     }
 
                     dataOfCustomViewFrame.namedRefApplicationType = (string)GetGlobalResourceObject("SiteResource", dataOfCustomViewFrame.refApplicationType.ToString());
@@ -328,19 +328,19 @@ namespace HttpDefault
 
         private bool getEnableDesAsoc()
         {
-            if (dataOfCustomViewFrame.refApplicationType == MetadataDocumentRefApplicationType.Contabilidad && ((int)dataOfCustomViewFrame.enableRemoveAsoc & 1) == 1)
+            if (dataOfCustomViewFrame.refApplicationType == DSLCommon.MetadataDocumentRefApplicationType.Contabilidad && ((int)dataOfCustomViewFrame.enableRemoveAsoc & 1) == 1)
             {
                 return false;
             }
-            if (dataOfCustomViewFrame.refApplicationType == MetadataDocumentRefApplicationType.Banco && ((int)dataOfCustomViewFrame.enableRemoveAsoc & 2) == 2)
+            if (dataOfCustomViewFrame.refApplicationType == DSLCommon.MetadataDocumentRefApplicationType.Banco && ((int)dataOfCustomViewFrame.enableRemoveAsoc & 2) == 2)
             {
                 return false;
             }
-            if (dataOfCustomViewFrame.refApplicationType == MetadataDocumentRefApplicationType.Viatico && ((int)dataOfCustomViewFrame.enableRemoveAsoc & 4) == 4)
+            if (dataOfCustomViewFrame.refApplicationType == DSLCommon.MetadataDocumentRefApplicationType.Viatico && ((int)dataOfCustomViewFrame.enableRemoveAsoc & 4) == 4)
             {
                 return false;
             }
-            if (dataOfCustomViewFrame.refApplicationType == MetadataDocumentRefApplicationType.Comercial && ((int)dataOfCustomViewFrame.enableRemoveAsoc & 8) == 8)
+            if (dataOfCustomViewFrame.refApplicationType == DSLCommon.MetadataDocumentRefApplicationType.Comercial && ((int)dataOfCustomViewFrame.enableRemoveAsoc & 8) == 8)
             {
                 return false;
             }
@@ -359,17 +359,17 @@ namespace HttpDefault
                 if (sm != null && sm.SelectedRows.Count > 0)
                 {
                     List<string> lSelectedArr = new List<string>();
-                    MetadataAppType _MetadataAppType;
+                    DSLCommon.MetadataAppType _MetadataAppType;
                     foreach (Ext.Net.SelectedRow row in sm.SelectedRows)
                     {
                         lSelectedArr.Add(row.RecordID);
                     }
 
-                    _MetadataAppType = MetadataAppType.Unknown;
+                    _MetadataAppType = DSLCommon.MetadataAppType.Unknown;
 
-                    if (Enum.IsDefined(typeof(MetadataAppType), type))
+                    if (Enum.IsDefined(typeof(DSLCommon.MetadataAppType), type))
                     {
-                        _MetadataAppType = (MetadataAppType)type;
+                        _MetadataAppType = (DSLCommon.MetadataAppType)type;
                     }
 
                     Window_ReferenceApp.SetDetails(lSelectedArr, _MetadataAppType);

@@ -573,11 +573,11 @@ namespace HttpDefault
                         selectedList.Add(row.RecordID);
                     }
 
-                    MetadataAppType itype = MetadataAppType.Invoice;
+                    DSLCommon.MetadataAppType itype = DSLCommon.MetadataAppType.Invoice;
 
-                    if (Enum.IsDefined(typeof(MetadataAppType), type))
+                    if (Enum.IsDefined(typeof(DSLCommon.MetadataAppType), type))
                     {
-                        itype = (MetadataAppType)type;
+                        itype = (DSLCommon.MetadataAppType)type;
                     }
 
                     this.Window_ReferenceApp.SetDetails(selectedList, itype);
@@ -655,7 +655,7 @@ namespace HttpDefault
                     Ext.Net.RowSelectionModel selectedRetRecivedModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
                     if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count == 1)
                     {
-                        WindowAssociate_Recived.SetDetails(MetadataDocumentRefApplicationType.Received, GetViewTypeAssociate(active.ViewType), GetPrefilterAssociate(active.ViewType), DEFAULT_VALUE_ASOC_DESCRIPT + " " + DateTime.Now.ToShortDateString(), selectedRetRecivedModel.SelectedRows.First().RecordID);
+                        WindowAssociate_Recived.SetDetails(DSLCommon.MetadataDocumentRefApplicationType.Received, GetViewTypeAssociate(active.ViewType), GetPrefilterAssociate(active.ViewType), DEFAULT_VALUE_ASOC_DESCRIPT + " " + DateTime.Now.ToShortDateString(), selectedRetRecivedModel.SelectedRows.First().RecordID);
                     }
                     else if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count > 1)
                     {

@@ -17,13 +17,7 @@ using HttpDefault.App_Code;
 using SaciReferences.SessionsServices;
 
 
-using SaciEntities.FiscallService;
-using DSLCommon.Entities;
 using SaciReferences.DeliveryServices;
-using SaciReferences.SecuritiesServices;
-using SaciReferences.DigitalStorageEngineServices;
-using SaciEntities.ServicesWebApp;
-using SaciReferences.ServicesWebApp;
 using UtilsExtensions;
 
 

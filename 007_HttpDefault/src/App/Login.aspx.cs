@@ -1,7 +1,6 @@
 using HttpDefault.App_Code;
 using SaciEntities.Sessions.Etc;
 using SaciReferences.ConfigurationServices;
-using SaciReferences.LogService;
 using SaciReferences.SecurityService;
 using SaciReferences.SessionsServices;
 using System;

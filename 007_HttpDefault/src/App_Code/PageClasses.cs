@@ -12,8 +12,6 @@ using DSLCommon;
 using SaciReferences.SecurityService;
 using SaciReferences.DigitalStorageServices;
 using SaciReferences.DeliveryServices;
-using DSLCommon.Parameters;
-using DSLCommon.Contpaq.Exceptions;
 using SaciReferences.FiscalServices;
 using Newtonsoft.Json;
 using System.Linq;
@@ -310,7 +308,7 @@ namespace HttpDefault.App_Code
             return range;
         }
 
-        public static string GetFilterDates(DateTime dt1, DateTime dt2)
+        public static string GetFilterDates(this DateTime dt1, DateTime dt2)
         {
             return GetFilterDates(dt1, dt2, "fecha");
         }
@@ -323,7 +321,7 @@ namespace HttpDefault.App_Code
             return " \"" + strFilter + ":[" + date1.Ticks.ToString() + " TO " + date2.Ticks.ToString() + "]\" ";
         }
 
-        public static string GetFilters(string filtersJSON, string currentFilter)
+        public static string GetFilters(this string filtersJSON, string currentFilter)
         {
             string filters = "";
             List<Filters> search = new List<Filters>();

@@ -1,6 +1,5 @@
 using System.Web;
 using DSLCommon;
-using DSLCommon.Parameters;
 
 namespace HttpDefault.App_Code
 {

@@ -74,6 +74,13 @@ namespace Saci.Store
 
         public Company Find(Guid company) => Companies().FirstOrDefault(x => x.Guid == company);
 
+        /// <summary>Sets the ADD version of a company index (its line of companies.txt), as a conversion of the index does.</summary>
+        public void SetAddVersion(Guid company, string version)
+        {
+            var file = Path.Combine(DataFolder, "companies.txt");
+            File.WriteAllLines(file, File.ReadAllLines(file).Select(l => l.StartsWith(company + "|", StringComparison.OrdinalIgnoreCase) ? string.Join("|", l.Split('|').Take(6).Concat(new[] { version })) : l));
+        }
+
         /// <summary>The tag catalogue of a document kind ("Factura", "Pago" or "Nomina") from tags.txt.</summary>
         public List<Tag> Tags(string document)
         {

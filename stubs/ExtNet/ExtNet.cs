@@ -1,0 +1,18 @@
+// Stand-in for the Ext.NET 1.x control library (Ext.Net): the JSON helper, handing on to Newtonsoft.Json, and the
+// grid type that the site's session state holds.
+using Newtonsoft.Json;
+
+namespace Ext.Net
+{
+    public static class JSON
+    {
+        public static string Serialize(object obj) => JsonConvert.SerializeObject(obj);
+
+        public static T Deserialize<T>(string json) => JsonConvert.DeserializeObject<T>(json);
+    }
+
+    /// <summary>A grid of records (a plain server control shell for now).</summary>
+    public class GridPanel : System.Web.UI.WebControls.WebControl
+    {
+    }
+}
