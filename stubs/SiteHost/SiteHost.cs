@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
@@ -35,10 +36,28 @@ public class SiteHost : MarshalByRefObject
         new Thread(() => { while (true) { var c = listener.GetContext(); ThreadPool.QueueUserWorkItem(_ => HttpRuntime.ProcessRequest(new Request(c))); } }).Start();
     }
 
+    /// <summary>One request: the path is split into the file (up to the first .aspx, .ashx, .asmx or .axd) and the path
+    /// info after it; a folder stands for its Default.aspx.</summary>
     class Request : SimpleWorkerRequest
     {
+        static readonly Regex Page = new Regex(@"^(.*?\.(aspx|ashx|asmx|axd))(/.*)?$", RegexOptions.IgnoreCase);
         readonly HttpListenerContext c;
-        public Request(HttpListenerContext c) : base(Uri.UnescapeDataString(c.Request.Url.AbsolutePath).TrimStart('/'), c.Request.Url.Query.TrimStart('?'), null) { this.c = c; }
+        readonly string path, file, info;
+
+        public Request(HttpListenerContext c) : base("", c.Request.Url.Query.TrimStart('?'), null)
+        {
+            this.c = c;
+            path = Uri.UnescapeDataString(c.Request.Url.AbsolutePath);
+            var m = Page.Match(path);
+            file = m.Success ? m.Groups[1].Value : path;
+            info = m.Success ? m.Groups[3].Value : "";
+            if (file.EndsWith("/") && File.Exists(HttpRuntime.AppDomainAppPath + file.TrimStart('/') + "Default.aspx")) path = file += "Default.aspx";
+        }
+
+        public override string GetUriPath() => path;
+        public override string GetFilePath() => file;
+        public override string GetPathInfo() => info;
+        public override string GetFilePathTranslated() => HttpRuntime.AppDomainAppPath + file.TrimStart('/');
         public override string GetHttpVerbName() => c.Request.HttpMethod;
         public override string GetRawUrl() => c.Request.RawUrl;
         public override string GetHttpVersion() => "HTTP/" + c.Request.ProtocolVersion;
