@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.Remoting;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
@@ -19,21 +20,33 @@ public class SiteHost : MarshalByRefObject
         // ASP.NET creates the host in the site's own domain, which loads assemblies from the site's bin folder.
         Directory.CreateDirectory(root + "bin");
         File.Copy(typeof(SiteHost).Assembly.Location, root + "bin/SiteHost.exe", true);
-        var host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", root);
         var prefix = "http://" + Arg("--address", "127.0.0.1") + ":" + Arg("--port", "8080") + "/";
-        host.Listen(prefix);
         Console.WriteLine("Listening on " + prefix + ", root " + root);
-        Thread.Sleep(Timeout.Infinite);
+        while (true)
+        {
+            // ASP.NET unloads the site's domain when its bin or settings change; the site then starts again.
+            try { ((SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", root)).Listen(prefix); }
+            catch (ThreadAbortException) { Thread.ResetAbort(); }
+            catch (Exception ex) when (ex is AppDomainUnloadedException || ex is RemotingException) { }
+        }
     }
 
     public override object InitializeLifetimeService() => null;
 
+    /// <summary>Answers requests until the site's domain is unloaded.</summary>
     public void Listen(string prefix)
     {
         var listener = new HttpListener();
         listener.Prefixes.Add(prefix);
         listener.Start();
-        new Thread(() => { while (true) { var c = listener.GetContext(); ThreadPool.QueueUserWorkItem(_ => HttpRuntime.ProcessRequest(new Request(c))); } }).Start();
+        AppDomain.CurrentDomain.DomainUnload += (s, e) => listener.Close();
+        while (listener.IsListening)
+        {
+            HttpListenerContext c;
+            try { c = listener.GetContext(); }
+            catch (Exception ex) when (ex is HttpListenerException || ex is ObjectDisposedException || ex is InvalidOperationException) { break; }
+            ThreadPool.QueueUserWorkItem(_ => HttpRuntime.ProcessRequest(new Request(c)));
+        }
     }
 
     /// <summary>One request: the path is split into the file (up to the first .aspx, .ashx, .asmx or .axd) and the path

@@ -17,8 +17,8 @@ namespace HttpDefault.Add
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!HttpDefault.App_Code.Security.ValidLogin()) Response.Redirect(this.Page.ResolveUrl("~/customError.aspx?message=Session Invalida&title=Error de Sesion :("));
-            if (!HttpDefault.App_Code.Security.ValidCompany()) Response.Redirect(this.Page.ResolveUrl("~/customError.aspx?message=Session Invalida&title=Error de Sesion :("));
+            if (!HttpDefault.App_Code.Security.ValidLogin()) Response.Redirect(this.Page.ResolveUrl("~/customError.aspx?message=Session Invalida&title=Error de Sesion %3A("));
+            if (!HttpDefault.App_Code.Security.ValidCompany()) Response.Redirect(this.Page.ResolveUrl("~/customError.aspx?message=Session Invalida&title=Error de Sesion %3A("));
             guidDocument = Request["guidDocument"];
         }
 
