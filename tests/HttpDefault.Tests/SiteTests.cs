@@ -19,6 +19,12 @@ namespace HttpDefault.Tests
 
         static JToken Result(JToken d) => JObject.Parse((string)d)["Result"];
 
+        /// <summary>Waits for the upload queue to end, as the page's progress bar does.</summary>
+        static void Wait(HttpClient c, string queue)
+        {
+            for (var i = 0; i < 100 && (int)Result(Site.Call(c, "FileUploadProgress", new { guidQueue = queue }))["Percentage"] < 100; i++) Thread.Sleep(200);
+        }
+
         [Fact]
         public void Sign_in_with_a_wrong_password_then_in_and_out()
         {
@@ -37,7 +43,7 @@ namespace HttpDefault.Tests
             var page = Site.PostBack(c, "/App/AddUpload.aspx", "btnCargarIE", new[] { ("Referencia", "REF-1"), ("Observaciones", "papel"), ("Responsable", "Laura"), ("Proceso", "Gastos") },
                 ("archivos", Env.Cfdi("A-778.xml")), ("archivos_1", Env.Cfdi("T-1.xml")));
             var queue = (string)JObject.Parse(Regex.Match(page, "fnPreCallProgress\\('(.*?)'\\)").Groups[1].Value)["Result"];
-            for (var i = 0; i < 50 && (int)Result(Site.Call(c, "FileUploadProgress", new { guidQueue = queue }))["Percentage"] < 100; i++) Thread.Sleep(200);
+            Wait(c, queue);
             Assert.Equal("Carga terminada: 1 de 2 documentos almacenados.", (string)Result(Site.Call(c, "FileUploadOut", new { guidQue = queue })));
             var results = Result(Site.Call(c, "GetResponseMessageQueue", new { guidQueue = queue }));
             Assert.Equal("8d2a6f10-4b7c-4e1d-a3b5-c7d9e1f20378", (string)results[0]["UUID"]);
@@ -63,7 +69,7 @@ namespace HttpDefault.Tests
             form.Add(new ByteArrayContent(File.ReadAllBytes(Env.Cfdi("F-102.xml"))), "f1", "F-102.xml");
             form.Add(new ByteArrayContent(File.ReadAllBytes(Env.Cfdi("A-778.xml"))), "f2", "A-778.xml");
             var queue = (string)JObject.Parse(Site.Post(c, "/App/FileHandler.2.ashx", form).Item2)["Result"];
-            Thread.Sleep(1500);
+            Wait(c, queue);
             var results = Result(Site.Call(c, "GetResponseMessageQueue", new { guidQueue = queue }));
             Assert.Equal("5b1e4c7a-2d3f-4a8b-9c0d-1e2f3a4b5c62", (string)results[0]["UUID"]);
             Assert.Contains("RFC emisor DSO170822HM5", (string)results[1]["Result"]);
