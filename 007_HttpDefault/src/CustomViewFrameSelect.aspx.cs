@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using System.Threading;
 using System.Text;
 using System.Runtime.Serialization.Json;
-using HttpDefault.Common;
 using System.Web;
 using HttpDefault.App_Code;
 using System.Linq;

@@ -11,8 +11,8 @@ namespace Ext.Net
         public static T Deserialize<T>(string json) => JsonConvert.DeserializeObject<T>(json);
     }
 
-    /// <summary>A grid of records (a plain server control shell for now).</summary>
-    public class GridPanel : System.Web.UI.WebControls.WebControl
+    /// <summary>A grid of records (Controls.cs).</summary>
+    public partial class GridPanel : GridPanelBase
     {
     }
 }

@@ -13,7 +13,6 @@ using SaciEntities.Sessions.Etc;
 using SaciReferencesDigitalStorage;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using HttpDefault.Com;
 using System.Web.Services;
 using System.Web.Script.Serialization;
 

@@ -14,7 +14,7 @@ namespace HttpDefault.App
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            string urlFormat = "../Add/CustomViewFrameSelect.aspx?refApplicationType={0}&viewType={1}&preFilter={2}&description={3}&guidReference={4}&enableRemoveAsoc={5}&enableTabs={6}&f1={7}&f2={8}&f3={9}&f4={10}&f5={11}&f6={12}&f7={13}";
+            string urlFormat = "../CustomViewFrameSelect.aspx?refApplicationType={0}&viewType={1}&preFilter={2}&description={3}&guidReference={4}&enableRemoveAsoc={5}&enableTabs={6}&f1={7}&f2={8}&f3={9}&f4={10}&f5={11}&f6={12}&f7={13}";
             string refApplicationType = Request["refApplicationType"] ?? "";
             string viewType = Request["viewType"] ?? "";
             string preFilter = Request["preFilter"] ?? "";

@@ -74,7 +74,7 @@ namespace SaciReferences.DeliveryServices
         public Atachment[] Atachments { get; set; }
     }
 
-    public class DeliveryClient
+    public partial class DeliveryClient
     {
         static string ConfigFile => Backend.PathOf("mailconfig.json");
 

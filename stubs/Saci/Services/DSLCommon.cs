@@ -15,7 +15,7 @@ namespace DSLCommon
     /// <summary>The kinds of file an upload accepts, by extension.</summary>
     public enum DocumentType { XML }
 
-    public enum MetadataAppType { Invoice, Unknown, Referencia, NoPaymentReason, Procesos, UsuarioResponsable }
+    public enum MetadataAppType { Invoice, Unknown, Referencia, NoPaymentReason, Procesos, UsuarioResponsable, Observaciones }
 
     public enum MetadataDocumentRefApplicationType { Received, Contabilidad, Banco, Viatico, Comercial, CFDI_R, Expediente, Proceso, Responsable, Recibidos, Operations }
 

@@ -14,7 +14,7 @@ namespace SaciReferences.DigitalStorageServices
 {
     public enum SortFieldType { String, Numeric, NotMapped, folios }
 
-    public enum MetadataAppType { Invoice, Unknown, Referencia, NoPaymentReason, Procesos, UsuarioResponsable }
+    public enum MetadataAppType { Invoice, Unknown, Referencia, NoPaymentReason, Procesos, UsuarioResponsable, Observaciones }
 
     public class MemberTag { public string text { get; set; } }
 
@@ -55,7 +55,7 @@ namespace SaciReferences.DigitalStorageServices
         public HeadersPublicCert[] HeadersPublicCert { get; set; }
     }
 
-    public class DigitalStorageClient
+    public partial class DigitalStorageClient
     {
         static string reindexStatus = "Sin reindexar";
 
