@@ -14,7 +14,7 @@ var Ext = {
     el: function (id) { return typeof id === 'string' ? document.getElementById(id) : id; },
     all: function (el, sel) { return Array.prototype.slice.call(el.querySelectorAll(sel)); },
 
-    /// Posts a request with the page's form, one at a time; resolves with its result once the answer is applied.
+    /// Posts a request with the page's form, one at a time; resolves with its result once the answer is applied (not on an error).
     post: function (arg) {
         var run = function () {
             var data = new FormData(document.forms[0]);
@@ -26,7 +26,9 @@ var Ext = {
                 return Ext.apply(j, arg);
             });
         };
-        return (Ext.queue = Ext.queue.then(run, run));
+        var answer = Ext.queue.then(run, run);
+        Ext.queue = answer.catch(function () { });
+        return answer.catch(function () { return new Promise(function () { }); });
     },
 
     apply: function (j, arg) {

@@ -41,8 +41,10 @@ namespace DSLCommon.Add
 
     public enum PreFilter
     {
-        GridAlamacenados, GridOtros, PaymentComplements, AppStatus, TypeReferenceOmitComercial, TypeReferenceViatico, PaymentProject, Coi, Reference, Almancenados,
-        OnlyRecived, PaymentsPending, HideSelect, Asociados, AlmancenadosPreview, Referenciados, Payments, Recibidos, AlmacenadosValidado_Recibido, OtrosDocumentos
+        GridOtros, PaymentComplements, AppStatus, TypeReferenceOmitComercial, TypeReferenceViatico, PaymentProject, Coi, Reference, Almancenados,
+        OnlyRecived, PaymentsPending, HideSelect, Asociados, AlmancenadosPreview, Referenciados, Payments,
+        // The association window's names of the prefilters that its callers give under other names.
+        GridAlamacenados = OnlyRecived, AlmacenadosValidado_Recibido = OnlyRecived, Recibidos = Payments, OtrosDocumentos = GridOtros
     }
 }
 
