@@ -15,7 +15,7 @@ namespace DSLCommon
     /// <summary>The kinds of file an upload accepts, by extension.</summary>
     public enum DocumentType { XML }
 
-    public enum MetadataAppType { Invoice, Unknown, Referencia, NoPaymentReason, Procesos, UsuarioResponsable }
+    public enum MetadataAppType { Invoice, Unknown, Referencia, NoPaymentReason, Procesos, UsuarioResponsable, Observaciones }
 
     public enum MetadataDocumentRefApplicationType { Received, Contabilidad, Banco, Viatico, Comercial, CFDI_R, Expediente, Proceso, Responsable, Recibidos, Operations }
 
@@ -41,8 +41,10 @@ namespace DSLCommon.Add
 
     public enum PreFilter
     {
-        GridAlamacenados, GridOtros, PaymentComplements, AppStatus, TypeReferenceOmitComercial, TypeReferenceViatico, PaymentProject, Coi, Reference, Almancenados,
-        OnlyRecived, PaymentsPending, HideSelect, Asociados, AlmancenadosPreview, Referenciados, Payments, Recibidos, AlmacenadosValidado_Recibido, OtrosDocumentos
+        GridOtros, PaymentComplements, AppStatus, TypeReferenceOmitComercial, TypeReferenceViatico, PaymentProject, Coi, Reference, Almancenados,
+        OnlyRecived, PaymentsPending, HideSelect, Asociados, AlmancenadosPreview, Referenciados, Payments,
+        // The association window's names of the prefilters that its callers give under other names.
+        GridAlamacenados = OnlyRecived, AlmacenadosValidado_Recibido = OnlyRecived, Recibidos = Payments, OtrosDocumentos = GridOtros
     }
 }
 
