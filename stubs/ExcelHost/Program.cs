@@ -67,15 +67,12 @@ namespace ExcelHost
         }
 
         // Excel shows a COM add-in under the description it was registered with: here the assembly's
-        // [AssemblyDescription], else its [AssemblyTitle], else its name.
-        static string Description(Assembly a) => new[] {
-            a.GetCustomAttribute<AssemblyDescriptionAttribute>()?.Description,
-            a.GetCustomAttribute<AssemblyTitleAttribute>()?.Title, a.GetName().Name }.First(s => !string.IsNullOrEmpty(s));
+        // [AssemblyDescription], else its name.
+        static string Description(Assembly a) => a.GetCustomAttribute<AssemblyDescriptionAttribute>()?.Description ?? a.GetName().Name;
 
         public void Close()
         {
             foreach (var xll in xlls) xll.AutoClose();
-            foreach (var addIn in addIns) addIn.Stop();
         }
 
         /// <summary>Runs one typed command (see Help); false for quit.</summary>

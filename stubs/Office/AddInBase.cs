@@ -10,7 +10,6 @@ namespace Microsoft.Office.Tools
     {
         public Microsoft.Office.Interop.Excel.Application Application { get; internal set; }
         public event EventHandler Startup;
-        public event EventHandler Shutdown;
         internal IRibbonExtension[] Ribbons = new IRibbonExtension[0];
 
         protected virtual void Initialize() { }
@@ -30,8 +29,6 @@ namespace Microsoft.Office.Tools
             Startup?.Invoke(this, EventArgs.Empty);
             return RequestComAddInAutomationService();
         }
-
-        internal void Stop() => Shutdown?.Invoke(this, EventArgs.Empty);
     }
 }
 

@@ -1,7 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Excel (Excel's object model): an application with workbooks of worksheets
 // whose cells are held in memory. Only the members that the add-ins and stubs/ExcelHost use.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -35,18 +34,17 @@ namespace Microsoft.Office.Interop.Excel
         public XlCalculation Calculation { get; set; } = XlCalculation.xlCalculationAutomatic;
     }
 
-    public class Workbooks : IEnumerable<Workbook>
+    public class Workbooks
     {
         readonly Application app;
         readonly List<Workbook> list = new List<Workbook>();
         internal Workbooks(Application app) { this.app = app; }
-        public int Count => list.Count;
 
         /// <summary>A new workbook with one sheet; it, its sheet and the sheet's A1 become the active ones, as in Excel.</summary>
         public Workbook Add()
         {
-            var book = new Workbook { Name = "Book" + (list.Count + 1) };
-            var sheet = new Worksheet { Name = "Sheet1", Application = app };
+            var book = new Workbook();
+            var sheet = new Worksheet { Application = app };
             book.Worksheets.Add(sheet);
             list.Add(book);
             app.ActiveWorkbook = book;
@@ -63,14 +61,10 @@ namespace Microsoft.Office.Interop.Excel
             app.ActiveSheet = app.ActiveWorkbook?.Worksheets[0];
             app.ActiveCell = app.ActiveWorkbook?.Worksheets[0].Range["A1"];
         }
-
-        public IEnumerator<Workbook> GetEnumerator() => list.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Workbook
     {
-        public string Name { get; set; }
         public List<Worksheet> Worksheets { get; } = new List<Worksheet>();
     }
 
@@ -86,7 +80,6 @@ namespace Microsoft.Office.Interop.Excel
     {
         internal const int MaxRow = 1048576, MaxColumn = 16384;
         internal readonly Dictionary<(int, int), Cell> cells = new Dictionary<(int, int), Cell>();
-        public string Name { get; set; }
         public Application Application { get; internal set; }
         public Range Cells => new Range(this, 1, 1, MaxRow, MaxColumn);
 

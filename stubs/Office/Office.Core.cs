@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Microsoft.Office.Core
 {
-    public enum RibbonControlSize { RibbonControlSizeRegular, RibbonControlSizeLarge }
+    public enum RibbonControlSize { RibbonControlSizeLarge }
 
     /// <summary>A COM add-in loaded by the host: its description and the automation object that it hands out.</summary>
     public class COMAddIn
@@ -16,7 +16,6 @@ namespace Microsoft.Office.Core
     public class COMAddIns : IEnumerable
     {
         internal readonly List<COMAddIn> List = new List<COMAddIn>();
-        public int Count => List.Count;
         public IEnumerator GetEnumerator() => List.GetEnumerator();
     }
 }

@@ -9,7 +9,7 @@ using Microsoft.Office.Core;
 namespace Microsoft.Office.Tools.Ribbon
 {
     public interface IRibbonExtension { }
-    public enum RibbonControlIdType { Custom, Office }
+    public enum RibbonControlIdType { Office }
     public class RibbonControlId { public RibbonControlIdType ControlIdType { get; set; } }
     public class RibbonControlEventArgs : EventArgs { }
     public class RibbonUIEventArgs : EventArgs { }
