@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using ExcelHost;
 using Microsoft.Office.Interop.Excel;
-using Saci.Server;
+using MiraRio.Functions.Tests;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace MiraRio.Dialogs.Tests
 {
@@ -23,33 +18,9 @@ namespace MiraRio.Dialogs.Tests
     /// </summary>
     public sealed class Excel : IDisposable
     {
-        public readonly Host Host = new Host(TextWriter.Null);
-        readonly SaciHttpServer server;
-        readonly string settings = Path.Combine(Path.GetTempPath(), "mirario-dialogs-" + Guid.NewGuid().ToString("N"));
-
-        public Excel()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var bin = AppDomain.CurrentDomain.BaseDirectory;
-            var root = bin;
-            while (!Directory.Exists(Path.Combine(root, "stubs", "Saci", "data"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-            server = new SaciHttpServer(Path.Combine(root, "stubs", "Saci", "data"), port);
-            var key = Path.Combine(settings, "registry", "LocalMachine", "software", "computación en acción, sa cv", "lorlerel i almacen digital");
-            Directory.CreateDirectory(key);
-            File.WriteAllText(Path.Combine(key, "values.xml"), $"<values><value name=\"DIRECTORIOBASE\" type=\"string\">{settings}/ADD</value></values>");
-            // SaciServerEP tests the file by its name with backslashes and reads it by the path they give as a URI.
-            var config = Path.Combine(settings, "ADD", "ConfiguradorADD", "ConfigurationClient.config");
-            Directory.CreateDirectory(Path.GetDirectoryName(config));
-            File.WriteAllText(config, $"<configuration><SaciClient><SaciClientSection><add key=\"SaciEndPoint\" value=\"http://127.0.0.1:{port}/\"/></SaciClientSection></SaciClient></configuration>");
-            File.Copy(config, settings + "/ADD\\ConfiguradorADD\\ConfigurationClient.config");
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(settings, "registry"));
-            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("es-MX");
-            File.WriteAllText(Path.Combine(bin, "AddOpenCompanies.txt"), "3f2b8c1e-7a4d-4e2b-9c61-5d8e0f1a2b3c|CMR180512KT3|ctMiraRio|C:\\Compac\\Empresas\\ctMiraRio|SistemaContableComercial CONTABILIDAD BANCOS|SUPERVISOR\n");
-            Host.Load(Path.Combine(bin, "MiraRio.Addin.dll"));
-        }
+        // The add-in alone (AddIn, linked from the functions' tests); its settings: one line, ctMiraRio's accounting model.
+        readonly AddIn addIn = new AddIn("3f2b8c1e-7a4d-4e2b-9c61-5d8e0f1a2b3c|CMR180512KT3|ctMiraRio|C:\\Compac\\Empresas\\ctMiraRio|SistemaContableComercial CONTABILIDAD BANCOS|SUPERVISOR\n");
+        public Host Host => addIn.Host;
 
         public Worksheet Sheet => (Worksheet)Host.Application.ActiveSheet;
 
@@ -134,12 +105,7 @@ namespace MiraRio.Dialogs.Tests
 
         public static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).First();
 
-        public void Dispose()
-        {
-            Host.Close();
-            server.Dispose();
-            Directory.Delete(settings, true);
-        }
+        public void Dispose() => addIn.Dispose();
     }
 
     [CollectionDefinition("Excel")]

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using ExcelHost;
@@ -16,6 +17,7 @@ namespace MiraRio.Functions.Tests
     /// The add-in (003) and its worksheet functions (004) started by the Excel host as a user starts them, over the
     /// document storage stand-in on a free loopback port with the sample data; the core finds it through a Mono
     /// registry folder and a client config of the test's own. Dates and numbers in the culture the code expects (es-MX).
+    /// The dialogs' tests (which link this file) start the add-in alone, with open companies of their own.
     /// </summary>
     public sealed class AddIn : IDisposable
     {
@@ -34,7 +36,10 @@ namespace MiraRio.Functions.Tests
             return port;
         }
 
-        public AddIn()
+        public AddIn() : this(null, "MiraRio.Functions.dll") { }
+
+        /// <summary>Companies, when given, replace AddOpenCompanies.txt beside the add-in; the assemblies load after it.</summary>
+        internal AddIn(string companies, params string[] assemblies)
         {
             var root = AppDomain.CurrentDomain.BaseDirectory;
             while (!Directory.Exists(Path.Combine(root, "stubs", "Saci", "data"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
@@ -51,8 +56,8 @@ namespace MiraRio.Functions.Tests
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(settings, "registry"));
             CultureInfo.DefaultThreadCurrentCulture = Mexico;
             var bin = AppDomain.CurrentDomain.BaseDirectory;
-            Host.Load(Path.Combine(bin, "MiraRio.Addin.dll"));
-            Host.Load(Path.Combine(bin, "MiraRio.Functions.dll"));
+            if (companies != null) File.WriteAllText(Path.Combine(bin, "AddOpenCompanies.txt"), companies);
+            foreach (var assembly in assemblies.Prepend("MiraRio.Addin.dll")) Host.Load(Path.Combine(bin, assembly));
         }
 
         /// <summary>Enters the formula in A1 as a user types it and gives the value the cell shows.</summary>
@@ -70,7 +75,4 @@ namespace MiraRio.Functions.Tests
             Directory.Delete(settings, true);
         }
     }
-
-    [CollectionDefinition("AddIn")]
-    public class AddInCollection : ICollectionFixture<AddIn> { }
 }

@@ -149,4 +149,7 @@ namespace MiraRio.Functions.Tests
             }
         }
     }
+
+    [CollectionDefinition("AddIn")]
+    public class AddInCollection : ICollectionFixture<AddIn> { }
 }
