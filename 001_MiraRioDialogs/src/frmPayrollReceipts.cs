@@ -24,7 +24,6 @@ namespace MiraRio.Dialogs
     {
         public Worksheet F3Worksheet { get; set; }
         public Range F3Cell { get; set; }
-        public Workbook WorkBook { get; set; }
 
         private ExcelUtility excelUtility;
         private PayrollConnector connector;
@@ -79,7 +78,7 @@ namespace MiraRio.Dialogs
 
             documentFieldSelector.FillListViewSection("Campos Principales", "Recibo", Fields.Select(x => x.Tag));
 
-            excelUtility = new ExcelUtility(F3Worksheet, F3Cell, WorkBook);
+            excelUtility = new ExcelUtility(F3Worksheet, F3Cell, null);
         }
 
         private static void Fill(ComboBox comboBox, IEnumerable<ComboResult> items)

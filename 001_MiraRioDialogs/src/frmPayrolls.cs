@@ -18,7 +18,6 @@ namespace MiraRio.Dialogs
     {
         public Worksheet F3Worksheet { get; set; }
         public Range F3Cell { get; set; }
-        public Workbook WorkBook { get; set; }
 
         private ExcelUtility excelUtility;
 
@@ -41,7 +40,7 @@ namespace MiraRio.Dialogs
             documentFieldSelector.FillListViewSection("Documentos", "Documentos", TagDomainHelper.SetOrder(documents, 1), 1);
             documentFieldSelector.FillListViewSection("Movimientos", "Movimientos Nómina", TagDomainHelper.SetOrder(TagDomain.PayrollConceptFields, 2), 1);
 
-            excelUtility = new ExcelUtility(F3Worksheet, F3Cell, WorkBook);
+            excelUtility = new ExcelUtility(F3Worksheet, F3Cell, null);
         }
 
         private void btnAceptar_Click(object sender, EventArgs e)

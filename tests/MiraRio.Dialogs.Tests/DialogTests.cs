@@ -110,8 +110,8 @@ namespace MiraRio.Dialogs.Tests
                 Find<MaskedTextBox>(f, "mtbCuentaFinal").Text = "5101-00-000";
                 Choose(f, "Folio", "Cuenta");
             };
-            Assert.Equal(new[] { "Folio de póliza" }, excel.Open(new frmJournalAndMovements { WorkBook = excel.Host.Application.ActiveWorkbook }, f => { fill(f); Find<CheckBox>(f, "chkFolio").Checked = true; }));
-            Assert.Empty(excel.Open(new frmJournalAndMovements { WorkBook = excel.Host.Application.ActiveWorkbook }, fill));
+            Assert.Equal(new[] { "Folio de póliza" }, excel.Open(new frmJournalAndMovements(), f => { fill(f); Find<CheckBox>(f, "chkFolio").Checked = true; }));
+            Assert.Empty(excel.Open(new frmJournalAndMovements(), fill));
             Assert.Equal(new[] { "Folio|Cuenta", "2|4101-00-000" }, excel.Rows("K1", 2));
         }
     }

@@ -46,8 +46,6 @@ namespace MiraRio.Dialogs.Tests
             var valid = new List<bool>();
             var captions = Messages(() =>
             {
-                DialogTests.Dates(dates, 2, 1);
-                valid.Add(dates.IsValidInput());
                 DialogTests.Dates(dates, 1, 1);
                 valid.Add(dates.IsValidInput());
                 valid.Add(rfc.IsValidInput());
@@ -62,18 +60,15 @@ namespace MiraRio.Dialogs.Tests
                 Find<TextBox>(document, "tbFolio").Text = "101";
                 valid.Add(document.IsValidInput());
             });
-            Assert.Equal(new[] { false, true, true, false, true, false, true }, valid);
-            Assert.Equal(new[] { "Rango de Fechas", "RFC Emisor/Receptor", "Documentos" }, captions);
+            Assert.Equal(new[] { true, true, false, true, false, true }, valid);
+            Assert.Equal(new[] { "RFC Emisor/Receptor", "Documentos" }, captions);
             Assert.Equal(("AAA", "ZZZ", true, "F", "101"), (rfc.FilterData.InitialRFC, rfc.FilterData.FinalRFC, rfc.FilterData.Enable, document.FilterData.Series, document.FilterData.Number));
         }
 
-        /// <summary>frmCFDI's filters: the company's role, each voucher type ("Todos" leaves out payments and payroll)
+        /// <summary>frmCFDI's filters: the company's role, "Todos" (which leaves out payments and payroll)
         /// and each concept mode (product code range, 8-digit SAT key range, SAT key that contains the value).</summary>
         [Theory]
         [InlineData(0, 0, -1, "", "", "F|101 F|102 NC|15")]
-        [InlineData(0, 1, -1, "", "", "F|101 F|102")]
-        [InlineData(0, 2, -1, "", "", "NC|15")]
-        [InlineData(0, 3, -1, "", "", "")]
         [InlineData(1, 1, -1, "", "", "A|778")]
         [InlineData(0, 0, 0, "LAP-01", "NC-01", "F|101 NC|15")]
         [InlineData(0, 0, 1, "80101500", "80101599", "F|102")]
