@@ -91,10 +91,10 @@ namespace Saci.Server
         {
             var raw = context.Request.RawUrl;
             int status = 200;
-            string body, type = "application/json; charset=utf-8";
+            string body;
             try
             {
-                body = Route(raw, context.Request.Headers["token"] ?? context.Request.Headers["Authorization"], ref status, ref type);
+                body = Route(raw, context.Request.Headers["Authorization"], ref status);
             }
             catch (Exception ex)
             {
@@ -104,7 +104,7 @@ namespace Saci.Server
             Console.WriteLine(status + " " + raw);
             var bytes = new UTF8Encoding(false).GetBytes(body);
             context.Response.StatusCode = status;
-            context.Response.ContentType = type;
+            context.Response.ContentType = (status == 200 ? "application/json" : "text/plain") + "; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
@@ -112,7 +112,7 @@ namespace Saci.Server
 
         /// <summary>The answer to one GET; an unknown company gives an empty body (no data), an empty tag list or the
         /// environment's error shape, as the client reads them.</summary>
-        string Route(string raw, string token, ref int status, ref string type)
+        string Route(string raw, string token, ref int status)
         {
             var q = raw.IndexOf('?');
             var path = (q < 0 ? raw : raw.Substring(0, q)).Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
@@ -145,13 +145,7 @@ namespace Saci.Server
                 return store.DocumentTypes(company) is List<DocumentType> types ? JsonConvert.SerializeObject(types) : "";
             if (route == "documentos/tipos" && path.Length == 6)
                 return store.References(company, doc) is List<Reference> refs ? JsonConvert.SerializeObject(refs) : "";
-            if (route == "documentos/files" && path.Length == 6)
-            {
-                type = "application/xml; charset=utf-8";
-                return store.Find(company, doc)?.Path is string file ? File.ReadAllText(file) : "";
-            }
             status = 404;
-            type = "text/plain; charset=utf-8";
             return "HTTP Error 404.0 - Not Found";
         }
     }

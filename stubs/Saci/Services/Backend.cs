@@ -41,10 +41,10 @@ namespace Saci.Services
             }
         }
 
-        /// <summary>Where tags.txt and catalogos.txt are (SACI_CATALOGUE or appSettings SaciCatalogue); the data folder unless set.</summary>
+        /// <summary>Where tags.txt and catalogos.txt are (SACI_CATALOGUE); the data folder unless set.</summary>
         public static string CatalogueFolder
         {
-            get => catalogue ?? Environment.GetEnvironmentVariable("SACI_CATALOGUE") ?? ConfigurationManager.AppSettings["SaciCatalogue"];
+            get => catalogue ?? Environment.GetEnvironmentVariable("SACI_CATALOGUE");
             set { catalogue = value; store = null; }
         }
 
@@ -56,11 +56,8 @@ namespace Saci.Services
 
         public static string PathOf(string name) => Path.Combine(DataFolder, name);
 
-        static IEnumerable<string[]> Lines(string name, int fields) => File.ReadAllLines(PathOf(name)).Where(l => l.Trim() != "" && !l.StartsWith("#"))
-            .Select(l => l.Split(new[] { '|' }, fields));
-
         /// <summary>The lines of users.txt: name|password|admin flag (1 or 0).</summary>
-        public static List<string[]> Users() => Lines("users.txt", 3).ToList();
+        public static List<string[]> Users() => SaciStore.Lines(PathOf("users.txt"), 3);
 
         public static string NewSession(Session session)
         {
@@ -86,11 +83,11 @@ namespace Saci.Services
             lock (sessions) return values.TryGetValue(owner ?? "", out var v) ? v : values[owner ?? ""] = new Dictionary<string, string>();
         }
 
-        /// <summary>The session's ObSession (user, company...), or an exception when none was set.</summary>
-        public static ObSession ObSession(string guid)
+        /// <summary>The session's ObSession (user, company...) kept under key, or an exception when none was set.</summary>
+        public static ObSession ObSession(string guid, string key = "ObSession")
         {
             Session(guid);
-            return Values(guid).TryGetValue("ObSession", out var json) ? JsonConvert.DeserializeObject<ObSession>(json) : throw new Exception("La sesión no tiene valor ObSession.");
+            return Values(guid).TryGetValue(key, out var json) ? JsonConvert.DeserializeObject<ObSession>(json) : throw new Exception("La sesión no tiene valor " + key + ".");
         }
 
         /// <summary>The company index selected in the session.</summary>
@@ -105,7 +102,7 @@ namespace Saci.Services
         /// <summary>configuration.txt: app|section|key|locked (1 or 0)|description|value (the rest of the line).</summary>
         public static List<string[]> Config
         {
-            get { lock (sessions) return config ?? (config = Lines("configuration.txt", 6).ToList()); }
+            get { lock (sessions) return config ?? (config = SaciStore.Lines(PathOf("configuration.txt"), 6)); }
         }
 
         public static void WriteConfig()

@@ -39,7 +39,6 @@ namespace SaciEntities.Sessions.Etc
     {
         public string Rfc { get; set; }
         public string GuidDSL { get; set; }
-        public string GuidReference { get; set; }
     }
 
     /// <summary>What the site keeps of a session: its guid, user, selected company (name, RFC, index).</summary>
@@ -48,7 +47,6 @@ namespace SaciEntities.Sessions.Etc
         public string Guid { get; set; }
         public string User { get; set; }
         public string Company { get; set; }
-        public string Token { get; set; }
         public ControlTagSaci ControlTagSaci { get; set; }
     }
 }
@@ -106,11 +104,7 @@ namespace SaciReferences.SessionsServices
 
         public Session GetSession(Session session) => Backend.Session(session?.guid);
 
-        public ObSession GetValueObSession(Session session, string key)
-        {
-            Backend.Session(session?.guid);
-            return Backend.Values(session.guid).TryGetValue(key, out var json) ? JsonConvert.DeserializeObject<ObSession>(json) : throw new Exception("La sesión no tiene valor " + key + ".");
-        }
+        public ObSession GetValueObSession(Session session, string key) => Backend.ObSession(session?.guid, key);
 
         public void SetValueObSession(Session session, string key, ObSession value)
         {

@@ -106,6 +106,9 @@ namespace SaciReferences.DigitalStorageServices
         static void SaveRefs(Company company, Document d, IEnumerable<MetadataDocumentRef> refs) =>
             Backend.Store.SetFields(company.Guid, d.Uuid, new Dictionary<string, string> { { "appreferences", JsonConvert.SerializeObject(refs) } });
 
+        /// <summary>A reference's kind as the viewers name it.</summary>
+        static string Kind(MetadataDocumentRef r) => r.ApplicationType == MetadataDocumentRefApplicationType.Banco ? "Bancos" : r.ApplicationType.ToString();
+
         /// <summary>A document's row as the viewers' grids show it (rfc and razonsocial: the other party).</summary>
         internal static Dictionary<string, string> Row(Document d)
         {
@@ -113,20 +116,20 @@ namespace SaciReferences.DigitalStorageServices
             var pay = d.Of("p").FirstOrDefault();
             string P(string k) => pay != null && pay.F.TryGetValue(k, out var v) ? v : "";
             var received = F("type") == "Recibido";
-            var types = Refs(d).Select(r => r.ApplicationType == MetadataDocumentRefApplicationType.Banco ? "Bancos" : r.ApplicationType.ToString()).ToList();
+            var refs = Refs(d);
+            var types = refs.Select(Kind).ToList();
             var valid = F("validationresult");
             return new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
             {
                 ["guid"] = d.Uuid.ToString(), ["uuid"] = F("uuid"), ["fecha"] = F("fecha"), ["serie"] = F("serie"), ["folio"] = F("folio"), ["total"] = F("total"),
                 ["rfc"] = F(received ? "rfcemisor" : "rfcreceptor"), ["razonsocial"] = F(received ? "nombreemisor" : "nombrereceptor"),
                 ["referenceapp"] = F("referenceapp"), ["notesapp"] = F("notesapp"), ["responsable"] = F("userresponsibleapp"), ["proceso"] = F("processapp"),
-                ["appnopaymentstatus"] = F("nopaymentstatusapp"), ["estatusdoc"] = F("type"), ["tipo"] = F("tipocomprobantedesc"),
+                ["appnopaymentstatus"] = F("nopaymentstatusapp"), ["tipo"] = F("tipocomprobantedesc"),
                 ["chconta"] = types.Contains("Contabilidad") ? "Sí" : "No", ["chbancos"] = types.Contains("Bancos") ? "Sí" : "No", ["chcomer"] = types.Contains("Comercial") ? "Sí" : "No",
                 ["validstatus"] = valid == "" ? "" : valid.StartsWith("Documento válido") ? "Válido" : "Inválido",
                 ["numempleado"] = F("numempleado"), ["departamento"] = F("departamento"), ["fechapago"] = pay != null ? P("complementopagofechapago") : F("fechapago"),
                 ["numoperacion"] = P("numoperacionpago"), ["formapago"] = pay != null ? P("complementopagoformadepago") : F("formapago"), ["moneda"] = pay != null ? P("monedapago") : F("moneda"),
-                ["monto"] = P("montopago"), ["rfcemisorctaord"] = P("rfcemisorctaordpago"), ["ctaordenante"] = P("ctaordenantepago"), ["rfcemisorctaben"] = P("rfcemisorctabenpago"),
-                ["ctabeneficiario"] = P("ctabeneficiariopago"), ["references"] = Refs(d).Count.ToString()
+                ["monto"] = P("montopago"), ["references"] = refs.Count.ToString()
             };
         }
 
@@ -136,7 +139,6 @@ namespace SaciReferences.DigitalStorageServices
         {
             name = name.Trim().TrimEnd('#').ToLowerInvariant();
             if (name.StartsWith("nom ")) name = name.Substring(4);
-            var refs = Refs(d);
             switch (name)
             {
                 case "emisor rfc": return d.F["rfcemisor"];
@@ -148,8 +150,8 @@ namespace SaciReferences.DigitalStorageServices
                 case "observaciones": return d.F["notesapp"];
                 case "formadepagop": return d.Of("p").Count > 0 ? row["formapago"] : "";
                 case "estado validacion": return row["validstatus"] == "" ? "" : row["validstatus"] == "Válido" ? "OK" : "Error";
-                case "apptypereference": return string.Join("\n", refs.Select(r => r.ApplicationType == MetadataDocumentRefApplicationType.Banco ? "Bancos" : r.ApplicationType.ToString()));
-                case "documentreferences": case "documentreference": return string.Join("\n", refs.Select(r => r.Guid));
+                case "apptypereference": return string.Join("\n", Refs(d).Select(Kind));
+                case "documentreferences": case "documentreference": return string.Join("\n", Refs(d).Select(r => r.Guid));
                 case "timestamp": return File.GetLastWriteTime(d.Path).ToString("s", Inv);
                 case "archivo origen": return Path.GetFileName(d.Path);
             }
@@ -262,12 +264,11 @@ namespace SaciReferences.DigitalStorageServices
 
         public string GetMetadataApp(string guidSession, string guidDocument, MetadataAppType type) => Doc(Backend.Company(guidSession), guidDocument).F[FieldOf(type)];
 
-        /// <summary>The values of a field in the documents that meet the query, rows start to end.</summary>
+        /// <summary>The values of a field in the documents that meet the query, the most recent first, rows start to end.</summary>
         public IEnumerable<string> GetDocFieldsInPeriod(string guidSession, string field, string query, int start, int end)
         {
             var company = Backend.Company(guidSession);
-            var guids = new HashSet<string>(Search(guidSession, query, "fecha", true, SortFieldType.String).Select(r => r["guid"]));
-            return Backend.Store.Documents(company.Guid).Where(d => guids.Contains(d.Uuid.ToString())).Select(d => Field(d, Row(d), field))
+            return Search(guidSession, query, "fecha", true, SortFieldType.String).Select(r => Field(Doc(company, r["guid"]), r, field))
                 .Where(v => v != "").Distinct().Skip(start).Take(end - start).ToList();
         }
 

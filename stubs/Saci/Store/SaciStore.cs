@@ -61,7 +61,8 @@ namespace Saci.Store
             catalogue = Lines(Path.Combine(CatalogueFolder, "catalogos.txt"));
         }
 
-        static List<string[]> Lines(string file) => File.ReadAllLines(file).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split('|')).ToList();
+        /// <summary>The lines of a data file that are neither empty nor comments (#), split at '|' into at most fields parts.</summary>
+        public static List<string[]> Lines(string file, int fields = int.MaxValue) => File.ReadAllLines(file).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split(new[] { '|' }, fields)).ToList();
 
         /// <summary>Description of a code in a SAT catalogue (catalogos.txt), "" when not listed.</summary>
         public string Catalogue(string name, string code) => catalogue.FirstOrDefault(x => x[0] == name && x[1] == code)?[2] ?? "";
@@ -84,7 +85,7 @@ namespace Saci.Store
         /// <summary>The tag catalogue of a document kind ("Factura", "Pago" or "Nomina") from tags.txt.</summary>
         public List<Tag> Tags(string document)
         {
-            var letter = new Dictionary<string, string> { { "factura", "F" }, { "pago", "P" }, { "nomina", "N" }, { "nómina", "N" } };
+            var letter = new Dictionary<string, string> { { "factura", "F" }, { "pago", "P" }, { "nomina", "N" } };
             if (!letter.TryGetValue((document ?? "").ToLower(), out var l)) return new List<Tag>();
             int order = 0;
             return Lines(Path.Combine(CatalogueFolder, "tags.txt")).Select((x, i) => new { x, i }).Where(t => t.x[0].Contains(l)).Select(t => new Tag
