@@ -70,14 +70,14 @@ namespace Ext.Net
     public class FormPanel : Panel { }
     public class Viewport : Panel { }
     public class Toolbar : Panel { }
-    public class TableLayout : Panel { }
     public class CompositeField : Panel { }
-    public class ToolbarSpacer : Component { protected override string Tag => "span"; }
 
-    /// <summary>Controls of the library with nothing to show here (layout and key helpers).</summary>
-    public class ToolTip : Component { protected override void Render(HtmlTextWriter w) { } }
-    public class KeyMap : ToolTip { }
-    public class GridView : ToolTip { }
+    /// <summary>Controls that the pages' designer files declare and no markup holds.</summary>
+    public class ToolbarSpacer : Component { }
+    public class ToolTip : Component { }
+    public class KeyMap : Component { }
+    public class GridView : Component { }
+    public class TableLayout : Component { }
 
     public class Label : Component
     {
@@ -91,7 +91,7 @@ namespace Ext.Net
     /// object expression such as "{Name: Ext.val(#{txtName})}".</summary>
     public class Button : Component
     {
-        public event ComponentDirectEvent.DirectEventHandler DirectClick;
+        public event EventHandler<DirectEventArgs> DirectClick;
         public string ExtraParams { get; set; }
 
         protected override string Tag => "button";
@@ -112,7 +112,7 @@ namespace Ext.Net
         protected override string Tag => "details";
         protected override void RenderContents(HtmlTextWriter w)
         {
-            w.Write("<summary>" + Enc(Text == "" ? "Más" : Text) + "</summary>");
+            w.Write("<summary>" + Enc(Text) + "</summary>");
             RenderChildren(w);
         }
     }
@@ -182,8 +182,6 @@ namespace Ext.Net
         public virtual string Value { get; set; }
     }
 
-    public class ListItemCollection : List<ListItem> { }
-
     /// <summary>A combo: its choices are Items (in markup Choices="value:text|...") or the rows of the store StoreID
     /// (value, text); an editable combo also takes a typed value.</summary>
     public class ComboBox : Field
@@ -195,7 +193,7 @@ namespace Ext.Net
             public override string Value { get => combo.Text; set => combo.Value = value; }
         }
 
-        public ListItemCollection Items { get; } = new ListItemCollection();
+        public List<ListItem> Items { get; } = new List<ListItem>();
         public ListItem SelectedItem => new Selected(this);
         public string StoreID { get; set; }
         public string Choices { set { Items.AddRange(value.Split('|').Select(x => x.Split(':')).Select(x => new ListItem(x.Last(), x[0]))); } }
@@ -253,13 +251,12 @@ namespace Ext.Net
         }
     }
 
-    /// <summary>A store of records: DataSource (JSON objects, or arrays named by Fields) bound by DataBind; its RefreshData
+    /// <summary>A store of records: DataSource (JSON objects, or arrays: fields f0, f1...) bound by DataBind; its RefreshData
     /// handler answers the client's loads with BaseParams (a client object expression) as Parameters.</summary>
     public class Store : Component
     {
         public object DataSource { get; set; }
         public string IDProperty { get; set; } = "id";
-        public string Fields { get; set; } = "value,text";
         public string BaseParams { get; set; }
         public bool AutoLoad { get; set; }
         public int Start { get; set; }
@@ -268,13 +265,12 @@ namespace Ext.Net
         public string Sort { get; set; }
         public SortDirection Dir { get; set; }
         public List<JObject> Rows { get; private set; } = new List<JObject>();
-        public event StoreRefreshDataEventHandler RefreshData;
+        public event EventHandler<StoreRefreshDataEventArgs> RefreshData;
 
         public override void DataBind()
         {
-            var names = Fields.Split(',');
             Rows = (DataSource as IEnumerable ?? new object[0]).Cast<object>().Select(r => r is JObject o ? o
-                : r is IList a ? new JObject(a.Cast<object>().Select((v, i) => new JProperty(i < names.Length ? names[i] : "f" + i, v))) : JObject.FromObject(r)).ToList();
+                : r is IList a ? new JObject(a.Cast<object>().Select((v, i) => new JProperty("f" + i, v))) : JObject.FromObject(r)).ToList();
             Total = Math.Max(Total, Rows.Count);
             ResourceManager.Changed(this);
         }
@@ -358,7 +354,7 @@ namespace Ext.Net
 
     /// <summary>A grid: the filter row (its fields), the rows of its store with a check box column, Columns
     /// ("dataIndex:Header|..."; a header sorts) and its paging toolbar.</summary>
-    public partial class GridPanel
+    public class GridPanel : GridPanelBase
     {
         public string Columns { get; set; } = "";
 

@@ -32,11 +32,6 @@ namespace Ext.Net
         public ParameterCollection ExtraParams { get; }
     }
 
-    public class ComponentDirectEvent
-    {
-        public delegate void DirectEventHandler(object sender, DirectEventArgs e);
-    }
-
     public enum SortDirection { Default, ASC, DESC }
 
     public class StoreRefreshDataEventArgs : EventArgs
@@ -48,8 +43,6 @@ namespace Ext.Net
         public ParameterCollection Parameters { get; set; } = new ParameterCollection();
         public int Total { get; set; }
     }
-
-    public delegate void StoreRefreshDataEventHandler(object sender, StoreRefreshDataEventArgs e);
 
     public class MessageBoxButtonConfig
     {
@@ -75,8 +68,8 @@ namespace Ext.Net
     /// <summary>Message boxes, shown on the client by the script they add.</summary>
     public class MessageBox
     {
-        public enum Button { OK, OKCANCEL, YESNO, YESNOCANCEL }
-        public enum Icon { NONE, INFO, QUESTION, WARNING, ERROR }
+        public enum Button { OK }
+        public enum Icon { NONE, INFO, WARNING, ERROR }
 
         string script;
 

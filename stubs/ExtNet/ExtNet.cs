@@ -1,5 +1,4 @@
-// Stand-in for the Ext.NET 1.x control library (Ext.Net): the JSON helper, handing on to Newtonsoft.Json, and the
-// grid type that the site's session state holds.
+// Stand-in for the Ext.NET 1.x control library (Ext.Net): the JSON helper, handing on to Newtonsoft.Json.
 using Newtonsoft.Json;
 
 namespace Ext.Net
@@ -9,10 +8,5 @@ namespace Ext.Net
         public static string Serialize(object obj) => JsonConvert.SerializeObject(obj);
 
         public static T Deserialize<T>(string json) => JsonConvert.DeserializeObject<T>(json);
-    }
-
-    /// <summary>A grid of records (Controls.cs).</summary>
-    public partial class GridPanel : GridPanelBase
-    {
     }
 }

@@ -3,7 +3,7 @@
 // again, scripts run); message boxes, tabs, windows, grid paging, sorting, selection and column filters.
 document.head.insertAdjacentHTML('beforeend', '<style>.x-window{position:fixed;left:0;top:0;right:0;bottom:0;background:rgba(0,0,0,.3);z-index:10}'
     + '.x-window>div{background:#fff;margin:6vh auto;width:90%;max-width:980px;max-height:80vh;overflow:auto;padding:8px;border:1px solid #888}'
-    + '.x-msg>div,.x-mask>div{max-width:440px}.x-title{display:block;margin:4px 0}.x-window .x-title button{float:right}'
+    + '.x-msg>div{max-width:440px}.x-title{display:block;margin:4px 0}.x-window .x-title button{float:right}'
     + '.x-tabstrip button.on{font-weight:bold}.x-gridpanel table{border-collapse:collapse;margin:4px 0}'
     + '.x-gridpanel td,.x-gridpanel th{border:1px solid #ccc;padding:2px 4px;font-size:12px}.x-gridpanel th{cursor:pointer;background:#eee}'
     + '.x-filters>*,.x-toolbar>*,.x-compositefield>*,.x-formpanel>*,.x-menu{display:inline-block;margin:2px 4px 2px 0}</style>');
@@ -112,8 +112,8 @@ var Ext = {
         });
         document.body.appendChild(w);
     },
-    mask: function (text) { Ext.unmask(); Ext.msg('', text || 'Procesando...', 'x-mask', []); },
-    unmask: function () { Ext.all(document, '.x-mask').forEach(function (m) { m.remove(); }); },
+    /// Hides the library's load mask: none is shown here.
+    unmask: function () { },
     focus: function (id) { var e = Ext.el(id), i = e && (e.querySelector('input,select') || e); if (i) i.focus(); },
 
     /// Loads the visible grids whose store loads by itself, in el.

@@ -1,6 +1,6 @@
 // Stand-in for xsp4 (Debian's mono-xsp4 4.2 does not start on Mono 6.8: the Mono.Security TLS types it loads are gone):
 // serves an ASP.NET site folder on 127.0.0.1 with Mono's System.Web, through HttpListener.
-// Start: SiteHost.exe [--port 8080] [--root <site folder>] [--address 127.0.0.1]
+// Start: SiteHost.exe [--port 8080] [--root <site folder>]
 using System;
 using System.IO;
 using System.Linq;
@@ -20,7 +20,7 @@ public class SiteHost : MarshalByRefObject
         // ASP.NET creates the host in the site's own domain, which loads assemblies from the site's bin folder.
         Directory.CreateDirectory(root + "bin");
         File.Copy(typeof(SiteHost).Assembly.Location, root + "bin/SiteHost.exe", true);
-        var prefix = "http://" + Arg("--address", "127.0.0.1") + ":" + Arg("--port", "8080") + "/";
+        var prefix = "http://127.0.0.1:" + Arg("--port", "8080") + "/";
         Console.WriteLine("Listening on " + prefix + ", root " + root);
         while (true)
         {
