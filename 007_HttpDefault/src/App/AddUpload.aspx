@@ -22,23 +22,5 @@
   </asp:Table>
   <input type="hidden" id="Referencia" name="Referencia" /><input type="hidden" id="Observaciones" name="Observaciones" />
   <input type="hidden" id="Responsable" name="Responsable" /><input type="hidden" id="Proceso" name="Proceso" />
-  <asp:UpdatePanel ID="pnlUpdateASP" runat="server">
-    <ContentTemplate>
-      <asp:Button ID="btnCargarIE" runat="server" Text="Cargar documentos" CssClass="btn" OnClick="btnUploadIE_Click" OnClientClick="return upload.prepare();" />
-      <a id="lastLog" class="btn" style="display: none" onclick="upload.showLast();">Ver la última carga</a>
-    </ContentTemplate>
-  </asp:UpdatePanel>
-  <div id="progress" style="display: none"><div class="progress"><div id="bar" class="bar"></div></div><p id="progressMessage"></p></div>
-  <div id="result"></div>
-  <div id="mail" style="display: none">
-    <h3>Enviar el detalle por correo</h3>
-    <table class="table">
-      <tr><td>De</td><td><input id="mailFrom" /></td><td>Contraseña</td><td><input id="mailPassword" type="password" /></td></tr>
-      <tr><td>Para</td><td><input id="mailTo" /></td><td>Asunto</td><td><input id="mailTitle" value="Resultado de la carga de documentos" /></td></tr>
-      <tr><td>Mensaje</td><td colspan="3"><input id="mailMessage" style="width: 100%" /></td></tr>
-    </table>
-    <button type="button" class="btn" onclick="upload.mail();">Enviar</button>
-  </div>
-  <div id="processing" class="overlay">Cargando documentos...</div>
-  <script>upload.last();</script>
+  <!-- #include file="Upload.inc" -->
 </asp:Content>

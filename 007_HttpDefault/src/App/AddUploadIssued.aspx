@@ -6,23 +6,5 @@
   <% if (!string.IsNullOrEmpty(error_message)) { %><p class="alert-error"><%: error_message %></p><% } %>
   <h2>Cargar documentos emitidos</h2>
   <p>Archivos XML de CFDI: <input type="file" id="archivos" runat="server" multiple="multiple" accept=".xml" /></p>
-  <asp:UpdatePanel ID="pnlUpdateASP" runat="server">
-    <ContentTemplate>
-      <asp:Button ID="btnCargarIE" runat="server" Text="Cargar documentos" CssClass="btn" OnClick="btnUploadIE_Click" OnClientClick="return upload.prepare();" />
-      <a id="lastLog" class="btn" style="display: none" onclick="upload.showLast();">Ver la última carga</a>
-    </ContentTemplate>
-  </asp:UpdatePanel>
-  <div id="progress" style="display: none"><div class="progress"><div id="bar" class="bar"></div></div><p id="progressMessage"></p></div>
-  <div id="result"></div>
-  <div id="mail" style="display: none">
-    <h3>Enviar el detalle por correo</h3>
-    <table class="table">
-      <tr><td>De</td><td><input id="mailFrom" /></td><td>Contraseña</td><td><input id="mailPassword" type="password" /></td></tr>
-      <tr><td>Para</td><td><input id="mailTo" /></td><td>Asunto</td><td><input id="mailTitle" value="Resultado de la carga de documentos" /></td></tr>
-      <tr><td>Mensaje</td><td colspan="3"><input id="mailMessage" style="width: 100%" /></td></tr>
-    </table>
-    <button type="button" class="btn" onclick="upload.mail();">Enviar</button>
-  </div>
-  <div id="processing" class="overlay">Cargando documentos...</div>
-  <script>upload.last();</script>
+  <!-- #include file="Upload.inc" -->
 </asp:Content>

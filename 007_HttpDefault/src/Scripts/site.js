@@ -3,7 +3,6 @@
 // and the session (site.LogOut, site.CloseApp).
 var SACI = {
     ajax: 'AjaxServices.aspx',
-    menuName: 'Saci',
 
     /// Calls a page method (page.aspx/Method) with its arguments as JSON; ok gets its result, fail (else an alert) the error.
     call: function (url, args, ok, fail) {
@@ -46,8 +45,8 @@ var SACI = {
     ShowAlert: function (message, title) { SACI.dialog(title || 'Aviso', message, [{ text: 'Aceptar' }]); },
 
     /// Loads the main menu of the page (SACI.menuName) into #mainMenu.
-    menu: function (extra) {
-        SACI.call(SACI.ajax + '/GetMainMenu', { menuName: SACI.menuName, extraParams: JSON.stringify(extra || { Redirect: true }) }, function (d) {
+    menu: function () {
+        SACI.call(SACI.ajax + '/GetMainMenu', { menuName: SACI.menuName, extraParams: '{"Redirect":true}' }, function (d) {
             var ul = document.getElementById('mainMenu');
             ul.innerHTML = '';
             JSON.parse(d).forEach(function (m) { ul.appendChild(SACI.menuItem(m)); });
