@@ -64,14 +64,18 @@ namespace HttpDefault.Tests
         }
     }
 
-    /// <summary>The site served by stubs/SiteHost over a data folder of its own, and a browser's cookies.</summary>
-    public sealed class Site : IDisposable
+    /// <summary>The site served by stubs/SiteHost over a data folder of its own (Env.NewData, else the one given), and a
+    /// browser's cookies.</summary>
+    public class Site : IDisposable
     {
         readonly Process host;
-        public readonly string Data = Env.NewData(), Url;
+        public readonly string Data, Url;
 
-        public Site()
+        public Site() : this(Env.NewData()) { }
+
+        protected Site(string data)
         {
+            Data = data;
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;

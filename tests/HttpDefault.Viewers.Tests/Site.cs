@@ -1,28 +1,23 @@
-// The site (007) served by SiteHost over a data folder made here (one company, five CFDI), and a signed-in user's
-// viewer page that posts the direct methods, direct events and store refreshes as the Ext.NET stand-in's script does.
+// The site (007) served by SiteHost (HttpDefault.Tests' Site) over a data folder made here (one company, five CFDI),
+// and a signed-in user's viewer page that posts the direct methods, direct events and store refreshes as the Ext.NET
+// stand-in's script does.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 
 namespace HttpDefault.Viewers.Tests
 {
-    public sealed class Site : IDisposable
+    public sealed class Site : HttpDefault.Tests.Site
     {
         public const string Company = "0e1f2a3b-4c5d-4e6f-8a9b-0c1d2e3f4a5b", Rfc = "AAA010101AAA";
         public const string R1 = "aaaaaaaa-0000-4000-8000-000000000001", E1 = "aaaaaaaa-0000-4000-8000-000000000002", E2 = "aaaaaaaa-0000-4000-8000-000000000003",
             N1 = "aaaaaaaa-0000-4000-8000-000000000004", P1 = "aaaaaaaa-0000-4000-8000-000000000005";
-        readonly Process host;
-        public readonly string Url, Data = Path.Combine(Path.GetTempPath(), "viewers-" + Guid.NewGuid().ToString("N"));
 
         static string Cfdi(string uuid, string folio, string day, string emisor, string receptor, string total, string type = "I", string complement = "") =>
             "<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/4\" xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" Version=\"4.0\" Serie=\"T\" Folio=\"" + folio
@@ -30,68 +25,43 @@ namespace HttpDefault.Viewers.Tests
             + "\" Nombre=\"EMISOR " + emisor + "\"/><cfdi:Receptor Rfc=\"" + receptor + "\" Nombre=\"RECEPTOR " + receptor + "\"/><cfdi:Complemento>" + complement
             + "<tfd:TimbreFiscalDigital UUID=\"" + uuid + "\"/></cfdi:Complemento></cfdi:Comprobante>";
 
-        public Site()
+        public Site() : base(NewData()) { }
+
+        static string NewData()
         {
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "MiraRio.sln"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-            Directory.CreateDirectory(Path.Combine(Data, "empresa"));
-            File.WriteAllText(Path.Combine(Data, "companies.txt"), Company + "|empresa|" + Rfc + "|EMPRESA DE PRUEBA|lucene|Lucene.Net 3.0.3|12.1.0\n");
-            File.WriteAllText(Path.Combine(Data, "users.txt"), "ana|clave|0\n");
-            File.WriteAllText(Path.Combine(Data, "configuration.txt"), "DigitalStorage|AppSettings|Procesos|0||Compras|Gastos\n");
+            var data = Path.Combine(Path.GetTempPath(), "viewers-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "empresa"));
+            File.WriteAllText(Path.Combine(data, "companies.txt"), Company + "|empresa|" + Rfc + "|EMPRESA DE PRUEBA|lucene|Lucene.Net 3.0.3|12.1.0\n");
+            File.WriteAllText(Path.Combine(data, "users.txt"), "ana|clave|0\n");
+            File.WriteAllText(Path.Combine(data, "configuration.txt"), "DigitalStorage|AppSettings|Procesos|0||Compras|Gastos\n");
             foreach (var (uuid, xml) in new[] {
                 (R1, Cfdi(R1, "10", "2024-03-01", "PRO010101PR1", Rfc, "100.00")), (E1, Cfdi(E1, "20", "2024-03-02", Rfc, "CLI010101CL1", "200.00")),
                 (E2, Cfdi(E2, "21", "2024-03-03", Rfc, "OTR010101OT1", "300.00")),
                 (N1, Cfdi(N1, "30", "2024-03-04", Rfc, "EMP010101EM1", "400.00", "N", "<nomina12:Nomina xmlns:nomina12=\"http://www.sat.gob.mx/nomina12\"><nomina12:Receptor NumEmpleado=\"7\"/></nomina12:Nomina>")),
                 (P1, Cfdi(P1, "40", "2024-03-05", Rfc, "CLI010101CL1", "0", "P", "<pago20:Pagos xmlns:pago20=\"http://www.sat.gob.mx/Pagos20\"><pago20:Pago FormaDePagoP=\"03\" Monto=\"200.00\"/></pago20:Pagos>")) })
-                File.WriteAllText(Path.Combine(Data, "empresa", uuid + ".xml"), xml);
-            File.WriteAllText(Path.Combine(Data, "empresa", R1 + ".json"), "{\"validationresult\":\"Documento válido\"}");
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(root, "stubs/SiteHost/bin/Debug/net48/SiteHost.exe") + "\" --port " + new Uri(Url).Port
-                + " --root \"" + Path.Combine(root, "007_HttpDefault/bin/site") + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
-            start.EnvironmentVariables["SACI_DATA"] = Data;
-            start.EnvironmentVariables["SACI_CATALOGUE"] = Path.Combine(root, "stubs/Saci/data");
-            host = Process.Start(start);
-            host.BeginOutputReadLine();
-            using (var http = new HttpClient())
-                for (var i = 0; i < 300; i++, Thread.Sleep(500))
-                    try { if (http.GetAsync(Url + "App/Login.aspx").Result.IsSuccessStatusCode) return; } catch (AggregateException) { }
-            throw new Exception("The site did not start.");
-        }
-
-        public void Dispose()
-        {
-            try { host.Kill(); } catch (InvalidOperationException) { }
-            Directory.Delete(Data, true);
+                File.WriteAllText(Path.Combine(data, "empresa", uuid + ".xml"), xml);
+            File.WriteAllText(Path.Combine(data, "empresa", R1 + ".json"), "{\"validationresult\":\"Documento válido\"}");
+            return data;
         }
     }
 
     /// <summary>A page of the site as a signed-in user's browser holds it: its form, posted back with each request.</summary>
     public class Viewer
     {
-        readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
-        readonly string url;
+        readonly HttpClient http;
         string page, rm;
         List<KeyValuePair<string, string>> form;
 
-        public Viewer(Site site)
-        {
-            url = site.Url;
-            Post("App/Login.aspx", new[] { Pair("txtUserName", "ana"), Pair("txtPassword", "clave") });
-            foreach (var (method, body) in new[] { ("GetCompanies", "{}"), ("SetCompany", "{\"companyGuid\":\"" + Site.Company + "\"}") })
-                http.PostAsync(url + "App/AjaxServices.aspx/" + method, new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
-        }
+        public Viewer(Site site) { http = site.SignIn("ana", "clave", Site.Company); }
 
         static KeyValuePair<string, string> Pair(string name, string value) => new KeyValuePair<string, string>(name, value);
 
-        string Post(string path, IEnumerable<KeyValuePair<string, string>> fields) => http.PostAsync(url + path, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+        string Post(string path, IEnumerable<KeyValuePair<string, string>> fields) => http.PostAsync(path, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
 
         /// <summary>Opens a page; its inputs and selects (not the check boxes) are the form that each request posts.</summary>
         public string Open(string path)
         {
-            Html = http.GetStringAsync(url + path).Result;
+            Html = http.GetStringAsync(path).Result;
             page = path;
             rm = Regex.Match(Html, "Ext.rm = '([^']*)'").Groups[1].Value;
             string Attr(string tag, string name) => Regex.Match(tag, name + "=\"([^\"]*)\"") is Match m && m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
@@ -128,6 +98,6 @@ namespace HttpDefault.Viewers.Tests
         public static string[] Guids(JObject answer, string grid) => Rows(answer, grid).Select(r => (string)r["guid"]).ToArray();
 
         /// <summary>The content of a file that an answer's result names.</summary>
-        public string Download(JObject answer) => http.GetStringAsync(url + ((string)answer["result"]).TrimStart('/')).Result;
+        public string Download(JObject answer) => http.GetStringAsync((string)answer["result"]).Result;
     }
 }
