@@ -34,7 +34,6 @@ namespace BriteVexComercial
             guid = Guid.NewGuid().ToString();
             lock (sessions) sessions.Add(guid);
             aGuid = guid;
-            aConfiguracion = aProducto + "|" + url + "|" + aTiempoEspera;
         }
 
         /// <summary>Ends the session; 0 when one was open, else 1.</summary>
@@ -54,7 +53,7 @@ namespace BriteVexComercial
     /// </summary>
     public class Comercial
     {
-        private string session, url, companyPath;
+        private string session, companyPath;
         private SqliteConnection company;
 
         /// <summary>
@@ -74,7 +73,6 @@ namespace BriteVexComercial
                         string[] parts = (aParametro ?? "").Split('¬');
                         if (parts.Length != 2 || !TTInterfazTabla.IsOpen(parts[1]))
                             throw new InvalidOperationException("No hay comunicación con el servidor.");
-                        url = parts[0];
                         session = parts[1];
                         break;
                     case "EjecutarConsulta":
@@ -88,7 +86,7 @@ namespace BriteVexComercial
                             companyPath = aRutaEmpresa;
                         }
                         var text = new StringBuilder();
-                        foreach (string[] row in SqlServer.Query(company, aParametro, null, out string[] columns))
+                        foreach (string[] row in SqlServer.Query(company, aParametro, out string[] columns))
                             foreach (string value in row)
                                 text.Append(value).Append('~');
                         aResultado = text.ToString();

@@ -40,7 +40,7 @@ namespace SDKCONTPAQNGLib
     internal class SdkCompany
     {
         public int Id;
-        public string Name, DBName, DataPath, BackupPath, LastBackupFile, GuidDSL, RFC, Mask;
+        public string Name, DBName, DataPath, BackupPath, LastBackupFile, GuidDSL, Mask;
         public DateTime LastBackup, LastRestore;
         public List<SdkAccount> Accounts = new List<SdkAccount>();
         public List<SdkJournalType> JournalTypes = new List<SdkJournalType>();

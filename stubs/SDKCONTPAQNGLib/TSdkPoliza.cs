@@ -116,13 +116,7 @@ namespace SDKCONTPAQNGLib
 
     public interface ITSdkMovimientoPoliza
     {
-        int Id { get; }
-        string Guid { get; }
-        int NumMovto { get; }
-        int IdCuenta { get; }
         string CodigoCuenta { get; }
-        ETIPOIMPORTEMOVPOLIZA TipoMovto { get; }
-        decimal Importe { get; }
     }
 
     /// <summary>
@@ -165,7 +159,6 @@ namespace SDKCONTPAQNGLib
     public interface ITSdkCuenta
     {
         int Tipo { get; }
-        int buscaPorId(int aId);
     }
 
     /// <summary>
@@ -173,18 +166,12 @@ namespace SDKCONTPAQNGLib
     /// </summary>
     public class TSdkCuenta : SdkObject, ITSdkCuenta
     {
-        public int Id { get; private set; }
-        public string Codigo { get; private set; }
-        public string Nombre { get; private set; }
         public int Tipo { get; private set; }
 
         public int buscaPorId(int aId) => Load(Empresa.Accounts.FirstOrDefault(a => a.Id == aId));
 
         internal int Load(SdkAccount cuenta)
         {
-            Id = cuenta?.Id ?? 0;
-            Codigo = cuenta?.Code;
-            Nombre = cuenta?.Name;
             Tipo = cuenta?.Type ?? 0;
             return cuenta == null ? 0 : 1;
         }
@@ -213,7 +200,6 @@ namespace SDKCONTPAQNGLib
     {
         void setSesion(TSdkSesion newVal);
         int buscaPorGuid(string aGuid);
-        int getNumAsociaciones();
         string getAsociaciones();
         Array getListaAsociaciones();
     }

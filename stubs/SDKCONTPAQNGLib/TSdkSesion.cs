@@ -75,7 +75,6 @@ namespace SDKCONTPAQNGLib
     public class TSdkEmpresa : SdkObject
     {
         public string GuidDSL => Empresa.GuidDSL;
-        public string RFC => Empresa.RFC;
         /// <summary>The account code mask, X for each digit (e.g. XXXX-XX-XXX).</summary>
         public string Mascarilla => Empresa.Mask;
     }

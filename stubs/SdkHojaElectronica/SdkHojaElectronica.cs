@@ -70,29 +70,27 @@ namespace SdkHojaElectronica
             var datos = empresa;
             if (datos == null)
             {
-                var row = SqlServer.Query(sesion.Db, "select * from Empresa", null, out string[] columns).FirstOrDefault() ?? new string[columns.Length];
+                var row = SqlServer.Query(sesion.Db, "select * from Empresa", out string[] columns).FirstOrDefault() ?? new string[columns.Length];
                 datos = columns.Select((c, i) => new { c, v = row[i] }).ToDictionary(x => x.c, x => x.v ?? "", StringComparer.OrdinalIgnoreCase);
                 if (modoEjecucion == modo.modoRapido) empresa = datos;
             }
             return datos.TryGetValue(aDato ?? "", out string value) ? value : "";
         }
 
-        /// <summary>Runs the statement with the parameters and reads all its rows into the result set.</summary>
+        /// <summary>Runs the statement and reads all its rows into the result set.</summary>
         protected ResultSet ejecutaQueryBuffer(SentenciaPreparada aSentencia, Parametros aParams)
         {
-            var rows = SqlServer.Query(sesion.Db, aSentencia.Sql, aParams?.Entries, out string[] columns);
+            var rows = SqlServer.Query(sesion.Db, aSentencia.Sql, out string[] columns);
             return new ResultSet(columns, rows);
         }
     }
 
-    /// <summary>The named parameters of a statement.</summary>
+    /// <summary>The named parameters of a statement; the programs' statements take none.</summary>
     public class Parametros
     {
-        internal readonly Dictionary<string, object> Entries = new Dictionary<string, object>();
-
         public IEnumerator getEntrySet()
         {
-            return Entries.GetEnumerator();
+            return new ArrayList().GetEnumerator();
         }
     }
 

@@ -41,14 +41,12 @@ namespace SqlServerStandIn
         /// <summary>
         /// Runs a query; returns its column names and its rows, each value as text (null for NULL).
         /// </summary>
-        internal static List<string[]> Query(SqliteConnection db, string sql, IEnumerable<KeyValuePair<string, object>> parameters, out string[] columns)
+        internal static List<string[]> Query(SqliteConnection db, string sql, out string[] columns)
         {
             var rows = new List<string[]>();
             using (var command = db.CreateCommand())
             {
                 command.CommandText = Translate(sql);
-                if (parameters != null)
-                    foreach (var p in parameters) command.Parameters.AddWithValue(p.Key, p.Value ?? DBNull.Value);
                 using (var reader = command.ExecuteReader())
                 {
                     columns = new string[reader.FieldCount];

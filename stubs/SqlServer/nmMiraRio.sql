@@ -1,8 +1,8 @@
 -- Sample database of the payroll system (SQL Server stand-in): company nmMiraRio, the storage's empresa1.
 -- Only the tables and columns that PayrollConnector's queries and the receipts of frmPayrollReceipts name, with their
 -- keys; Empresa holds the company data that TSdkHojaElectronica.DatoEmpresa reads.
-create table Empresa (guiddsl text, rfc text, nombrecorto text);
-insert into Empresa values ('3f2b8c1e-7a4d-4e2b-9c61-5d8e0f1a2b3c', 'CMR180512KT3', 'MIRARIO');
+create table Empresa (guiddsl text, rfc text);
+insert into Empresa values ('3f2b8c1e-7a4d-4e2b-9c61-5d8e0f1a2b3c', 'CMR180512KT3');
 
 create table nom10001 (idempleado integer primary key, codigoempleado text collate nocase, nombrelargo text collate nocase);
 insert into nom10001 values (1, 'E001', 'MARIO ROSAS LUNA'), (2, 'E002', 'ELENA SALAS PEREZ'), (3, 'E003', 'JORGE VEGA MORA');

@@ -126,7 +126,7 @@ namespace CfdiDownload.Server
 
             // Data Lake: sign-in
             if (path == "api/Auth/LoginUser")
-                return Login((string)body["Credentials"]["User"], (string)body["Credentials"]["Password"], request.UserAgent);
+                return Login((string)body["Credentials"]["User"], (string)body["Credentials"]["Password"]);
             if (path == "api/Auth/ValidateToken")
                 return TokenOf(request.Headers["Authorization"], Authorize(request));
             if (path == "api/Auth/Session/ReleaseByAuthorizationHeader")
@@ -135,15 +135,10 @@ namespace CfdiDownload.Server
                 return _sessions.TryRemove(request.Headers["Authorization"], out _);
             }
             // Data Lake: licence lookups; no licence for anyone
-            if (path == "api/UserLicenses" || path.StartsWith("api/Instances/Licenses/"))
+            if (path == "api/UserLicenses")
             {
                 Authorize(request);
                 return new object[0];
-            }
-            if (path == "api/Companies")
-            {
-                Authorize(request);
-                throw new HttpError(403, "Forbidden", new { Message = "El usuario no tiene licencia", ServiceException = "Forbidden" });
             }
             // Data Lake: status of a request, api/cfdiDownload/{instance}/{id}
             if (path.StartsWith("api/cfdiDownload/") && part.Length == 4)
@@ -154,7 +149,7 @@ namespace CfdiDownload.Server
                 if (!_requests.TryGetValue(id, out record) || record.Instance != part[2])
                     throw new HttpError(404, "Not Found", new { Message = "No existe la solicitud", ServiceException = "NotFound" });
                 int status = StatusOf(record);
-                return new { Count = record.Documents.Count.ToString(), StatusId = status, Status = status, CodeError = (string)null, CfdisURLs = status == Listo ? CfdiUrls(record, baseUrl) : null };
+                return new { Count = record.Documents.Count.ToString(), StatusId = status, CodeError = (string)null, CfdisURLs = status == Listo ? CfdiUrls(record, baseUrl) : null };
             }
             // Key gateway
             if (path == "api/MasterKey/RSA_2048")
@@ -208,7 +203,7 @@ namespace CfdiDownload.Server
             throw Detail(404, "No existe " + path);
         }
 
-        private object Login(string user, string password, string client)
+        private object Login(string user, string password)
         {
             string[] row;
             if (user == null || !_users.TryGetValue(user, out row) || row[1] != password)
@@ -217,12 +212,12 @@ namespace CfdiDownload.Server
             new SecureRandom().NextBytes(bytes);
             string token = "Bearer " + Convert.ToBase64String(bytes);
             var session = _sessions[token] = new Session { User = user, ExpiresOn = DateTime.Now.AddHours(8) };
-            return new { AccessToken = TokenOf(token, session), Session = new { IdentityID = user, ID = Guid.NewGuid(), ClientInformation = client } };
+            return new { AccessToken = TokenOf(token, session) };
         }
 
         private object TokenOf(string token, Session session)
         {
-            return new { AccessTokenType = "Bearer", AuthorizationHeader = token, IdentityID = session.User, RawToken = token.Substring(7), session.ExpiresOn };
+            return new { AuthorizationHeader = token, IdentityID = session.User, session.ExpiresOn };
         }
 
         private Session Authorize(HttpListenerRequest request)

@@ -5,10 +5,9 @@ using System.Collections.Generic;
 namespace MiraRio.Core
 {
     /// <summary>
-    /// Implements the four interfaces by handing each call to the matching injected service, with
-    /// no logic of its own.
+    /// Hands each call to the matching injected service, with no logic of its own.
     /// </summary>
-    public class AccountingManager : ILoginService, ICompanyService, IJournalEntryTypeService, IJournalEntryService
+    public class AccountingManager
     {
         private readonly ILoginService loginService;
         private readonly ICompanyService companyService;
@@ -23,19 +22,9 @@ namespace MiraRio.Core
             this.journalEntryService = journalEntryService;
         }
 
-        public Session DoLogin(string username, string password)
-        {
-            return loginService.DoLogin(username, password);
-        }
-
         public Session GetLogin()
         {
             return loginService.GetLogin();
-        }
-
-        public List<Company> GetCompanies()
-        {
-            return companyService.GetCompanies();
         }
 
         public void OpenCompany(Session session, string DBName)
