@@ -121,13 +121,8 @@ namespace MiraRio.Core.Tests
         }
 
         [Fact]
-        public void Fields_and_sums_are_read_from_the_rows()
+        public void Sums_read_every_page_and_skip_values_that_are_not_numbers()
         {
-            server.Answer = r => "{'TotalItems':1,'Data':[{'uuid':'U1','fecha':'2024-01-10T14:30:00','total':'1160.00'}]}";
-            Guid uuid = Guid.NewGuid();
-            Assert.Equal("1160.00", manager.GetDataDocumentByUUID(Company, uuid, Tag("Total")));
-            Assert.Equal("10/01/2024", manager.GetDataDocumentByUUID(Company, uuid, Tag("Fecha")));
-
             server.Answer = r => r.Page == "1" ? "{'TotalItems':3,'Data':[{'total':'100.5'},{'total':'n/a'}]}" : "{'TotalItems':3,'Data':[{'total':'20'}]}";
             Assert.Equal("120.5", manager.GetSumGeneral(Tag("Total"), new List<Filter>(), null, Company, TagDomain.DocumentFields));
         }

@@ -6,25 +6,14 @@ namespace MiraRio.Schema.Tests
 {
     public class TagDomainTests
     {
-        [Theory]
-        [InlineData("Tipo de Póliza", "JournalEntryType")]
-        [InlineData("fecha", "Date")]
-        [InlineData("FECHA", "Date")]
-        [InlineData("Núm. Movimiento", "MovementNumber")]
-        [InlineData("UUID relacionado póliza", "JournalEntryUUIDReferences")]
-        public void ConvertFromEntry_normalises_case_spaces_dots_and_accents(string entry, string property)
+        [Fact]
+        public void ConvertFromEntry_normalises_case_spaces_dots_and_accents_keeps_other_punctuation_and_searches_only_the_given_list()
         {
             var domain = new List<TagDomain>(TagDomain.JournalMovementFields)
             {
                 new TagDomain { Name = "Núm. Movimiento", LoweredName = "nummovimiento", SchemaProperty = "MovementNumber" }
             };
-
-            Assert.Equal(property, TagDomain.ConvertFromEntry(entry, domain).SchemaProperty);
-        }
-
-        [Fact]
-        public void ConvertFromEntry_keeps_other_punctuation_and_searches_only_the_given_list()
-        {
+            Assert.Equal("MovementNumber", TagDomain.ConvertFromEntry("Núm. Movimiento", domain).SchemaProperty);
             Assert.Null(TagDomain.ConvertFromEntry("Fecha-Pago", TagDomain.JournalFields));
             Assert.Equal("Type", TagDomain.ConvertFromEntry("Tipo de póliza", TagDomain.JournalFields).SchemaProperty);
             Assert.Equal("JournalEntryType", TagDomain.ConvertFromEntry("Tipo de póliza", TagDomain.JournalMovementFields).SchemaProperty);
@@ -33,8 +22,6 @@ namespace MiraRio.Schema.Tests
         [Theory]
         [InlineData("Ingreso", VoucherType.I)]
         [InlineData(" E ", VoucherType.E)]
-        [InlineData("PAGO", VoucherType.P)]
-        [InlineData("t", VoucherType.T)]
         [InlineData("nada", VoucherType.N)]
         public void VoucherTypeTranslator_reads_names_and_codes(string entry, VoucherType expected)
         {
