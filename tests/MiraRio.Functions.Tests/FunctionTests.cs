@@ -136,7 +136,7 @@ namespace MiraRio.Functions.Tests
                 + "</cfdi:Conceptos><cfdi:Complemento><tfd:TimbreFiscalDigital xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" UUID=\"" + Guid.NewGuid() + "\"/></cfdi:Complemento></cfdi:Comprobante>");
             try
             {
-                using (var server = new SaciHttpServer(data, AddIn.FreePort(), false, addIn.Data))
+                using (var server = new SaciHttpServer(data, AddIn.FreePort(), addIn.Data))
                 {
                     var manager = new HEManager { ServerURL = $"http://127.0.0.1:{server.Port}/" };
                     var rows = manager.GetAllDataInGeneral(Filters("Serie", "X"), company, new List<TagDomain> { TagDomain.GetByName("Importe", TagDomain.ConceptFields) });

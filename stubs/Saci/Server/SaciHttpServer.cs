@@ -1,6 +1,6 @@
 // Stand-in for the document storage back end's REST services (storageRestServices[V2]/addapi/...), the paths that
 // MiraRio.Core's ADDClientFacade calls: an HttpListener on 127.0.0.1 answering from the Saci store.
-// Start: Saci.Server.exe [port (8731)] [data folder (the nearest "data" folder above the exe)] [--v1 (no V2 paths, as an older server)]
+// Start: Saci.Server.exe [port (8731)] [data folder (the nearest "data" folder above the exe)]
 using MiraRio.Schema;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -21,17 +21,15 @@ namespace Saci.Server
         static readonly string[] Parameters = { "columnas", "queryset", "pag", "rpp", "tipodoc" };
         readonly HttpListener listener = new HttpListener();
         readonly SaciStore store;
-        readonly bool v1Only;
 
         public int Port { get; }
 
-        /// <summary>Starts answering on http://127.0.0.1:port/ in the background; v1Only answers the V2 paths with 404.
+        /// <summary>Starts answering on http://127.0.0.1:port/ in the background.
         /// catalogueFolder holds tags.txt and catalogos.txt when they are not in the data folder.</summary>
-        public SaciHttpServer(string dataFolder, int port, bool v1Only = false, string catalogueFolder = null)
+        public SaciHttpServer(string dataFolder, int port, string catalogueFolder = null)
         {
             store = new SaciStore(dataFolder, catalogueFolder);
             Port = port;
-            this.v1Only = v1Only;
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             new Thread(() =>
@@ -45,11 +43,10 @@ namespace Saci.Server
 
         public static void Main(string[] args)
         {
-            var rest = args.Where(a => a != "--v1").ToList();
-            var data = rest.Count > 1 ? rest[1] : null;
+            var data = args.Length > 1 ? args[1] : null;
             for (var dir = AppDomain.CurrentDomain.BaseDirectory; data == null && dir != null; dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\')))
                 if (File.Exists(Path.Combine(dir, "data", "companies.txt"))) data = Path.Combine(dir, "data");
-            using (var server = new SaciHttpServer(data ?? "data", rest.Count > 0 ? int.Parse(rest[0]) : 8731, args.Contains("--v1")))
+            using (var server = new SaciHttpServer(data ?? "data", args.Length > 0 ? int.Parse(args[0]) : 8731))
             {
                 Console.WriteLine("Saci stand-in on http://127.0.0.1:" + server.Port + "/ with data " + Path.GetFullPath(data ?? "data"));
                 Thread.Sleep(Timeout.Infinite);
@@ -121,7 +118,7 @@ namespace Saci.Server
             var at = path.Length > 2 && path[2] == "etiquetas" ? 3 : 4;
             Guid.TryParse(path.Length > at ? path[at] : "", out var company);
             Guid.TryParse(path.Length > 5 ? path[5] : "", out var doc);
-            var route = path.Length > 3 && path[1] == "addapi" && (path[0] == "storageRestServices" || v2 && !v1Only) ? path[2] + "/" + (at == 3 ? "" : path[3]) : "";
+            var route = path.Length > 3 && path[1] == "addapi" && (path[0] == "storageRestServices" || v2) ? path[2] + "/" + (at == 3 ? "" : path[3]) : "";
             if (route != "" && v2 && string.IsNullOrEmpty(token))
             {
                 status = 401;
