@@ -9,8 +9,8 @@ namespace MiraRio.Functions
 
         /// <summary>
         /// The provider is created once. Tags are initialized on every call until
-        /// TagDomain.Initialized is set. Any exception, including Guid.Parse on an empty GUID,
-        /// returns null.
+        /// TagDomain.Initialized is set; without an active company's GUID they are left
+        /// uninitialized. Any exception returns null.
         /// </summary>
         public static HEManager HEManager()
         {

@@ -57,6 +57,16 @@
         </ext:CompositeField>
       </ext:FormPanel>
       <!-- #include file="Add/ViewerTabs.inc" -->
+        <ext:Label ID="lblTotal01" runat="server" Text="Total:" />
+      <!-- #include file="Add/ViewerTabs.Emitidos.inc" -->
+        <ext:Label ID="lblTotal02" runat="server" Text="Total:" />
+      <!-- #include file="Add/ViewerTabs.ReciboNomina.inc" -->
+        <ext:Label ID="lblTotal03" runat="server" Text="Total:" />
+      <!-- #include file="Add/ViewerTabs.RetencionesRecibidas.inc" -->
+        <ext:Label ID="lblTotal04" runat="server" Text="Total:" />
+      <!-- #include file="Add/ViewerTabs.RetencionesEmitidas.inc" -->
+        <ext:Label ID="lblTotal05" runat="server" Text="Total:" />
+      <!-- #include file="Add/ViewerTabs.Pagos.inc" -->
     </ext:Viewport>
     <uc:windowReferenceApp ID="Window_ReferenceApp" runat="server" />
     <uc:windowAssociated ID="Window_Associated" runat="server" />

@@ -36,9 +36,13 @@ namespace HttpDefault.Viewers.Tests
             Assert.Contains("Página 1 de 2", (string)page["html"]["gridEmitidos"]);
             var rfc = v.Refresh("storeEmitidos", "[{\"Filter\":\"rfc\",\"Value\":\"CLI\"}]");
             Assert.Equal(new[] { E1 }, Viewer.Guids(rfc, "gridEmitidos"));
-            Assert.Contains("Total: $200.00", (string)rfc["html"]["lblTotal07"]);
+            Assert.Contains("Total: $200.00", (string)rfc["html"]["gridEmitidos"]);
             Assert.Empty(Viewer.Guids(v.Set("dtTo=2024-03-02").Refresh("storeEmitidos", "[{\"Filter\":\"folio\",\"Value\":\"21 a 29\"}]"), "gridEmitidos"));
             Assert.Equal(new[] { E2 }, Viewer.Guids(v.Set("dtTo=2024-12-31", "txtSearchTerm=OTR01").Refresh("storeEmitidos"), "gridEmitidos"));
+
+            var select = new Viewer(site);
+            select.Open("CustomViewFrameSelect.aspx?refApplicationType=5&viewType=10&preFilter=9");
+            Assert.Contains("Total: $100.00", (string)select.Set(From).Refresh("storeAlmacenados", "[{\"Filter\":\"rfc\",\"Value\":\"PRO\"}]")["html"]["gridAlmacenados"]);
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace MiraRio.Core.Tests
                 Fields = new List<string> { "Folio", "Cuenta", "UUID relacionado movimiento" },
             });
             Assert.Equal(8, movements.Count);
-            Assert.Equal(new[] { "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 ", "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 ", "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 " },
+            Assert.Equal(new[] { "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61", "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61", "5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61 5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C61" },
                 movements.Where(m => m.JournalEntryType == "Ingresos").Select(m => $"{m.JournalEntryUUIDReferences} {m.UUIDReferences}"));
             Assert.Equal(new[] { "5101-00-000  8D2A6F10-4B7C-4E1D-A3B5-C7D9E1F20378", "1102-01-000  " },
                 movements.Where(m => m.JournalEntryType == "Egresos").Select(m => $"{m.Account} {m.JournalEntryUUIDReferences} {m.UUIDReferences}"));

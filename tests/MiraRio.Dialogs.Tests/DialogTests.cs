@@ -108,11 +108,12 @@ namespace MiraRio.Dialogs.Tests
                 Find<ComboBox>(f, "cmbTipoCuenta").SelectedItem = "Algunas";
                 Find<MaskedTextBox>(f, "mtbCuentaInicial").Text = "4101-00-000";
                 Find<MaskedTextBox>(f, "mtbCuentaFinal").Text = "5101-00-000";
-                Choose(f, "Folio", "Cuenta");
+                Find<CheckBox>(f, "chkAsociaciones").Checked = true;
+                Choose(f, "Folio", "Cuenta", "UUID relacionado movimiento");
             };
             Assert.Equal(new[] { "Folio de póliza" }, excel.Open(new frmJournalAndMovements(), f => { fill(f); Find<CheckBox>(f, "chkFolio").Checked = true; }));
             Assert.Empty(excel.Open(new frmJournalAndMovements(), fill));
-            Assert.Equal(new[] { "Folio|Cuenta", "2|4101-00-000" }, excel.Rows("K1", 2));
+            Assert.Equal(new[] { "Folio|Cuenta|UUID relacionado movimiento", "2|4101-00-000|5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C62", "2|4101-00-000|5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C63" }, excel.Rows("K1", 3));
         }
     }
 }

@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="HttpDefault.Add.windowAssociated" %>
 <%@ Register Assembly="Ext.Net" Namespace="Ext.Net" TagPrefix="ext" %>
-<%-- The association of the checked documents to the view's reference (saved at once by SetDetails; the window lets
-     the description and kind be changed and saved again). --%>
+<%-- The association of the checked documents to the view's reference, saved at once by SetDetails. Show() does
+     nothing, so the window stays hidden and its Guardar (SaveDetail) is not offered. --%>
 <ext:Store ID="StoreAppType" runat="server" />
 <ext:Window ID="window_Associated" runat="server" Hidden="true" Title="Asociación">
   <ext:FormPanel ID="pnl_ReferenceApp" runat="server">

@@ -6,6 +6,7 @@ var upload = {
 
     /// Before the postback: the server reads one file per form field, and the metadata from the fields Referencia,
     /// Observaciones, Responsable and Proceso.
+    /// Observaciones goes without the whitespace that Mono renders around a multi-line text box's text.
     prepare: function () {
         var input = document.querySelector('input[type=file]');
         if (!input.files.length) { SACI.ShowAlert('Seleccione los archivos XML a cargar.', 'Carga de documentos'); return false; }
@@ -23,7 +24,7 @@ var upload = {
             field.files = one.files;
         });
         var value = function (id) { var e = upload.byId(id); return e ? e.value : ''; };
-        [['Referencia', value('txtReferencia')], ['Observaciones', value('txtObservaciones')], ['Responsable', value('txtRespo') || value('cbResponsable')], ['Proceso', value('cbProceso')]]
+        [['Referencia', value('txtReferencia')], ['Observaciones', value('txtObservaciones').trim()], ['Responsable', value('txtRespo') || value('cbResponsable')], ['Proceso', value('cbProceso')]]
             .forEach(function (p) { if (upload.byId(p[0])) upload.byId(p[0]).value = p[1]; });
         upload.byId('processing').style.display = 'block';
         return true;

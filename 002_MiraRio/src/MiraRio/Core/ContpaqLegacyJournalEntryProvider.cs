@@ -716,7 +716,8 @@ namespace MiraRio.Core
                 {
                     if (displayMovements)
                     {
-                        // That case falls back to the entry's '|'-separated UUIDs, one row each.
+                        // That case falls back to the entry's '|'-separated UUIDs, one row each, shown as
+                        // the movement's UUID.
                         var journalUUIDItems = journalEntryMovement.JournalEntryUUIDReferences.Split('|');
                         foreach (var uuidItem in journalUUIDItems)
                         {
@@ -733,7 +734,7 @@ namespace MiraRio.Core
                                 Id = journalEntryMovement.Id,
                                 JournalEntryGuid = journalEntryMovement.JournalEntryGuid,
                                 JournalEntryMovementGuid = journalEntryMovement.JournalEntryMovementGuid,
-                                UUIDReferences = string.Empty,
+                                UUIDReferences = uuidItem,
                                 JournalEntryMovementUUIDReferences = journalEntryMovement.JournalEntryMovementUUIDReferences,
                                 JournalEntryUUIDReferences = uuidItem,
                             };

@@ -23,7 +23,7 @@ namespace MiraRio.Core
     {
         /// <summary>
         /// Returns null for empty input. It reads only the first Data element and splits Fecha into
-        /// a "dd/MM/yyyy" date and a 12-hour "hh:mm:ss" Hora.
+        /// a "dd/MM/yyyy" date and a 24-hour "HH:mm:ss" Hora.
         /// </summary>
         public static Global GetInvoiceFromJson(string res)
         {
@@ -38,7 +38,7 @@ namespace MiraRio.Core
             {
                 // Hora has to be taken before Fecha is overwritten, because it is read from the
                 // original timestamp.
-                clsGlobal.Hora = Convert.ToDateTime(clsGlobal.Fecha).ToString("hh:mm:ss");
+                clsGlobal.Hora = Convert.ToDateTime(clsGlobal.Fecha).ToString("HH:mm:ss");
                 clsGlobal.Fecha = Convert.ToDateTime(clsGlobal.Fecha).ToString("dd/MM/yyyy");
 
             }
@@ -141,7 +141,7 @@ namespace MiraRio.Core
                 }
                 if (field.SchemaProperty == "Hora")
                 {
-                    rowValue = Convert.ToDateTime(rowValue).ToString("hh:mm:ss");
+                    rowValue = Convert.ToDateTime(rowValue).ToString("HH:mm:ss");
                 }
 
             }
