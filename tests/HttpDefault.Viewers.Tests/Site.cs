@@ -1,4 +1,5 @@
-// The site (007) served by SiteHost (HttpDefault.Tests' Site) over a data folder made here (one company, five CFDI),
+// The site (007) served by SiteHost (HttpDefault.Tests' Site) over a data folder made here (one company, five CFDI, a
+// withholding CFDI, an electronic accounting file and another document),
 // and a signed-in user's viewer page that posts the direct methods, direct events and store refreshes as the Ext.NET
 // stand-in's script does.
 using Newtonsoft.Json;
@@ -17,7 +18,7 @@ namespace HttpDefault.Viewers.Tests
     {
         public const string Company = "0e1f2a3b-4c5d-4e6f-8a9b-0c1d2e3f4a5b", Rfc = "AAA010101AAA";
         public const string R1 = "aaaaaaaa-0000-4000-8000-000000000001", E1 = "aaaaaaaa-0000-4000-8000-000000000002", E2 = "aaaaaaaa-0000-4000-8000-000000000003",
-            N1 = "aaaaaaaa-0000-4000-8000-000000000004", P1 = "aaaaaaaa-0000-4000-8000-000000000005";
+            N1 = "aaaaaaaa-0000-4000-8000-000000000004", P1 = "aaaaaaaa-0000-4000-8000-000000000005", W1 = "aaaaaaaa-0000-4000-8000-000000000006";
 
         static string Cfdi(string uuid, string folio, string day, string emisor, string receptor, string total, string type = "I", string complement = "") =>
             "<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/4\" xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" Version=\"4.0\" Serie=\"T\" Folio=\"" + folio
@@ -41,6 +42,12 @@ namespace HttpDefault.Viewers.Tests
                 (P1, Cfdi(P1, "40", "2024-03-05", Rfc, "CLI010101CL1", "0", "P", "<pago20:Pagos xmlns:pago20=\"http://www.sat.gob.mx/Pagos20\"><pago20:Pago FormaDePagoP=\"03\" Monto=\"200.00\"/></pago20:Pagos>")) })
                 File.WriteAllText(Path.Combine(data, "empresa", uuid + ".xml"), xml);
             File.WriteAllText(Path.Combine(data, "empresa", R1 + ".json"), "{\"validationresult\":\"Documento válido\"}");
+            File.WriteAllText(Path.Combine(data, "empresa", "ret.xml"), "<r:Retenciones xmlns:r=\"http://www.sat.gob.mx/esquemas/retencionpago/2\" Version=\"2.0\" FolioInt=\"5\" FechaExp=\"2024-03-06T10:00:00\" CveRetenc=\"16\">"
+                + "<r:Emisor RfcE=\"BAN010101BA1\" NomDenRazSocE=\"BANCO\"/><r:Receptor><r:Nacional RfcR=\"" + Rfc + "\"/></r:Receptor><r:Totales MontoTotOperacion=\"125.50\"/>"
+                + "<r:Complemento><TimbreFiscalDigital UUID=\"" + W1 + "\"/></r:Complemento></r:Retenciones>");
+            File.WriteAllText(Path.Combine(data, "empresa", "bce.xml"), "<Balanza Version=\"1.3\" RFC=\"" + Rfc + "\" Mes=\"02\" Anio=\"2024\" TipoEnvio=\"N\"/>");
+            File.WriteAllText(Path.Combine(data, "empresa", "contrato.txt"), "Contrato de arrendamiento");
+            File.WriteAllText(Path.Combine(data, "empresa", "contrato.json"), "{\"documenttype\":\"Contrato\",\"timestamp\":\"2024-03-07T09:00:00\"}");
             return data;
         }
     }

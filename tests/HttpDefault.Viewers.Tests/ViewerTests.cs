@@ -145,12 +145,37 @@ namespace HttpDefault.Viewers.Tests
             var v = new Viewer(site);
             v.Open("VisorADD.aspx");
             foreach (var (tab, store, grid, docs) in new[] { ("pnlAlmacenados", "storeAlmacenados", "gridAlmacenados", new[] { R1 }), ("pnlEmitidos", "storeEmitidos", "gridEmitidos", new[] { E2, E1 }),
-                ("pnlReciboNomina", "storeReciboNomina", "gridReciboNomina", new[] { N1 }), ("pnlPagosEmitidos", "storePagosEmitidos", "gridPagosEmitidos", new[] { P1 }),
-                ("pnlOtrosDocumentos", "storeOtrosDocumentos", "gridOtrosDocumentos", new string[0]) })
+                ("pnlReciboNomina", "storeReciboNomina", "gridReciboNomina", new[] { N1 }), ("pnlPagosEmitidos", "storePagosEmitidos", "gridPagosEmitidos", new[] { P1 }) })
             {
                 v.Set(From).Direct("OnTabChange", tab);
                 Assert.Equal(docs, Viewer.Guids(v.Refresh(store), grid));
             }
+        }
+
+        [Fact]
+        public void Withholdings_accounting_files_and_other_documents_fill_their_tabs_and_an_other_document_is_associated_and_seen()
+        {
+            var v = Visor("pnlRetencionesRecibidas");
+            var withholding = Viewer.Rows(v.Refresh("storeRetencionesRecibidas"), "gridRetencionesRecibidas").Single();
+            Assert.Equal((W1, "BAN010101BA1", "16 - Intereses", "125.50"), ((string)withholding["guid"], (string)withholding["rfc"], (string)withholding["tipocomplemento"], (string)withholding["total"]));
+            Assert.Empty(Viewer.Rows(v.Refresh("storeRetencionesRecibidas", "[{\"Filter\":\"fecha\",\"Value\":\"2024-03-07\"}]"), "gridRetencionesRecibidas"));
+            v.Set(From).Direct("OnTabChange", "pnlDoctosContaBan");
+            var balance = Viewer.Rows(v.Refresh("storeDoctosContaBan", "[{\"Filter\":\"tipoDoctoContaBan\",\"Value\":\"Balanza\"}]"), "gridDoctosContaBan").Single();
+            Assert.Equal(("Balanza de comprobación", "2024", "02"), ((string)balance["tipodoctocontaban"], (string)balance["anio"], (string)balance["mes"]));
+            v.Set(From).Direct("OnTabChange", "pnlOtrosDocumentos");
+            var other = Viewer.Rows(v.Refresh("storeOtrosDocumentos", "[{\"Filter\":\"fecha\",\"Value\":\"2024-03-07\"}]"), "gridOtrosDocumentos").Single();
+            Assert.Equal(("contrato.txt", "Contrato"), ((string)other["otrosdoctosnombre"], (string)other["otrosdoctostipo"]));
+
+            v = Visor("pnlEmitidos").Set("gridEmitidos=" + E1);
+            v.Direct("Associate");
+            var picker = "WindowAssociate_Recived$windowAssociate_Received_";
+            Assert.Equal(new[] { (string)other["guid"] }, Viewer.Guids(v.Set(picker + "dtFrom=2024-01-01", picker + "dtTo=2099-12-31").Refresh(picker + "storeOtrosDocumentos"), "WindowAssociate_Recived_windowAssociate_Received_gridOtrosDocumentos"));
+            v.Set(picker + "gridOtrosDocumentos=" + other["guid"]).Event("WindowAssociate_Recived$btnAsociarDoc", new { Description = "Contrato", ApplicationType = "Expediente" });
+            v.Direct("AssociatedDetail");
+            var file = Viewer.Rows(v.Refresh("Window_AssociatedDetail$Store1"), "Window_AssociatedDetail_gridAssociatedDetail").Single();
+            Assert.Equal(((string)other["guid"], E1), ((string)file["GuidDocument"], (string)file["GuidReference"]));
+            var open = Script(v.Event("Window_AssociatedDetail$windowAssociatedDetail_btnViewDocument", new { Values = new JArray(file).ToString() }));
+            Assert.Equal("Contrato de arrendamiento", v.Download(new JObject { ["result"] = Regex.Match(open, "openFile\\(\"([^\"]*)\"").Groups[1].Value }));
         }
 
         [Fact]

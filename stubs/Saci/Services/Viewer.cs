@@ -115,7 +115,7 @@ namespace SaciReferences.DigitalStorageServices
             string F(string k) => d.F.TryGetValue(k, out var v) ? v : "";
             var pay = d.Of("p").FirstOrDefault();
             string P(string k) => pay != null && pay.F.TryGetValue(k, out var v) ? v : "";
-            var received = F("type") == "Recibido";
+            var received = F("appstatus") == "Recibido";
             var refs = Refs(d);
             var types = refs.Select(Kind).ToList();
             var valid = F("validationresult");
@@ -129,7 +129,9 @@ namespace SaciReferences.DigitalStorageServices
                 ["validstatus"] = valid == "" ? "" : valid.StartsWith("Documento válido") ? "Válido" : "Inválido",
                 ["numempleado"] = F("numempleado"), ["departamento"] = F("departamento"), ["fechapago"] = pay != null ? P("complementopagofechapago") : F("fechapago"),
                 ["numoperacion"] = P("numoperacionpago"), ["formapago"] = pay != null ? P("complementopagoformadepago") : F("formapago"), ["moneda"] = pay != null ? P("monedapago") : F("moneda"),
-                ["monto"] = P("montopago"), ["references"] = refs.Count.ToString()
+                ["monto"] = P("montopago"), ["references"] = refs.Count.ToString(), ["tipocomplemento"] = F("clavedescripcion"),
+                ["tipodoctocontaban"] = F("tipodoctocontaban"), ["anio"] = F("anio"), ["mes"] = F("mes"), ["nooperacion"] = F("nooperacion"),
+                ["otrosdoctosnombre"] = F("type") == "Other" ? Path.GetFileName(d.Path) : "", ["otrosdoctostipo"] = F("documenttype")
             };
         }
 
@@ -137,22 +139,21 @@ namespace SaciReferences.DigitalStorageServices
         /// site names them, a grid column, else a metadata field; several values are separated by new lines.</summary>
         static string Field(Document d, Dictionary<string, string> row, string name)
         {
+            string F(string k) => d.F.TryGetValue(k, out var x) ? x : "";
             name = name.Trim().TrimEnd('#').ToLowerInvariant();
             if (name.StartsWith("nom ")) name = name.Substring(4);
             switch (name)
             {
-                case "emisor rfc": return d.F["rfcemisor"];
-                case "emisor nombre": return d.F["nombreemisor"];
-                case "receptor rfc": return d.F["rfcreceptor"];
-                case "receptor nombre": return d.F["nombrereceptor"];
-                case "appstatus": return d.F["type"];
-                case "usuarioresponsable": return d.F["userresponsibleapp"];
-                case "observaciones": return d.F["notesapp"];
+                case "emisor rfc": return F("rfcemisor");
+                case "emisor nombre": return F("nombreemisor");
+                case "receptor rfc": return F("rfcreceptor");
+                case "receptor nombre": return F("nombrereceptor");
+                case "usuarioresponsable": return F("userresponsibleapp");
+                case "observaciones": return F("notesapp");
                 case "formadepagop": return d.Of("p").Count > 0 ? row["formapago"] : "";
                 case "estado validacion": return row["validstatus"] == "" ? "" : row["validstatus"] == "Válido" ? "OK" : "Error";
                 case "apptypereference": return string.Join("\n", Refs(d).Select(Kind));
                 case "documentreferences": case "documentreference": return string.Join("\n", Refs(d).Select(r => r.Guid));
-                case "timestamp": return File.GetLastWriteTime(d.Path).ToString("s", Inv);
                 case "archivo origen": return Path.GetFileName(d.Path);
             }
             return row.TryGetValue(name, out var v) || d.F.TryGetValue(name, out v) ? v : "";
@@ -197,9 +198,16 @@ namespace SaciReferences.DigitalStorageServices
             return Field(d, row, term.Substring(0, colon)).Split('\n').Any(v => Meets(v, pattern, numeric)) != not;
         }
 
-        /// <summary>The session company's documents that meet the query (its quoted terms all, or those joined by OR one),
-        /// sorted; NotMapped and folios leave out the documents whose folio is a number.</summary>
-        internal static List<Dictionary<string, string>> Search(string guidSession, string query, string sortKey, bool descending, SortFieldType sortType)
+        static readonly ViewType[] CfdiViews = { ViewType.GridAlamcenados, ViewType.GridEmitidos, ViewType.GridReciboNomina, ViewType.GridPagosRecibidos,
+            ViewType.GridPagosEmitidos, ViewType.Almacenados, ViewType.Emitidos, ViewType.NominaComplemento, ViewType.PagosRecibidos, ViewType.PagosEmitidos };
+
+        /// <summary>Whether a view shows the document: the views of CFDI show only CFDI; the others, any document that their
+        /// query asks for (a withholding's ClaveDescripcion, an accounting file's Mes, type:Other...).</summary>
+        static bool Shows(ViewType view, Document d) => d.F["type"] == "CFDI" || !CfdiViews.Contains(view);
+
+        /// <summary>The session company's documents that the view shows and that meet the query (its quoted terms all, or
+        /// those joined by OR one), sorted; NotMapped and folios leave out the documents whose folio is a number.</summary>
+        internal static List<Dictionary<string, string>> Search(string guidSession, string query, string sortKey, bool descending, SortFieldType sortType, ViewType view = ViewType.Table)
         {
             var clauses = new List<List<string>>();
             var or = false;
@@ -210,7 +218,7 @@ namespace SaciReferences.DigitalStorageServices
                 else clauses.Add(new List<string> { m.Groups[1].Value });
                 or = false;
             }
-            var found = Backend.Store.Documents(Backend.Company(guidSession).Guid).Select(d => new { d, row = Row(d) })
+            var found = Backend.Store.Documents(Backend.Company(guidSession).Guid).Where(d => Shows(view, d)).Select(d => new { d, row = Row(d) })
                 .Where(x => clauses.All(c => c.Any(t => Meets(x.d, x.row, t))))
                 .Where(x => sortType != SortFieldType.NotMapped && sortType != SortFieldType.folios || !Number(x.row["folio"], out _))
                 .Select(x => new { x.row, key = Field(x.d, x.row, string.IsNullOrEmpty(sortKey) ? "fecha" : sortKey) }).ToList();
@@ -222,12 +230,12 @@ namespace SaciReferences.DigitalStorageServices
 
         public PVResultHeader SearchDocumentDSL(string guidSession, string query, int start, int end, string sortKey, bool descending, SortFieldType sortType, ViewType viewType)
         {
-            var rows = Search(guidSession, query, sortKey, descending, sortType);
+            var rows = Search(guidSession, query, sortKey, descending, sortType, viewType);
             return new PVResultHeader { TotalRows = rows.Count, PVResultsJSON = JsonConvert.SerializeObject(rows.Skip(Math.Max(start, 0)).Take(Math.Max(end - start, 0))) };
         }
 
         public decimal GetSumTotalField(string guidSession, string query, int start, int end, string sortKey, bool descending, SortFieldType sortType, ViewType viewType) =>
-            Search(guidSession, query, sortKey, descending, sortType).Skip(start).Take(end - start).Sum(r => Number(r["total"], out var n) ? n : 0);
+            Search(guidSession, query, sortKey, descending, sortType, viewType).Skip(start).Take(end - start).Sum(r => Number(r["total"], out var n) ? n : 0);
 
         internal static byte[] Csv(IEnumerable<Dictionary<string, string>> rows) =>
             Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes(string.Join("\r\n", new[] { CsvColumns.Select(c => c.Split(':')[1]) }
@@ -238,7 +246,7 @@ namespace SaciReferences.DigitalStorageServices
         public string ExportDocumentDSL(string guidSession, string query, int start, int end, string sortKey, bool descending, SortFieldType sortType, ViewType viewType, ExportDocumentDSLDocumentType type)
         {
             if (type != ExportDocumentDSLDocumentType.CSV) throw new Exception("No se exporta en el formato " + type + ".");
-            return Downloads.Write("documentos.csv", Csv(Search(guidSession, query, sortKey, descending, sortType).Skip(start).Take(end - start)));
+            return Downloads.Write("documentos.csv", Csv(Search(guidSession, query, sortKey, descending, sortType, viewType).Skip(start).Take(end - start)));
         }
 
         static string FieldOf(MetadataAppType type)
@@ -370,25 +378,25 @@ namespace SaciReferences.DeliveryServices
             return Downloads.Write(d.Uuid + ".pdf", Pdf(d));
         }
 
-        /// <summary>The document's file (its XML).</summary>
+        /// <summary>The document's file (a CFDI's XML).</summary>
         public string ViewFileExplorer(string guidSession, string guidDocument)
         {
             var d = Doc(guidSession, guidDocument);
-            return Downloads.Write(d.Uuid + ".xml", File.ReadAllBytes(d.Path));
+            return Downloads.Write(d.Uuid + Path.GetExtension(d.Path), File.ReadAllBytes(d.Path));
         }
 
         /// <summary>The rows of the documents as a CSV file.</summary>
         public string ExportDocuments(string guidSession, string[] guidDocuments) =>
             Downloads.Write("seleccion.csv", DigitalStorageClient.Csv(guidDocuments.Select(g => DigitalStorageClient.Row(Doc(guidSession, g)))));
 
-        /// <summary>The documents' files in a zip: option 1 their XML and PDF, 2 their XML, 3 their cancellation receipts.</summary>
+        /// <summary>The documents' files in a zip: option 1 their file (a CFDI's XML) and PDF, 2 their file, 3 their cancellation receipts.</summary>
         public string GetDocumentsSelectedDoctosDigitales(string guidSession, string[] guidDocuments, int option)
         {
             if (option == 3) throw new Exception("Los documentos seleccionados no tienen acuse de cancelación.");
             var zip = new MemoryStream();
             using (var archive = new ZipArchive(zip, ZipArchiveMode.Create))
                 foreach (var d in guidDocuments.Select(g => Doc(guidSession, g)))
-                    foreach (var (name, bytes) in new[] { (d.Uuid + ".xml", File.ReadAllBytes(d.Path)) }.Concat(option == 1 ? new[] { (d.Uuid + ".pdf", Pdf(d)) } : new (string, byte[])[0]))
+                    foreach (var (name, bytes) in new[] { (d.Uuid + Path.GetExtension(d.Path), File.ReadAllBytes(d.Path)) }.Concat(option == 1 ? new[] { (d.Uuid + ".pdf", Pdf(d)) } : new (string, byte[])[0]))
                         using (var s = archive.CreateEntry(name).Open()) s.Write(bytes, 0, bytes.Length);
             return Downloads.Write("documentos.zip", zip.ToArray());
         }

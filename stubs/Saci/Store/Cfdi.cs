@@ -1,10 +1,13 @@
 // Stand-in for the document storage back end's CFDI reader: turns a CFDI 3.3/4.0 XML file into a tree of metadata
 // fields keyed by the lower-cased tag names (see data/tags.txt), one child node per concept, tax, local tax,
-// related CFDI, payment, related document and payroll line.
+// related CFDI, payment, related document and payroll line; a withholding CFDI (Retenciones), a file of the SAT's
+// electronic accounting (catalogue, trial balance, journal entries...) and any other file into their own fields.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml.Linq;
 
 namespace Saci.Store
@@ -75,17 +78,70 @@ namespace Saci.Store
                 }
         }
 
+        static XElement Root(string xml)
+        {
+            try { return XDocument.Parse(xml).Root; }
+            catch (System.Xml.XmlException ex) { throw new ArgumentException("El archivo no es un XML válido: " + ex.Message); }
+        }
+
+        /// <summary>A new document of the kind (type) with its application fields empty.</summary>
+        static Document New(string type, Guid id)
+        {
+            var d = new Document { Uuid = id };
+            foreach (var k in AppFields.Split(',')) d.F[k] = "";
+            d.F["type"] = type;
+            d.F["uuid"] = d.F["fecha"] = "";
+            return d;
+        }
+
+        /// <summary>The UUID of a stamp (TimbreFiscalDigital).</summary>
+        static Guid Stamp(XElement tfd) => tfd != null && Guid.TryParse((string)tfd.Attribute("UUID"), out var g) ? g : throw new ArgumentException("El archivo no es un CFDI timbrado");
+
+        /// <summary>The id of a document without a stamp: a GUID made from its content.</summary>
+        static Guid Content(byte[] content)
+        {
+            using (var md5 = MD5.Create()) return new Guid(md5.ComputeHash(content));
+        }
+
+        /// <summary>Any file of a company folder: an XML file as a CFDI, a withholding CFDI or an electronic accounting
+        /// file (its root has RFC, Anio and Mes); another file as a document of type Other.</summary>
+        public static Document Read(string path, Func<string, string, string> cat)
+        {
+            if (!path.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)) return New("Other", Content(System.IO.File.ReadAllBytes(path)));
+            var xml = System.IO.File.ReadAllText(path);
+            var c = Root(xml);
+            if (c.Name.LocalName == "Retenciones")
+            {
+                var tfd = Find(c, "TimbreFiscalDigital");
+                var d = New("Retencion", Stamp(tfd));
+                Put(d, c, "version=Version,folio=FolioInt,foliostr=FolioInt,fecha=FechaExp,lugarexpedicion=LugarExpRetenc,cveretenc=CveRetenc,descretenc=DescRetenc");
+                Put(d, One(c, "Emisor"), "rfcemisor=RfcE,nombreemisor=NomDenRazSocE,regimenfiscal=RegimenFiscalE");
+                var receptor = One(c, "Receptor");
+                Put(d, One(receptor, "Nacional") ?? One(receptor, "Extranjero"), "rfcreceptor=RfcR,nombrereceptor=NomDenRazSocR");
+                Put(d, One(c, "Periodo"), "mesini=MesIni,mesfin=MesFin,ejercicio=Ejercicio");
+                Put(d, One(c, "Totales"), "total=MontoTotOperacion,montototgrav=MontoTotGrav,montototexent=MontoTotExent,montototret=MontoTotRet");
+                Put(d, tfd, "uuid=UUID,fechatimbrado=FechaTimbrado");
+                d.F["clavedescripcion"] = d.F["cveretenc"] + " - " + (d.F["descretenc"] != "" ? d.F["descretenc"] : cat("CveRetenc", d.F["cveretenc"]));
+                return d;
+            }
+            if (c.Attribute("RFC") != null && c.Attribute("Anio") != null && c.Attribute("Mes") != null)
+            {
+                var d = New("ContabilidadElectronica", Content(Encoding.UTF8.GetBytes(xml)));
+                Put(d, c, "version=Version,rfc=RFC,anio=Anio,mes=Mes,tipoenvio=TipoEnvio,nooperacion=NumOrden,numtramite=NumTramite");
+                d.F["tipodoctocontaban"] = cat("ContabilidadElectronica", c.Name.LocalName);
+                // Dated by the first day of its period.
+                d.F["fecha"] = d.F["emisiondate"] = new DateTime(int.Parse(d.F["anio"]), int.Parse(d.F["mes"]), 1).ToString("s", CultureInfo.InvariantCulture);
+                return d;
+            }
+            return Parse(xml, cat);
+        }
+
         /// <summary>Parses a stamped CFDI; cat(catalogue, code) gives a code's description.</summary>
         public static Document Parse(string xml, Func<string, string, string> cat)
         {
-            XElement c;
-            try { c = XDocument.Parse(xml).Root; }
-            catch (System.Xml.XmlException ex) { throw new ArgumentException("El archivo no es un XML válido: " + ex.Message); }
+            var c = Root(xml);
             var tfd = c.Name.LocalName == "Comprobante" ? Find(c, "TimbreFiscalDigital") : null;
-            if (tfd == null || !Guid.TryParse((string)tfd.Attribute("UUID"), out var uuid))
-                throw new ArgumentException("El archivo no es un CFDI timbrado");
-            var d = new Document { Uuid = uuid };
-            foreach (var k in AppFields.Split(',')) d.F[k] = "";
+            var d = New("CFDI", Stamp(tfd));
             Put(d, c, "version=Version,serie=Serie,folio=Folio,fecha=Fecha,formapago=FormaPago,numerocertificado=NoCertificado,condicionpago=CondicionesDePago,metodopago=MetodoPago,numcta=NumCtaPago,lugarexpedicion=LugarExpedicion,tipocambio=TipoCambio,moneda=Moneda,descuento=Descuento,subtotal=SubTotal,total=Total,tipocomprobante=TipoDeComprobante,exportacion=Exportacion");
             Put(d, One(c, "Emisor"), "rfcemisor=Rfc,nombreemisor=Nombre,regimenfiscal=RegimenFiscal");
             Put(d, One(c, "Receptor"), "rfcreceptor=Rfc,nombrereceptor=Nombre,residenciafiscal=ResidenciaFiscal,numregidtrib=NumRegIdTrib,usocfdi=UsoCFDI,domicilioreceptor=DomicilioFiscalReceptor,regimenfiscalreceptor=RegimenFiscalReceptor");

@@ -1,6 +1,7 @@
-// Stand-in for the document storage back end (its indexes and metadata store): company indexes, CFDI XML files per
-// company parsed into metadata rows, the tag catalogue, environment, document types and references, all read from
-// a data folder (stubs/Saci/data). The HTTP face (Saci.Server) and the site's in-process face work on it.
+// Stand-in for the document storage back end (its indexes and metadata store): company indexes, CFDI XML files (and
+// withholding CFDI, electronic accounting files and other documents) per company parsed into metadata rows, the tag
+// catalogue, environment, document types and references, all read from a data folder (stubs/Saci/data). The HTTP
+// face (Saci.Server) and the site's in-process face work on it.
 using MiraRio.Schema;
 using Newtonsoft.Json;
 using System;
@@ -11,7 +12,7 @@ using System.Linq;
 
 namespace Saci.Store
 {
-    /// <summary>A company index (a line of companies.txt); its CFDI files are in DataFolder/Alias.</summary>
+    /// <summary>A company index (a line of companies.txt); its files are in DataFolder/Alias.</summary>
     public class Company
     {
         public Guid Guid { get; set; }
@@ -95,7 +96,9 @@ namespace Saci.Store
             }).ToList();
         }
 
-        /// <summary>The company's documents by date, read again when a file changes; null for an unknown company.</summary>
+        /// <summary>The company's documents by date, read again when a file changes; null for an unknown company. They are
+        /// its XML files and the other files that have their metadata (.json) beside them; a document's time stored
+        /// (timestamp) is its file's, unless its metadata gives it, and dates a document of type Other.</summary>
         public List<Document> Documents(Guid company)
         {
             var co = Find(company);
@@ -103,17 +106,21 @@ namespace Saci.Store
             lock (cache)
             {
                 var list = new List<Document>();
-                foreach (var file in Directory.Exists(co.Folder) ? Directory.GetFiles(co.Folder, "*.xml") : new string[0])
+                foreach (var file in Directory.Exists(co.Folder) ? Directory.GetFiles(co.Folder) : new string[0])
                 {
                     var side = Path.ChangeExtension(file, ".json");
+                    if (!file.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) && (file == side || !File.Exists(side))) continue;
                     var stamp = File.Exists(side) && File.GetLastWriteTimeUtc(side) > File.GetLastWriteTimeUtc(file) ? File.GetLastWriteTimeUtc(side) : File.GetLastWriteTimeUtc(file);
                     if (!cache.TryGetValue(file, out var hit) || hit.Item1 != stamp)
                     {
-                        var doc = Document.Parse(File.ReadAllText(file), Catalogue);
+                        var doc = Document.Read(file, Catalogue);
                         doc.Path = file;
-                        doc.F["type"] = string.Equals(doc.F["rfcemisor"], co.Rfc, StringComparison.OrdinalIgnoreCase) ? "Emitido" : "Recibido";
+                        if (doc.F.ContainsKey("rfcemisor"))
+                            doc.F["appstatus"] = string.Equals(doc.F["rfcemisor"], co.Rfc, StringComparison.OrdinalIgnoreCase) ? "Emitido" : "Recibido";
+                        doc.F["timestamp"] = File.GetLastWriteTime(file).ToString("s", Inv);
                         if (File.Exists(side))
                             foreach (var kv in JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(side), NoDates)) doc.F[kv.Key] = kv.Value;
+                        if (doc.F["type"] == "Other") doc.F["fecha"] = doc.F["timestamp"];
                         cache[file] = hit = Tuple.Create(stamp, doc);
                     }
                     list.Add(hit.Item2);
@@ -149,7 +156,8 @@ namespace Saci.Store
         /// that meet every condition, page (from 1) of rowsPerPage. Null for an unknown company.</summary>
         public QueryResult Query(Guid company, IEnumerable<string> columns, IEnumerable<Condition> conditions, int page, int rowsPerPage)
         {
-            var docs = Documents(company);
+            // The add-in's metadata queries are over the CFDI.
+            var docs = Documents(company)?.Where(d => d.F["type"] == "CFDI").ToList();
             if (docs == null) return null;
             var cols = columns.Select(x => x.Trim().ToLower()).Where(x => x != "").Distinct().ToList();
             var conds = conditions.ToList();
@@ -205,7 +213,7 @@ namespace Saci.Store
         {
             var docs = Documents(company);
             return docs == null ? null : catalogue.Where(x => x[0] == "TipoDeComprobante").Select((x, i) => new DocumentType { id = i + 1, codigo = x[1], descripcion = x[2] })
-                .Where(t => docs.Any(d => d.F["tipocomprobante"] == t.codigo)).ToList();
+                .Where(t => docs.Any(d => d.F["type"] == "CFDI" && d.F["tipocomprobante"] == t.codigo)).ToList();
         }
 
         /// <summary>The links (related CFDI, payment of a document) that start or end at the document.</summary>
