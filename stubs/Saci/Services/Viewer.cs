@@ -356,7 +356,7 @@ namespace SaciReferences.DeliveryServices
         static byte[] Pdf(Document d)
         {
             string F(string k) => d.F.TryGetValue(k, out var v) ? v : "";
-            var lines = new[] { "CFDI " + F("version") + " " + F("tipocomprobantedesc") + " " + F("serie") + F("folio"), "UUID: " + d.Uuid.ToString().ToUpper(), "Fecha: " + F("fecha"),
+            var lines = new[] { F("type") + " " + F("version") + " " + F("tipocomprobantedesc") + " " + F("serie") + F("folio"), "UUID: " + d.Uuid.ToString().ToUpper(), "Fecha: " + F("fecha"),
                 "Emisor: " + F("rfcemisor") + " " + F("nombreemisor"), "Receptor: " + F("rfcreceptor") + " " + F("nombrereceptor"), "" }
                 .Concat(d.Of("c").Select(c => c.F["cantidad"] + " x " + c.F["descripcion"] + "  " + c.F["importe"]))
                 .Concat(new[] { "", "Subtotal: " + F("subtotal"), "Total: " + F("total") + " " + F("moneda") });
@@ -372,10 +372,11 @@ namespace SaciReferences.DeliveryServices
             return Encoding.GetEncoding("iso-8859-1").GetBytes(pdf.ToString());
         }
 
+        /// <summary>A one page PDF with the document's main data; an other document's own file.</summary>
         public string GetPDF(string guidSession, string guidDocument)
         {
             var d = Doc(guidSession, guidDocument);
-            return Downloads.Write(d.Uuid + ".pdf", Pdf(d));
+            return d.F["type"] == "Other" ? ViewFileExplorer(guidSession, guidDocument) : Downloads.Write(d.Uuid + ".pdf", Pdf(d));
         }
 
         /// <summary>The document's file (a CFDI's XML).</summary>
@@ -389,14 +390,15 @@ namespace SaciReferences.DeliveryServices
         public string ExportDocuments(string guidSession, string[] guidDocuments) =>
             Downloads.Write("seleccion.csv", DigitalStorageClient.Csv(guidDocuments.Select(g => DigitalStorageClient.Row(Doc(guidSession, g)))));
 
-        /// <summary>The documents' files in a zip: option 1 their file (a CFDI's XML) and PDF, 2 their file, 3 their cancellation receipts.</summary>
+        /// <summary>The documents' files in a zip: option 1 their file (a CFDI's XML) and PDF (none for an other document),
+        /// 2 their file, 3 their cancellation receipts.</summary>
         public string GetDocumentsSelectedDoctosDigitales(string guidSession, string[] guidDocuments, int option)
         {
             if (option == 3) throw new Exception("Los documentos seleccionados no tienen acuse de cancelación.");
             var zip = new MemoryStream();
             using (var archive = new ZipArchive(zip, ZipArchiveMode.Create))
                 foreach (var d in guidDocuments.Select(g => Doc(guidSession, g)))
-                    foreach (var (name, bytes) in new[] { (d.Uuid + Path.GetExtension(d.Path), File.ReadAllBytes(d.Path)) }.Concat(option == 1 ? new[] { (d.Uuid + ".pdf", Pdf(d)) } : new (string, byte[])[0]))
+                    foreach (var (name, bytes) in new[] { (d.Uuid + Path.GetExtension(d.Path), File.ReadAllBytes(d.Path)) }.Concat(option == 1 && d.F["type"] != "Other" ? new[] { (d.Uuid + ".pdf", Pdf(d)) } : new (string, byte[])[0]))
                         using (var s = archive.CreateEntry(name).Open()) s.Write(bytes, 0, bytes.Length);
             return Downloads.Write("documentos.zip", zip.ToArray());
         }
