@@ -31,8 +31,9 @@ namespace Saci.Store
         public bool Has(ISet<string> keys) => F.Keys.Any(keys.Contains) || Kids.Values.Any(l => l.Any(n => n.Has(keys)));
     }
 
-    /// <summary>One stored CFDI: its header fields (F) and children c (concepts, each with t taxes), l (local taxes),
-    /// r (related CFDI), p (payments, each with d related documents, each with t taxes) and n (payroll lines).</summary>
+    /// <summary>One stored document: its fields (F; type: CFDI, Retencion, ContabilidadElectronica or Other) and, for a CFDI,
+    /// children c (concepts, each with t taxes), l (local taxes), r (related CFDI), p (payments, each with d related
+    /// documents, each with t taxes) and n (payroll lines).</summary>
     public class Document : Node
     {
         public Guid Uuid;
