@@ -60,6 +60,7 @@ namespace MiraRio.Addin
             };
             // ShowDialog blocks until the form closes. The ribbon handler returns only after that.
             dlg?.ShowDialog(companyInfo);
+            dlg?.Dispose();
         }
 
         private void btnAyuda_Click(object sender, RibbonControlEventArgs e)
@@ -112,6 +113,7 @@ namespace MiraRio.Addin
                     WorkBook = Globals.ThisAddIn.Application.Application.ActiveWorkbook,
                 };
                 dlg?.ShowDialog(companyInfo);
+                dlg?.Dispose();
             }
             else
             {
@@ -155,6 +157,7 @@ namespace MiraRio.Addin
                 F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
             };
             dlg?.ShowDialog(companyInfo);
+            dlg?.Dispose();
         }
 
         private void btnBancos_Click(object sender, RibbonControlEventArgs e)
@@ -187,6 +190,7 @@ namespace MiraRio.Addin
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
                 };
                 dlg?.ShowDialog(companyInfo);
+                dlg?.Dispose();
             }
             else
             {
@@ -228,6 +232,7 @@ namespace MiraRio.Addin
                 F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
             };
             dlg?.ShowDialog(companyInfo);
+            dlg?.Dispose();
         }
 
         private void btnComercial_Click(object sender, RibbonControlEventArgs e)
@@ -259,6 +264,7 @@ namespace MiraRio.Addin
                     WorkBook = Globals.ThisAddIn.Application.Application.ActiveWorkbook,
                 };
                 dlg?.ShowDialog(companyInfo);
+                dlg?.Dispose();
             }
             else
             {
@@ -296,6 +302,7 @@ namespace MiraRio.Addin
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
                 };
                 dlg?.ShowDialog(companyInfo);
+                dlg?.Dispose();
             }
             else
             {

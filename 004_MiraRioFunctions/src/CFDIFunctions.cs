@@ -238,10 +238,10 @@ namespace MiraRio.Functions
                            if (resultDocuments == null)
                                return 0;
 
-                           // NumMovto is 1-based. Zero or a value past the number of rows returns
-                           // 0 instead of an error, so a formula copied past the last line shows
-                           // zero.
-                           if (NumMovto == 0 || NumMovto > resultDocuments.Count())
+                           // NumMovto is 1-based. Zero, a negative value or one past the number of rows
+                           // returns 0 instead of an error, so a formula copied past the last line
+                           // shows zero.
+                           if (NumMovto <= 0 || NumMovto > resultDocuments.Count())
                                return 0;
 
                            var result = resultDocuments.ElementAt(NumMovto - 1); //El primero es el 0 y el numero que reciba al final seria el último
@@ -531,9 +531,9 @@ namespace MiraRio.Functions
                           if (resultDocuments == null)
                               return 0;
 
-                          // NumImp is 1-based. Zero or a number beyond the local taxes found
-                          // returns 0.
-                          if (NumImp == 0 || NumImp > resultDocuments.Count())
+                          // NumImp is 1-based. Zero, a negative number or one beyond the local taxes
+                          // found returns 0.
+                          if (NumImp <= 0 || NumImp > resultDocuments.Count())
                               return 0;
 
                           // Tax 1 maps to element 0. Elements are taken in the order the query

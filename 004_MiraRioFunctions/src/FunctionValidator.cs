@@ -75,7 +75,7 @@ namespace MiraRio.Functions
                 // Give back the calling cell's current value, so the cell keeps its last result
                 // instead of recalculating.
                 var xlRef = XlCall.Excel(XlCall.xlfCaller) as ExcelReference;
-                result = xlRef.GetValue();
+                result = xlRef?.GetValue() ?? "";
                 return false;
             }
             Wizard = false;

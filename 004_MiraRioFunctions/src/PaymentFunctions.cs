@@ -208,7 +208,7 @@ namespace MiraRio.Functions {
              IsThreadSafe = false,
              IsMacroType = true,
              SuppressOverwriteError = true,
-             HelpTopic = HelpURL + "_datodoctorelacionadouuid.htm",
+             HelpTopic = HelpURL + "_datoimpuestodoctorelacionadouuid.htm",
              IsHidden = false)]
         public static object DatoImpuestoDoctoRelacionadoUUID(
             [ExcelArgument(Name = "UUID", Description = "Folio fiscal del documento (UUID).")] string UUID,

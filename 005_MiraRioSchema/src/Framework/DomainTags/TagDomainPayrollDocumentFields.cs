@@ -55,11 +55,7 @@ namespace MiraRio.Schema.Framework.DomainTags
         /// spelling.
         /// </summary>
         public const string TAG_NUM_CONCEPTO = "Núm Concepto";
-        /// <summary>
-        /// Holds the same text as TAG_TIPO_PERIODO_DESC, so the code and its description share one
-        /// header label.
-        /// </summary>
-        public const string TAG_TIPO_PERIODO = "Tipo Periodo Desc";
+        public const string TAG_TIPO_PERIODO = "Tipo Periodo";
         public const string TAG_TIPO_PERIODO_DESC = "Tipo Periodo Desc";
         public const string TAG_INICIO_PERIODO = "Inicio Período";
         public const string TAG_FIN_PERIODO = "Fin Período";
