@@ -145,8 +145,11 @@ namespace CfdiDownload.Tests
             Assert.Equal(NoConnection, ExceptionManager.ManageException(new WebException("x", WebExceptionStatus.UnknownError)));
         }
 
-        [Fact]
-        public async Task RestCaller_puts_the_message_of_a_500_in_the_status_description()
+        [Theory]
+        [InlineData("{\"Message\":\"Sin base de datos\",\"ServiceException\":\"SqlException\"}", "Sin base de datos")]
+        [InlineData("", "Internal Server Error")]
+        [InlineData("<html>Error</html>", "Internal Server Error")]
+        public async Task RestCaller_puts_the_message_of_a_500_in_the_status_description(string content, string expected)
         {
             string url = "http://127.0.0.1:" + StandInFixture.FreePort() + "/";
             var listener = new HttpListener();
@@ -156,14 +159,14 @@ namespace CfdiDownload.Tests
             {
                 var context = listener.GetContext();
                 context.Response.StatusCode = 500;
-                var body = Encoding.UTF8.GetBytes("{\"Message\":\"Sin base de datos\",\"ServiceException\":\"SqlException\"}");
+                var body = Encoding.UTF8.GetBytes(content);
                 context.Response.OutputStream.Write(body, 0, body.Length);
                 context.Response.Close();
             });
             var response = await new RestCaller().ExecuteAsync(new RestConfiguration { Endpoint = url, ApiRoute = "api/cfdiCount", Method = RestSharp.Method.POST, Body = new { } });
             await serve;
             listener.Close();
-            Assert.Equal((HttpStatusCode.InternalServerError, "Sin base de datos"), (response.StatusCode, response.StatusDescription));
+            Assert.Equal((HttpStatusCode.InternalServerError, expected), (response.StatusCode, response.StatusDescription));
         }
     }
 }

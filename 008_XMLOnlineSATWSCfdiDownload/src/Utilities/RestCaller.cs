@@ -38,8 +38,16 @@ namespace XMLOnline.SATWS.CfdiDownload.Utilities
 
             if (result.StatusCode == System.Net.HttpStatusCode.InternalServerError)
             {
-                CustomInternalServerError wcf = JsonConvert.DeserializeObject<CustomInternalServerError>(result.Content);
-                result.StatusDescription = wcf.Message;
+                CustomInternalServerError wcf = null;
+                try
+                {
+                    wcf = JsonConvert.DeserializeObject<CustomInternalServerError>(result.Content);
+                }
+                catch (JsonException)
+                {
+                    // A body that is not JSON keeps the HTTP status description.
+                }
+                result.StatusDescription = wcf?.Message ?? result.StatusDescription;
             }
 
             return result;
