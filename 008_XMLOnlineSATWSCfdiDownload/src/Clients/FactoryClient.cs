@@ -13,6 +13,7 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
     public class FactoryClient
     {
         private static FactoryClient _instance = null;
+        private static readonly object _lock = new object();
 
         List<IServiceClient> _clients = new List<IServiceClient>()
         {
@@ -21,14 +22,17 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
         };
 
         /// <summary>
-        /// Returns null when no client matches the type. The null check is not synchronized, so
-        /// concurrent first calls can each build an instance.
+        /// Returns null when no client matches the type. The first call builds the instance under a
+        /// lock, so concurrent first calls share it.
         /// </summary>
         public static IServiceClient GetClient(XMLOnline.SATWS.CfdiDownload.Models.ClientType type)
         {
-            if (_instance == null)
+            lock (_lock)
             {
-                _instance = new FactoryClient();
+                if (_instance == null)
+                {
+                    _instance = new FactoryClient();
+                }
             }
 
             return _instance._clients.Where(x => x.IsTypeOf(type)).FirstOrDefault();
