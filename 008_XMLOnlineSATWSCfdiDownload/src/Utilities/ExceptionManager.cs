@@ -123,7 +123,7 @@ namespace XMLOnline.SATWS.CfdiDownload.Utilities
             string filePath = sysLog + @"\service_log_" + DateTime.Now.ToString("yyyyMMdd") + ".txt";
             try
             {
-                message = DateTime.Now.ToString("yyyy-MM-dd:hh-mm-ss") + " - " + message;
+                message = DateTime.Now.ToString("yyyy-MM-dd:HH-mm-ss") + " - " + message;
                 message = message + "\r\nExtra Info: " + extraInfo;
                 if (File.Exists(filePath))
                 {
