@@ -46,7 +46,7 @@ namespace HttpDefault.Tests
         }
 
         [Fact]
-        public void MenuManager_menus_follow_the_application_type_and_admin_flag()
+        public void MenuManager_menus_follow_the_application_type_and_admin_flag_of_a_live_session()
         {
             Env.Login("ana", "a1");
             var saci = MenuManager.GetMainMenu("Saci");
@@ -58,12 +58,14 @@ namespace HttpDefault.Tests
             Env.Login("ana", "a1", SaciEntities.Sessions.Type.Admin);
             Assert.Equal("SACI.Site.OpenCompany(false,'Seleccionar Empresa');", MenuManager.GetMainMenu("Add").Single(m => m.Title == " Abrir Empresa").JSFunction);
 
-            Env.Login("beto", "b2", SaciEntities.Sessions.Type.Comercial);
+            var beto = Env.Login("beto", "b2", SaciEntities.Sessions.Type.Comercial);
             var add = MenuManager.GetMainMenu("Add");
             Assert.DoesNotContain(add, m => m.Url == "AddUpload.aspx" || m.Url == "ReceptionValidations.aspx");
             Assert.Contains(add, m => m.Url == "AddViewer.aspx");
             Assert.DoesNotContain(MenuManager.GetMainMenu("Saci"), m => m.Title == "Administración");
             Assert.DoesNotContain(MenuManager.GetMainMenu("Admin-Config"), m => m.JSFunction != null && m.JSFunction.StartsWith("admin."));
+            new SaciReferences.SecurityService.SecurityServicesClient().Release(new SaciEntities.Sessions.Session { guid = beto.Guid });
+            Assert.Empty(MenuManager.GetMainMenu("Add"));
         }
 
         [Fact]

@@ -182,10 +182,24 @@ namespace HttpDefault.App_Code
         /// </summary>
         /// <param name="menuName"></param>
         /// <param name="obSession"></param>
-        /// <returns></returns>
+        /// <returns>true if the session has the site's feature (the menus check the admin feature item by item) or false</returns>
         public static bool Authorize(string menuName, SaciEntities.Sessions.Etc.ObSession obSession)
         {
-            return true;
+            bool result = false;
+            if (obSession != null && !string.IsNullOrEmpty(obSession.Guid))
+            {
+                SecurityServicesClient security = new SecurityServicesClient();
+                try
+                {
+                    result = security.Authorize(obSession.Guid, new Guid(Security.SACI_FEATURE));
+                }
+                catch (Exception)
+                {
+                    result = false;
+                }
+            }
+
+            return result;
         }
     }
 }
