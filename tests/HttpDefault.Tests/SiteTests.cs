@@ -81,7 +81,7 @@ namespace HttpDefault.Tests
         public void Certificates_and_SAT_lists_upload_list_and_delete()
         {
             var c = site.SignIn();
-            var cer = Path.Combine(site.Data, "c.cer");
+            var cer = Path.Combine(site.Data, "c.CER");
             File.WriteAllBytes(cer, Convert.FromBase64String(Cer));
             File.WriteAllText(Path.Combine(site.Data, "l.txt"), "no_serie|fec_inicial_cert|fec_final_cert|RFC|edo_certificado\n1|2|3|4|A\n2|2|3|4|A\n");
             var page = Site.PostBack(c, "/App/CerList.aspx", "Button1", new (string, string)[0], ("f1", cer), ("f2", Path.Combine(site.Data, "l.txt")));

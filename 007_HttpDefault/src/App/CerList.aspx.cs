@@ -76,7 +76,7 @@ namespace HttpDefault.App
                                 fileName = fileName.Substring(fileName.LastIndexOf('\\'));
                             }
 
-                            if (fileName.EndsWith(".cer"))
+                            if (fileName.EndsWith(".cer", StringComparison.OrdinalIgnoreCase))
                             {
                                 // It's a .CER
                                 DigitalStorageClient client = new DigitalStorageClient();
@@ -102,7 +102,7 @@ namespace HttpDefault.App
                                 }
                                 
                             }
-                            else if (fileName.EndsWith(".txt"))
+                            else if (fileName.EndsWith(".txt", StringComparison.OrdinalIgnoreCase))
                             {  
 
                                 // It's a .TXT
