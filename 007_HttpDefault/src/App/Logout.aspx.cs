@@ -27,9 +27,6 @@ namespace HttpDefault.App
                     sessionKey.guid = ((ObSession)session).Guid;
                     securityClient.Release(sessionKey);
                 }
-
-                FormsAuthentication.SignOut();
-                HttpContext.Current.Session.Abandon();
             }
             catch (Exception ex)
             {
@@ -37,6 +34,8 @@ namespace HttpDefault.App
             }
             finally
             {
+                FormsAuthentication.SignOut();
+                HttpContext.Current.Session.Abandon();
                 if (string.IsNullOrEmpty(error_message))
                 {
                     HttpContext.Current.Response.Redirect("Login.aspx", false);
