@@ -40,13 +40,13 @@ namespace HttpDefault.App_Code
             ObSession obSession = (ObSession)HttpContext.Current.Session["ObSession"];
 
             //SesionServices
-            ISessionServices iSS = new SessionServicesClient();
+            SessionServicesClient iSS = new SessionServicesClient();
 
             //Get enum properties of the session
             var remoteSession = new SaciEntities.Sessions.Session() { aplication = new SaciEntities.Sessions.Aplication() };
             try
-            { remoteSession = iSS.GetSession(new SaciEntities.Sessions.Session { guid = obSession.Guid }); }
-            catch { }
+            { remoteSession = iSS.GetSession(new SaciEntities.Sessions.Session { guid = obSession.Guid }); iSS.Close(); }
+            catch { iSS.Abort(); }
             if (Security.Authorize(menuName, obSession))
             {
                 SetDefaultParams(ref menuExtraParams);

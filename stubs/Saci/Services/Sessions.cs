@@ -129,5 +129,10 @@ namespace SaciReferences.SessionsServices
             var start = Math.Min((part - 1) * PartSize, v.Length);
             return v.Substring(start, Math.Min(PartSize, v.Length - start));
         }
+
+        /// <summary>Close and Abort of the WCF client: the service runs in process and holds no channel to end.</summary>
+        public void Close() { }
+
+        public void Abort() { }
     }
 }
