@@ -95,9 +95,9 @@ namespace HttpDefault.App_Code
                         }
 
                         listHDFiles.Add(obj);
-                        if (listTalDTE.Count == 1)
+                        if (sResult3 != null && sResult3.Length == 1)
                         {
-                            listHDFiles.RemoveAt(0);
+                            listHDFiles.RemoveAt(listHDFiles.Count - 1);
                             listHDFiles.Add(sResult3[0].File);
                         }
                     }
@@ -137,11 +137,11 @@ namespace HttpDefault.App_Code
                                 listTalDTE.AddRange(sResult3);
                             }
 
-                            if (listTalDTE.Count == 1)
+                            if (sResult3 != null && sResult3.Length == 1)
                             {
-                                listTalDTE[0].File.GUID_Reference = obSession.ControlTagSaci.GuidDSL;
-                                listTalDTE[0].File.FolderPosition = -1;
-                                clienteDS.AddMassiveFile(listTalDTE[0].File);
+                                sResult3[0].File.GUID_Reference = obSession.ControlTagSaci.GuidDSL;
+                                sResult3[0].File.FolderPosition = -1;
+                                clienteDS.AddMassiveFile(sResult3[0].File);
                             }
                         }
                         else
@@ -179,7 +179,7 @@ namespace HttpDefault.App_Code
                                 listTalDTE.AddRange(sResult3);
                             }
 
-                            if (listTalDTE.Count == 1)
+                            if (sResult3 != null && sResult3.Length == 1)
                             {
                                 listHDFiles.Add(sResult3[0].File);
                             }
@@ -208,6 +208,10 @@ namespace HttpDefault.App_Code
                             obj.source = "Viewer";
                             obj.tag = "4.0";
                             clienteFiscal.ProcessFiscalFile(obj, out sResult3, out sResult4, out validationErrors, obSession.Token, setValue, System.Web.HttpContext.Current.Request.Form["referencia"], false, 0, false);
+                            if (sResult3 != null)
+                            {
+                                listTalDTE.AddRange(sResult3);
+                            }
                             listHDFiles.Add(obj);
                         }
                     }
@@ -226,6 +230,10 @@ namespace HttpDefault.App_Code
                             obj.source = "Viewer";
                             obj.tag = "4.0";
                             clienteFiscal.ProcessMetadataFile(out sResult3, out sResult4, out validationErrors, obSession.Token, setValue, System.Web.HttpContext.Current.Request.Form["referencia"], false, 0, metadata);
+                            if (sResult3 != null)
+                            {
+                                listTalDTE.AddRange(sResult3);
+                            }
                             listHDFiles.Add(obj);
                         }
                     }
@@ -233,10 +241,12 @@ namespace HttpDefault.App_Code
             }
             if (sResult4 != null)
             {
+                string stackTraceError = sResult2.StackTraceError;
                 ListErrorsMsg(listErrors, obSession.ControlTagSaci.GuidReference, setValue, out sResult2);
+                sResult2.StackTraceError = stackTraceError + sResult2.StackTraceError;
             }
             sResult2.ObError = "";
-            sResult2.ObResult = sResult3;
+            sResult2.ObResult = listTalDTE.ToArray();
             sResult2.ObResult2 = listHDFiles.ToArray();
             return sResult2;
         }
