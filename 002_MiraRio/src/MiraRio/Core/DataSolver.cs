@@ -22,8 +22,8 @@ namespace MiraRio.Core
     public class DataSolver
     {
         /// <summary>
-        /// Returns null for empty input. It reads only the first Data element and splits Fecha into
-        /// a "dd/MM/yyyy" date and a 24-hour "HH:mm:ss" Hora.
+        /// Returns null for empty input or no Data. It reads only the first Data element and splits
+        /// Fecha into a "dd/MM/yyyy" date and a 24-hour "HH:mm:ss" Hora.
         /// </summary>
         public static Global GetInvoiceFromJson(string res)
         {
@@ -32,9 +32,9 @@ namespace MiraRio.Core
 
             var invoceApi = JsonConvert.DeserializeObject<GetMetadataResponse>(res);
 
-            // If Data is empty, clsGlobal is null and the next line throws.
+            // If Data is empty, clsGlobal is null and is returned as no document.
             var clsGlobal = invoceApi.Data.FirstOrDefault();
-            if (clsGlobal.Fecha != null)
+            if (clsGlobal?.Fecha != null)
             {
                 // Hora has to be taken before Fecha is overwritten, because it is read from the
                 // original timestamp.
