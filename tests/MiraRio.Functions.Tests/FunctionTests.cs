@@ -47,6 +47,7 @@ namespace MiraRio.Functions.Tests
             Assert.Equal(29580.0, Calc($"=DatoComprobanteUUID({F101}, \"Total\")"));
             Assert.Equal("05/03/2024", Calc($"=DatoComprobanteUUID({F101}, \"Fecha Comprobante\", 2)"));
             Assert.Equal(7466.66, Calc("=DatoComprobante(\"F\", \"102\", \"Ingreso\", \"Total\")"));
+            Assert.Equal("", Calc("=DatoComprobante(\"F1\", \"02\", \"Ingreso\", \"Total\")"));
             Assert.Equal("", Calc("=DatoComprobanteUUID(\"0B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C99\", \"Total\")"));
             Assert.Equal("16:40:00", Calc("=DatoComprobanteUUID(\"5B1E4C7A-2D3F-4A8B-9C0D-1E2F3A4B5C62\", \"Hora\")"));
             Assert.Equal(1500.0, Calc("=DatoConcepto(\"F\", \"101\", \"I\", 2, \"Importe\", 1)"));

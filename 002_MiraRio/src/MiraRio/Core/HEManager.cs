@@ -104,9 +104,9 @@ namespace MiraRio.Core
             {
                 Global global = new Global();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                // The key joins company, series, number and type with no separator: "A"+"12"+"I" and
-                // "A1"+"2"+"I" give the same key "A12I".
-                bool isInDictionary = voucherInfoCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type), out global);
+                // The key joins company, series, number and type with '|' between series, number and
+                // type, so "A"+"12"+"I" and "A1"+"2"+"I" give different keys.
+                bool isInDictionary = voucherInfoCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type), out global);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataDocumentBySeriesNumberType(addCompanyID, series, number, type);
@@ -117,7 +117,7 @@ namespace MiraRio.Core
                     }
 
                     global = invoice;
-                    voucherInfoCache.Set(string.Concat(addCompanyID.ToString(), series, number, type), invoice, cacheEntryOptions);
+                    voucherInfoCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoice(global, field);
             }
@@ -179,7 +179,7 @@ namespace MiraRio.Core
             {
                 InvoiceConcept invoiceConcept = new InvoiceConcept();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), out invoiceConcept);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString()), out invoiceConcept);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataDocumentConceptBySeriesNumberType(addCompanyID, series, number, type);
@@ -190,7 +190,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConcept = invoice;
-                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConcept(invoiceConcept, field);
             }
@@ -282,7 +282,7 @@ namespace MiraRio.Core
 
                 // The series, number, type and movement prefix sits before the seven concept
                 // values and NumImp in this key.
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataConceptTaxBySeriesNumberType(addCompanyID, series, number, type, cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad);
@@ -293,7 +293,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConceptTax = invoice;
-                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConceptTax(invoiceConceptTax, field);
             }
@@ -355,7 +355,7 @@ namespace MiraRio.Core
             {
                 InvoiceLocalTax invoiceLocalTax = new InvoiceLocalTax();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), out invoiceLocalTax);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString()), out invoiceLocalTax);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataLocalTaxBySeriesNumberType(addCompanyID, series, number, type);
@@ -366,7 +366,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceLocalTax = invoice;
-                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceLocalTax(invoiceLocalTax, field);
             }
