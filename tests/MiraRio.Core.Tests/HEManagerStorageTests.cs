@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using MiraRio.Schema;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -125,6 +126,15 @@ namespace MiraRio.Core.Tests
         {
             server.Answer = r => r.Page == "1" ? "{'TotalItems':3,'Data':[{'total':'100.5'},{'total':'n/a'}]}" : "{'TotalItems':3,'Data':[{'total':'20'}]}";
             Assert.Equal("120.5", manager.GetSumGeneral(Tag("Total"), new List<Filter>(), null, Company, TagDomain.DocumentFields));
+        }
+
+        [Fact]
+        public void All_rows_are_none_when_a_later_page_comes_back_empty()
+        {
+            server.Answer = r => r.Page == "1" ? "{'TotalItems':2,'Data':[{'importe':'5'}]}" : "";
+            var read = Task.Run(() => manager.GetAllDataInGeneral(new List<Filter>(), Company, TagDomain.ConceptFields));
+            Assert.True(read.Wait(10000));
+            Assert.Null(read.Result);
         }
 
         [Fact]

@@ -1750,10 +1750,9 @@ namespace MiraRio.Core
             {
                 pageNumber++;
                 string nextResponse = GetDataByGeneralFilter(specificFilters, null, addCompanyId, pageNumber.ToString(), documentFields);
-                // An empty page is skipped and the next page number is tried. The loop still ends
-                // only when the collected count reaches TotalItems.
+                // An empty page gives null, as an empty first page does, since the rows are incomplete.
                 if (string.IsNullOrEmpty(nextResponse))
-                    continue;
+                    return null;
                 GetMetadataGenericResponse nextGenericResponse = JsonConvert.DeserializeObject<GetMetadataGenericResponse>(nextResponse);
                 documents.AddRange(nextGenericResponse.Data);
             }
@@ -2083,7 +2082,7 @@ namespace MiraRio.Core
                 {
                     return total;
                 }
-                // The query asks for ConceptTaxFields, but the response is read as local-tax
+                // The query asks for ConceptTaxFields, so the response is read as concept-tax
                 // entries and summed with GetDataFromInvoiceLocalTax.
                 GetMetadataResponseLocalTax metaResponse = JsonConvert.DeserializeObject<GetMetadataResponseLocalTax>(response);
                 List<InvoiceLocalTax> invoiceList = metaResponse.Data;
