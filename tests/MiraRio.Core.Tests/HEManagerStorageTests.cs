@@ -29,7 +29,8 @@ namespace MiraRio.Core.Tests
                 T(7, "RFCEmisor", "varchar", "RFC Emisor", "Comprobante"), T(8, "RFCReceptor", "varchar", "RFC Receptor", "Comprobante"),
                 T(9, "NoIdentificacion", "varchar", "Núm. Identificación", "Concepto Factura"),
                 T(10, "ProductoServicio", "varchar", "Clave Prod/Serv", "Concepto Factura"),
-                T(11, "Importe", "decimal", "Importe", "Concepto Factura", sum: true)) + "]",
+                T(11, "Importe", "decimal", "Importe", "Concepto Factura", sum: true),
+                T(12, "ImporteTrasladoConcepto", "decimal", "Importe Traslado", "Concepto Impuesto Trasladado", sum: true)) + "]",
             ["Pago"] = "[" + string.Join(",", T(20, "FechaPago", "date", "Fecha Pago", "Complemento Pago"),
                 T(21, "MontoPago", "decimal", "Monto Pago", "Complemento Pago", sum: true),
                 T(22, "NumOperacionPago", "varchar", "Num Operacion Pago", "Complemento Pago", visible: false)) + "]",
@@ -126,6 +127,9 @@ namespace MiraRio.Core.Tests
         {
             server.Answer = r => r.Page == "1" ? "{'TotalItems':3,'Data':[{'total':'100.5'},{'total':'n/a'}]}" : "{'TotalItems':3,'Data':[{'total':'20'}]}";
             Assert.Equal("120.5", manager.GetSumGeneral(Tag("Total"), new List<Filter>(), null, Company, TagDomain.DocumentFields));
+
+            server.Answer = r => "{'TotalItems':2,'Data':[{'importetrasladoconcepto':'16'},{'importetrasladoconcepto':'4.5'}]}";
+            Assert.Equal("20.5", manager.GetSumTotalPdoFechaPago(Tag("ImporteTrasladoConcepto"), new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), Company, new List<Filter>(), "", ""));
         }
 
         [Fact]

@@ -2083,9 +2083,9 @@ namespace MiraRio.Core
                     return total;
                 }
                 // The query asks for ConceptTaxFields, so the response is read as concept-tax
-                // entries and summed with GetDataFromInvoiceLocalTax.
-                GetMetadataResponseLocalTax metaResponse = JsonConvert.DeserializeObject<GetMetadataResponseLocalTax>(response);
-                List<InvoiceLocalTax> invoiceList = metaResponse.Data;
+                // entries and summed with GetDataFromInvoiceConceptTax.
+                GetMetadataResponseConceptTax metaResponse = JsonConvert.DeserializeObject<GetMetadataResponseConceptTax>(response);
+                List<InvoiceConceptTax> invoiceList = metaResponse.Data;
 
                 if (!invoiceList.Any())
                 {
@@ -2099,10 +2099,10 @@ namespace MiraRio.Core
                     {
                         return total;
                     }
-                    GetMetadataResponseLocalTax nextMetadataResponse = JsonConvert.DeserializeObject<GetMetadataResponseLocalTax>(nextResponse);
+                    GetMetadataResponseConceptTax nextMetadataResponse = JsonConvert.DeserializeObject<GetMetadataResponseConceptTax>(nextResponse);
                     invoiceList.AddRange(nextMetadataResponse.Data);
                 }
-                double sumValue = invoiceList.Sum(x => { double v; return Double.TryParse(DataSolver.GetDataFromInvoiceLocalTax(x, field), out v) ? v : 0; });
+                double sumValue = invoiceList.Sum(x => { double v; return Double.TryParse(DataSolver.GetDataFromInvoiceConceptTax(x, field), out v) ? v : 0; });
                 return sumValue.ToString();
             }
             catch (ArgumentException ex)
