@@ -142,6 +142,14 @@ namespace MiraRio.Core.Tests
         }
 
         [Fact]
+        public void Document_content_is_read_from_the_files_endpoint()
+        {
+            Guid document = Guid.NewGuid();
+            server.Answer = r => r.Path == $"/storageRestServices/addapi/documentos/files/{Company}/{document}" ? "<cfdi:Comprobante/>" : "[]";
+            Assert.Equal("<cfdi:Comprobante/>", manager.GetDocumentContent(Company, document));
+        }
+
+        [Fact]
         public void Cached_lookups_hit_and_are_kept_apart_per_company()
         {
             server.Answer = r => $"{{'TotalItems':1,'Data':[{{'importe':'5','total':'{(r.Path.EndsWith(Company.ToString()) ? 100 : 200)}'}}]}}";

@@ -210,7 +210,7 @@ namespace MiraRio.Core
         #region Document Methods
 
         /// <summary>
-        /// This URL is built from documentTypesEndpoint with the document id added to the path.
+        /// This URL is built from documentsFilesEndpoint with the document id added to the path.
         /// </summary>
         public string GetDocumentContent(Guid guidDSL, Guid documentID)
         {
@@ -222,7 +222,7 @@ namespace MiraRio.Core
                 var sb = new StringBuilder();
 
                 sb.Append(ServerURL);
-                sb.Append(documentTypesEndpoint);
+                sb.Append(documentsFilesEndpoint);
                 sb.Append(guidDSL.ToString());
                 sb.Append("/");
                 sb.Append(documentID);
@@ -238,7 +238,7 @@ namespace MiraRio.Core
         }
 
         /// <summary>
-        /// Builds the same URL as GetDocumentContent, so both methods send the same request.
+        /// This URL is built from documentTypesEndpoint with the document id added to the path.
         /// </summary>
         public string GetReferences(Guid guidDSL, Guid documentID)
         {
