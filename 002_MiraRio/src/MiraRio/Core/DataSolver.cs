@@ -124,9 +124,10 @@ namespace MiraRio.Core
                 return "";
             var myObjectType = typeof(Global);
             var quePasoField = field.SchemaProperty;
-            // Hora has no property of its own, so it is read from Fecha and formatted as the time
-            // below.
-            quePasoField = (quePasoField == "Hora" ? "Fecha" : quePasoField);
+            // Hora is read from its own property, which GetInvoiceFromJson takes from the full
+            // timestamp before Fecha keeps only the date; without it, from Fecha. Either is
+            // formatted as the time below.
+            quePasoField = (quePasoField == "Hora" && data.Hora == null ? "Fecha" : quePasoField);
             PropertyInfo prop = myObjectType.GetProperty(quePasoField);
             object rowValue = prop.GetValue(data);
 
