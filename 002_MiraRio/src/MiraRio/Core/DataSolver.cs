@@ -349,7 +349,7 @@ namespace MiraRio.Core
 
         /// <summary>
         /// Returns null when neither the withheld nor the transferred tax matches tipoImp and
-        /// tasaImp, so callers can skip the movement.
+        /// tasaImp, or when the record cannot be read, so callers can skip the movement.
         /// </summary>
         public static PaymentAsocDocumentTax GetPaymentAsocDocTaxFromJson(string res, int movementNumber, int tasaImp, int tipoImp)
         {
@@ -427,7 +427,7 @@ namespace MiraRio.Core
             }
             catch
             {
-                return paymentAsocDocTax;
+                return null;
             }
 
             return paymentAsocDocTax;
