@@ -100,7 +100,8 @@ namespace MiraRio.Core
                         }
                         catch
                         {
-                            tRet = Convert.ToDateTime(res).ToString("MM/dd/yyyy");
+                            // Text the current culture cannot read is read month-first.
+                            tRet = Convert.ToDateTime(res, System.Globalization.CultureInfo.InvariantCulture).ToString("MM/dd/yyyy");
                         }
                         break;
                     default:
