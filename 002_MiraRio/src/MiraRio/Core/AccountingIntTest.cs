@@ -72,7 +72,8 @@ namespace MiraRio.Core
         }
 
         /// <summary>
-        /// Opens the first listed company by its database name and returns that company's GuidDSL.
+        /// Opens the first listed company by its database name and returns that company's GuidDSL,
+        /// or an empty text when the list finds no company.
         /// </summary>
         public string GetDSLCompany()
         {
@@ -88,6 +89,8 @@ namespace MiraRio.Core
 
             //Encontramos la primera
             int result = companies.buscaPrimero();
+            if (result == 0)
+                return string.Empty;
             string databaseName = companies.NombreBDD;
             session.abreEmpresa(databaseName);
 

@@ -26,12 +26,13 @@ namespace MiraRio.Core
             List<JournalEntryType> tiposPolizas = new List<JournalEntryType>();
             ITSdkTipoPoliza oPolizas = new TSdkTipoPoliza();
             oPolizas.setSesion(sesion);
-            // The first record is added without checking its Id, so the list always holds at least
-            // one entry, even when nothing is found.
+            // The first record is added only when found (an Id other than zero), so a company with
+            // no types gives an empty list.
             int pValRet = 1;
             oPolizas.consultaPorNumero_buscaPrimero(ref pValRet);
             JournalEntryType tipo = new JournalEntryType { Name = oPolizas.Nombre, Number = oPolizas.Numero, Id = oPolizas.Id };
-            tiposPolizas.Add(tipo);
+            if (tipo.Id != 0)
+                tiposPolizas.Add(tipo);
             oPolizas.consultaPorNumero_buscaSiguiente(ref pValRet);
             // An Id of zero is taken as the end of the records.
             while (oPolizas.Id != 0)

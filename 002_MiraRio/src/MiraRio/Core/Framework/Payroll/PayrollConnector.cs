@@ -226,13 +226,14 @@ namespace MiraRio.Core.Framework.Payroll
         /// </summary>
         bool ExecuteFunction(string query, SdkHojaElectronica.Parametros parameters, List<CustomTag> tagDomains = null)
         {
+            SdkHojaElectronica.ResultSet rs = null;
             try
             {
                 var sdk = new SdkNominas();
                 sdk.setSesion(_sesion);
 
                 SdkHojaElectronica.SentenciaPreparada sentenciaPreparada = new SdkHojaElectronica.SentenciaPreparada(query);
-                SdkHojaElectronica.ResultSet rs = sdk.EjecutaQueryBuffer(sentenciaPreparada, parameters);
+                rs = sdk.EjecutaQueryBuffer(sentenciaPreparada, parameters);
 
                 // Clearing before reading means that on failure the rows of the previous query are
                 // not left behind, though rows of this query read before the failure are.
@@ -268,6 +269,7 @@ namespace MiraRio.Core.Framework.Payroll
             }
             catch (Exception)
             {
+                rs?.close();
                 return false;
             }
 
