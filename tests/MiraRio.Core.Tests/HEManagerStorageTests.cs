@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using MiraRio.Schema;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -28,7 +29,8 @@ namespace MiraRio.Core.Tests
                 T(7, "RFCEmisor", "varchar", "RFC Emisor", "Comprobante"), T(8, "RFCReceptor", "varchar", "RFC Receptor", "Comprobante"),
                 T(9, "NoIdentificacion", "varchar", "Núm. Identificación", "Concepto Factura"),
                 T(10, "ProductoServicio", "varchar", "Clave Prod/Serv", "Concepto Factura"),
-                T(11, "Importe", "decimal", "Importe", "Concepto Factura", sum: true)) + "]",
+                T(11, "Importe", "decimal", "Importe", "Concepto Factura", sum: true),
+                T(12, "ImporteTrasladoConcepto", "decimal", "Importe Traslado", "Concepto Impuesto Trasladado", sum: true)) + "]",
             ["Pago"] = "[" + string.Join(",", T(20, "FechaPago", "date", "Fecha Pago", "Complemento Pago"),
                 T(21, "MontoPago", "decimal", "Monto Pago", "Complemento Pago", sum: true),
                 T(22, "NumOperacionPago", "varchar", "Num Operacion Pago", "Complemento Pago", visible: false)) + "]",
@@ -125,6 +127,26 @@ namespace MiraRio.Core.Tests
         {
             server.Answer = r => r.Page == "1" ? "{'TotalItems':3,'Data':[{'total':'100.5'},{'total':'n/a'}]}" : "{'TotalItems':3,'Data':[{'total':'20'}]}";
             Assert.Equal("120.5", manager.GetSumGeneral(Tag("Total"), new List<Filter>(), null, Company, TagDomain.DocumentFields));
+
+            server.Answer = r => "{'TotalItems':2,'Data':[{'importetrasladoconcepto':'16'},{'importetrasladoconcepto':'4.5'}]}";
+            Assert.Equal("20.5", manager.GetSumTotalPdoFechaPago(Tag("ImporteTrasladoConcepto"), new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), Company, new List<Filter>(), "", ""));
+        }
+
+        [Fact]
+        public void All_rows_are_none_when_a_later_page_comes_back_empty()
+        {
+            server.Answer = r => r.Page == "1" ? "{'TotalItems':2,'Data':[{'importe':'5'}]}" : "";
+            var read = Task.Run(() => manager.GetAllDataInGeneral(new List<Filter>(), Company, TagDomain.ConceptFields));
+            Assert.True(read.Wait(10000));
+            Assert.Null(read.Result);
+        }
+
+        [Fact]
+        public void Document_content_is_read_from_the_files_endpoint()
+        {
+            Guid document = Guid.NewGuid();
+            server.Answer = r => r.Path == $"/storageRestServices/addapi/documentos/files/{Company}/{document}" ? "<cfdi:Comprobante/>" : "[]";
+            Assert.Equal("<cfdi:Comprobante/>", manager.GetDocumentContent(Company, document));
         }
 
         [Fact]

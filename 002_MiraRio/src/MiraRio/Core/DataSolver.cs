@@ -22,8 +22,8 @@ namespace MiraRio.Core
     public class DataSolver
     {
         /// <summary>
-        /// Returns null for empty input. It reads only the first Data element and splits Fecha into
-        /// a "dd/MM/yyyy" date and a 24-hour "HH:mm:ss" Hora.
+        /// Returns null for empty input or no Data. It reads only the first Data element and splits
+        /// Fecha into a "dd/MM/yyyy" date and a 24-hour "HH:mm:ss" Hora.
         /// </summary>
         public static Global GetInvoiceFromJson(string res)
         {
@@ -32,9 +32,9 @@ namespace MiraRio.Core
 
             var invoceApi = JsonConvert.DeserializeObject<GetMetadataResponse>(res);
 
-            // If Data is empty, clsGlobal is null and the next line throws.
+            // If Data is empty, clsGlobal is null and is returned as no document.
             var clsGlobal = invoceApi.Data.FirstOrDefault();
-            if (clsGlobal.Fecha != null)
+            if (clsGlobal?.Fecha != null)
             {
                 // Hora has to be taken before Fecha is overwritten, because it is read from the
                 // original timestamp.
@@ -124,9 +124,10 @@ namespace MiraRio.Core
                 return "";
             var myObjectType = typeof(Global);
             var quePasoField = field.SchemaProperty;
-            // Hora has no property of its own, so it is read from Fecha and formatted as the time
-            // below.
-            quePasoField = (quePasoField == "Hora" ? "Fecha" : quePasoField);
+            // Hora is read from its own property, which GetInvoiceFromJson takes from the full
+            // timestamp before Fecha keeps only the date; without it, from Fecha. Either is
+            // formatted as the time below.
+            quePasoField = (quePasoField == "Hora" && data.Hora == null ? "Fecha" : quePasoField);
             PropertyInfo prop = myObjectType.GetProperty(quePasoField);
             object rowValue = prop.GetValue(data);
 
@@ -348,7 +349,7 @@ namespace MiraRio.Core
 
         /// <summary>
         /// Returns null when neither the withheld nor the transferred tax matches tipoImp and
-        /// tasaImp, so callers can skip the movement.
+        /// tasaImp, or when the record cannot be read, so callers can skip the movement.
         /// </summary>
         public static PaymentAsocDocumentTax GetPaymentAsocDocTaxFromJson(string res, int movementNumber, int tasaImp, int tipoImp)
         {
@@ -426,7 +427,7 @@ namespace MiraRio.Core
             }
             catch
             {
-                return paymentAsocDocTax;
+                return null;
             }
 
             return paymentAsocDocTax;

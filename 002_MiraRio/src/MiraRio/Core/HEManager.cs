@@ -104,9 +104,9 @@ namespace MiraRio.Core
             {
                 Global global = new Global();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                // The key joins company, series, number and type with no separator: "A"+"12"+"I" and
-                // "A1"+"2"+"I" give the same key "A12I".
-                bool isInDictionary = voucherInfoCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type), out global);
+                // The key joins company, series, number and type with '|' between series, number and
+                // type, so "A"+"12"+"I" and "A1"+"2"+"I" give different keys.
+                bool isInDictionary = voucherInfoCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type), out global);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataDocumentBySeriesNumberType(addCompanyID, series, number, type);
@@ -117,7 +117,7 @@ namespace MiraRio.Core
                     }
 
                     global = invoice;
-                    voucherInfoCache.Set(string.Concat(addCompanyID.ToString(), series, number, type), invoice, cacheEntryOptions);
+                    voucherInfoCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoice(global, field);
             }
@@ -179,7 +179,7 @@ namespace MiraRio.Core
             {
                 InvoiceConcept invoiceConcept = new InvoiceConcept();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), out invoiceConcept);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString()), out invoiceConcept);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataDocumentConceptBySeriesNumberType(addCompanyID, series, number, type);
@@ -190,7 +190,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConcept = invoice;
-                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConcept(invoiceConcept, field);
             }
@@ -282,7 +282,7 @@ namespace MiraRio.Core
 
                 // The series, number, type and movement prefix sits before the seven concept
                 // values and NumImp in this key.
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataConceptTaxBySeriesNumberType(addCompanyID, series, number, type, cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad);
@@ -293,7 +293,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConceptTax = invoice;
-                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConceptTax(invoiceConceptTax, field);
             }
@@ -355,7 +355,7 @@ namespace MiraRio.Core
             {
                 InvoiceLocalTax invoiceLocalTax = new InvoiceLocalTax();
                 GuidValidator.ValidateGuid(addCompanyID, "Id compañia");
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), out invoiceLocalTax);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString()), out invoiceLocalTax);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataLocalTaxBySeriesNumberType(addCompanyID, series, number, type);
@@ -366,7 +366,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceLocalTax = invoice;
-                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, number, type, movementNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceLocalTax(invoiceLocalTax, field);
             }
@@ -1750,10 +1750,9 @@ namespace MiraRio.Core
             {
                 pageNumber++;
                 string nextResponse = GetDataByGeneralFilter(specificFilters, null, addCompanyId, pageNumber.ToString(), documentFields);
-                // An empty page is skipped and the next page number is tried. The loop still ends
-                // only when the collected count reaches TotalItems.
+                // An empty page gives null, as an empty first page does, since the rows are incomplete.
                 if (string.IsNullOrEmpty(nextResponse))
-                    continue;
+                    return null;
                 GetMetadataGenericResponse nextGenericResponse = JsonConvert.DeserializeObject<GetMetadataGenericResponse>(nextResponse);
                 documents.AddRange(nextGenericResponse.Data);
             }
@@ -2083,10 +2082,10 @@ namespace MiraRio.Core
                 {
                     return total;
                 }
-                // The query asks for ConceptTaxFields, but the response is read as local-tax
-                // entries and summed with GetDataFromInvoiceLocalTax.
-                GetMetadataResponseLocalTax metaResponse = JsonConvert.DeserializeObject<GetMetadataResponseLocalTax>(response);
-                List<InvoiceLocalTax> invoiceList = metaResponse.Data;
+                // The query asks for ConceptTaxFields, so the response is read as concept-tax
+                // entries and summed with GetDataFromInvoiceConceptTax.
+                GetMetadataResponseConceptTax metaResponse = JsonConvert.DeserializeObject<GetMetadataResponseConceptTax>(response);
+                List<InvoiceConceptTax> invoiceList = metaResponse.Data;
 
                 if (!invoiceList.Any())
                 {
@@ -2100,10 +2099,10 @@ namespace MiraRio.Core
                     {
                         return total;
                     }
-                    GetMetadataResponseLocalTax nextMetadataResponse = JsonConvert.DeserializeObject<GetMetadataResponseLocalTax>(nextResponse);
+                    GetMetadataResponseConceptTax nextMetadataResponse = JsonConvert.DeserializeObject<GetMetadataResponseConceptTax>(nextResponse);
                     invoiceList.AddRange(nextMetadataResponse.Data);
                 }
-                double sumValue = invoiceList.Sum(x => { double v; return Double.TryParse(DataSolver.GetDataFromInvoiceLocalTax(x, field), out v) ? v : 0; });
+                double sumValue = invoiceList.Sum(x => { double v; return Double.TryParse(DataSolver.GetDataFromInvoiceConceptTax(x, field), out v) ? v : 0; });
                 return sumValue.ToString();
             }
             catch (ArgumentException ex)
