@@ -128,6 +128,9 @@ namespace HttpDefault.Tests
         [Fact]
         public void Reindex_reads_the_company_documents_again()
         {
+            Env.Context(null);
+            Assert.Throws<HttpException>(() => App.IndexTools.ReIndex(Env.Co));
+            Assert.Throws<HttpException>(() => Add.IndexTools.ReIndex(Env.Co));
             Env.Login("ana", "a1");
             Backend.Store.AddDocument(Guid.Parse(Env.Co), File.ReadAllText(Env.Cfdi("F-101.xml")));
             App.IndexTools.ReIndex("");

@@ -109,9 +109,12 @@ namespace HttpDefault.Tests
             var sections = JArray.Parse((string)Site.Call(c, "LoadConfigSec", new { configName = "DigitalStorage", section = "ReceptionValidations" }));
             Assert.Equal(new[] { "3.3", "4.0" }, sections.Select(x => (string)x["Label"]));
             sections[0]["Value"] = "0";
-            Site.Call(c, "SaveConfigSec", new { configName = "DigitalStorage", jsonSave = sections.ToString(), section = "ReceptionValidations" });
+            var save = new { configName = "DigitalStorage", jsonSave = sections.ToString(), section = "ReceptionValidations" };
+            Assert.Throws<Exception>(() => Site.Call(site.NewClient(), "SaveConfigSec", save));
+            Site.Call(c, "SaveConfigSec", save);
             var security = JArray.Parse((string)Site.Call(c, "LoadConfig", new { configName = "Security" }));
             security[0]["Value"] = Guid.Empty.ToString();
+            Assert.Throws<Exception>(() => Site.Call(site.NewClient(), "SaveConfig", new { configName = "Security", jsonSave = security.ToString() }));
             Site.Call(c, "SaveConfig", new { configName = "Security", jsonSave = security.ToString() });
             var file = File.ReadAllText(Path.Combine(site.Data, "configuration.txt"));
             Assert.Contains("DigitalStorage|AppSettings|Procesos|0||Compras|Viáticos", file);

@@ -21,6 +21,8 @@ namespace HttpDefault.Add
         [System.Web.Script.Services.ScriptMethod(ResponseFormat = System.Web.Script.Services.ResponseFormat.Json)]
         public static void ReIndex(string guid)
         {
+            if (!HttpDefault.App_Code.Security.ValidLogin())
+                throw new HttpException("Su sesion ha caducado.");
             try
             {
                 if (guid == string.Empty)
@@ -42,6 +44,8 @@ namespace HttpDefault.Add
         [System.Web.Script.Services.ScriptMethod(ResponseFormat = System.Web.Script.Services.ResponseFormat.Json)]
         public static string getReIndexStatus()
         {
+            if (!HttpDefault.App_Code.Security.ValidLogin())
+                throw new HttpException("Su sesion ha caducado.");
             DigitalStorageClient storageClient = new DigitalStorageClient();
             return storageClient.getReindexStatus();
         }

@@ -231,6 +231,10 @@ namespace HttpDefault.App
 		[ScriptMethod(ResponseFormat = ResponseFormat.Json)]
 		public static string SaveConfig(string configName, string jsonSave)
 		{
+			if (!HttpDefault.App_Code.Security.ValidLogin())
+			{
+				throw new Exception("Su sesion ha caducado.");
+			}
 			string jsonResult = string.Empty;
 			AjaxResult objAjaxResult = new AjaxResult { ObError = "", Result = "" };
 			List<SaveItem> saveItems = new List<SaveItem>();
@@ -521,7 +525,10 @@ namespace HttpDefault.App
 		[WebMethod]
 		public static void SaveConfigSec(string configName, string jsonSave, string section)
 		{
-			HttpDefault.App_Code.Security.ValidLogin();
+			if (!HttpDefault.App_Code.Security.ValidLogin())
+			{
+				throw new Exception("Su sesion ha caducado.");
+			}
 			List<SaveItem> saveItems = new List<SaveItem>();
 			try
 			{

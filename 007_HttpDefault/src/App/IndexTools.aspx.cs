@@ -20,6 +20,8 @@ namespace HttpDefault.App
         [System.Web.Script.Services.ScriptMethod(ResponseFormat = System.Web.Script.Services.ResponseFormat.Json)]
         public static void ReIndex(string guid)
         {
+            if (!HttpDefault.App_Code.Security.ValidLogin())
+                throw new HttpException("Su sesion ha caducado.");
             try
             {
                 if (guid == string.Empty)
@@ -38,6 +40,8 @@ namespace HttpDefault.App
         [System.Web.Script.Services.ScriptMethod(ResponseFormat = System.Web.Script.Services.ResponseFormat.Json)]
         public static string getReIndexStatus()
         {
+            if (!HttpDefault.App_Code.Security.ValidLogin())
+                throw new HttpException("Su sesion ha caducado.");
             DigitalStorageClient storageClient = new DigitalStorageClient();
             return storageClient.getReindexStatus();
         }
