@@ -3,6 +3,7 @@
 // the association checks.
 using Newtonsoft.Json.Linq;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 using static HttpDefault.Viewers.Tests.Site;
@@ -188,6 +189,8 @@ namespace HttpDefault.Viewers.Tests
             Assert.Contains("name=\"rfc_Emitidos\" value=\"cli010101cl1\"", html);
             Assert.Contains("name=\"rfc_ReciboNomina\" value=\"emp010101em1\"", html);
             Assert.Contains("data-tab=\"pnlOtrosDocumentos\"", v.Open("CustomViewFrameSelect.aspx?enableTabs=0000"));
+            var frame = v.Open("App/AddCustomView.aspx?enableTabs=010000000&description=Pago%20A%26B%20%231&f2=rfc:CLI010101CL1");
+            Assert.Contains("name=\"rfc_Emitidos\" value=\"cli010101cl1\"", v.Open(WebUtility.HtmlDecode(Regex.Match(frame, "src=\"\\.\\./(CustomViewFrameSelect[^\"]*)\"").Groups[1].Value)));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using SaciEntities.Sessions.Etc;
@@ -46,7 +47,7 @@ namespace HttpDefault.App
                     }
                     else
                     {
-                        frmVisor.Attributes.Add("src", string.Format(urlFormat, refApplicationType, viewType, preFilter, description, guidReference, enableRemoveAsoc, enableTabs, f1, f2, f3, f4, f5, f6, f7));
+                        frmVisor.Attributes.Add("src", string.Format(urlFormat, Array.ConvertAll(new[] { refApplicationType, viewType, preFilter, description, guidReference, enableRemoveAsoc, enableTabs, f1, f2, f3, f4, f5, f6, f7 }, v => HttpUtility.UrlEncode(v))));
                     }
                 }
                 catch (Exception)
@@ -68,7 +69,7 @@ namespace HttpDefault.App
                     ClientScript.RegisterStartupScript(this.GetType(), "script", script.ToString());
                     return;
                 }
-                frmVisor.Attributes.Add("src", string.Format(urlFormat, refApplicationType, viewType, preFilter, description, guidReference, enableRemoveAsoc, enableTabs, f1, f2, f3, f4, f5, f6, f7));
+                frmVisor.Attributes.Add("src", string.Format(urlFormat, Array.ConvertAll(new[] { refApplicationType, viewType, preFilter, description, guidReference, enableRemoveAsoc, enableTabs, f1, f2, f3, f4, f5, f6, f7 }, v => HttpUtility.UrlEncode(v))));
             }
             else
             {
