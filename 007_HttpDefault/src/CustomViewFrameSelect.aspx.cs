@@ -347,11 +347,11 @@ namespace HttpDefault
 
                     if (chkAproximaciones.Checked)
                     {
-                        filter.Append(" \"" + @System.Web.HttpUtility.HtmlEncode(textSearch) + "~\"");
+                        filter.Append(" \"" + textSearch + "~\"");
                     }
                     else
                     {
-                        filter.Append(" \"" + @System.Web.HttpUtility.HtmlEncode(textSearch) + "\"");
+                        filter.Append(" \"" + textSearch + "\"");
                     }
                 }
                 SaciReferences.DigitalStorageServices.ViewType viewType = (SaciReferences.DigitalStorageServices.ViewType)
@@ -1255,7 +1255,7 @@ namespace HttpDefault
         #endregion
 
         private static int pageSize = 50;
-        private static decimal TotalSum = 0;
+        private decimal TotalSum = 0;
 
         public struct CustomViewFrameData
         {

@@ -28,7 +28,7 @@ namespace HttpDefault
         private const string ENABLE_REMOVE_ASOC = "VisorADD.enableRemoveAsoc";
         private const string DEFAULT_VALUE_ASOC_DESCRIPT = "Documento Asociado";
         private const string DATA_ACTIVE = "VisorADD.active";
-        private static decimal TotalSum = 0;
+        private decimal TotalSum = 0;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -147,6 +147,7 @@ namespace HttpDefault
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -367,11 +368,11 @@ namespace HttpDefault
 
                     if (chkAproximaciones.Checked)
                     {
-                        filterBuilder.Append(" \"" + System.Web.HttpUtility.HtmlEncode(searchTerm) + "~\"");
+                        filterBuilder.Append(" \"" + searchTerm + "~\"");
                     }
                     else
                     {
-                        filterBuilder.Append(" \"" + System.Web.HttpUtility.HtmlEncode(searchTerm) + "\"");
+                        filterBuilder.Append(" \"" + searchTerm + "\"");
                     }
                 }
 
