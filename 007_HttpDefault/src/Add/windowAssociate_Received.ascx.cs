@@ -482,9 +482,9 @@ namespace HttpDefault.Add
         {
             try
             {
-                // Unlike SaveDetail, this reads the selection from the session-held grid instance
-                // rather than through ExtNet.GetCmp.
-                RowSelectionModel sm = active.rgv.SelectionModel.Primary as RowSelectionModel;
+                // As in SaveDetail, the selection is read from this request's grid through
+                // ExtNet.GetCmp, not from the session-held grid instance.
+                RowSelectionModel sm = ((GridPanel)ExtNet.GetCmp(active.rgv.ID)).SelectionModel.Primary as RowSelectionModel;
                 if (sm != null && sm.SelectedRows.Count > 0)
                 {
                     if (!string.IsNullOrEmpty(this.DataOfWindowAssociate_Received.guidReference))

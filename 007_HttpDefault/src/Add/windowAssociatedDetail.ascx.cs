@@ -270,7 +270,7 @@ namespace HttpDefault.Add
                     Response.Redirect("~/sessionError.html");
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
 
         /// <summary>

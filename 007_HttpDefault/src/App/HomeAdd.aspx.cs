@@ -59,7 +59,7 @@ namespace HttpDefault.App
                         DigitalStorageClient tiCompaniesClient = new DigitalStorageClient();
                         IndexInfoNumber infoNumbers = tiCompaniesClient.GetIndexInfosNumber(false);
 
-                        Index indice = infoNumbers.ListIndexDirectory.Where(p => p.name == obSession.ControlTagSaci.GuidDSL).First();
+                        Index indice = infoNumbers.ListIndexDirectory.Where(p => p.name == obSession.ControlTagSaci.GuidDSL).FirstOrDefault();
 
                         // Check if the rfc is exists in the index directory.
                         if (indice != null && !string.IsNullOrEmpty(indice.name) && indice.securityMembers.Length > 0)
