@@ -737,7 +737,7 @@ namespace MiraRio.Dialogs
             sendBox.Text = this.formatDateValue(sendBox.Text);
             // formatDateValue always returns a string in localDateFormat, falling back to today,
             // so this ParseExact does not fail. Setting Value raises ValueChanged, which rewrites
-            // the box in the culture's short date format.
+            // the box in localDateFormat.
             this.dtpFechaIni.Value = DateTime.ParseExact(sendBox.Text, localDateFormat, null);
         }
 
@@ -766,13 +766,13 @@ namespace MiraRio.Dialogs
         private void dtpFechaIni_ValueChanged(object sender, EventArgs e)
         {
             DateTimePicker dateTimePicker = (DateTimePicker)sender;
-            this.tbFechaInicial.Text = dateTimePicker.Value.ToShortDateString();
+            this.tbFechaInicial.Text = dateTimePicker.Value.ToString(localDateFormat, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private void dtpFechaFin_ValueChanged(object sender, EventArgs e)
         {
             DateTimePicker dateTimePicker = (DateTimePicker)sender;
-            this.tbFechaFinal.Text = dateTimePicker.Value.ToShortDateString();
+            this.tbFechaFinal.Text = dateTimePicker.Value.ToString(localDateFormat, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private string formatDateValue(string inputStringDate)

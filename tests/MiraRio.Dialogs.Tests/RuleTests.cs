@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
 using MiraRio.Dialogs.Controls.Filters;
+using MiraRio.Dialogs.Controls.Selectors;
 using MiraRio.Dialogs.Utilities;
 using Xunit;
 using static MiraRio.Dialogs.Tests.Excel;
@@ -38,11 +41,13 @@ namespace MiraRio.Dialogs.Tests
         }
 
         [Fact]
-        public void Date_RFC_and_document_filters_take_a_forward_range_both_RFC_ends_and_a_folio()
+        public void Filter_controls_check_their_input_keep_picked_dates_and_the_field_selector_finds_and_removes_a_section()
         {
             var dates = new DateRange();
             var rfc = new RFCRange();
             var document = new Document();
+            var type = new DocumentType();
+            type.TipoComprobanteItems.Add("Documento Bancario");
             var valid = new List<bool>();
             var captions = Messages(() =>
             {
@@ -59,10 +64,28 @@ namespace MiraRio.Dialogs.Tests
                 valid.Add(document.IsValidInput());
                 Find<TextBox>(document, "tbFolio").Text = "101";
                 valid.Add(document.IsValidInput());
+                valid.Add(type.IsValidInput());
             });
-            Assert.Equal(new[] { true, true, false, true, false, true }, valid);
-            Assert.Equal(new[] { "RFC Emisor/Receptor", "Documentos" }, captions);
+            Assert.Equal(new[] { true, true, false, true, false, true, false }, valid);
+            Assert.Equal(new[] { "RFC Emisor/Receptor", "Documentos", "Tipo Documento" }, captions);
             Assert.Equal(("AAA", "ZZZ", true, "F", "101"), (rfc.FilterData.InitialRFC, rfc.FilterData.FinalRFC, rfc.FilterData.Enable, document.FilterData.Series, document.FilterData.Number));
+
+            // Dates picked under a culture whose short date is month-first and unpadded stay when their boxes lose focus.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            DialogTests.Dates(dates, 5, 20);
+            foreach (var box in new[] { "tbFechaInicial", "tbFechaFinal" })
+                typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<TextBox>(dates, box), new object[] { EventArgs.Empty });
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal((new DateTime(2024, 3, 5), new DateTime(2024, 3, 20)), (dates.FilterData.InitialDate, dates.FilterData.FinalDate));
+
+            // A section of the field selector is found by its key and shows its header; removing it removes its fields.
+            var selector = new DocumentFieldSelector();
+            var fields = Find<ListView>(selector, "lvCamposDisponibles");
+            selector.FillListViewSection2("Mov", "Movimientos", new[] { new Schema.TagDomain { Name = "Cuenta" }, new Schema.TagDomain { Name = "Folio" } });
+            Assert.Equal("Movimientos", fields.Groups["Mov"]?.Header);
+            selector.RemoveGroupList("Mov");
+            Assert.Equal(0, fields.Items.Count);
         }
 
         /// <summary>frmCFDI's filters: the company's role, "Todos" (which leaves out payments and payroll)

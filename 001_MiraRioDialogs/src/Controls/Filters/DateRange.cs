@@ -96,14 +96,14 @@ namespace MiraRio.Dialogs.Controls.Filters
         private void dtpFechaInicial_ValueChanged(object sender, EventArgs e)
         {
             DateTimePicker dtp = (DateTimePicker)sender;
-            tbFechaInicial.Text = dtp.Value.ToShortDateString();
+            tbFechaInicial.Text = dtp.Value.ToString(localDateFormat, CultureInfo.InvariantCulture);
             InitialDate = dtp.Value;
         }
 
         private void dtpFechaFinal_ValueChanged(object sender, EventArgs e)
         {
             DateTimePicker dtp = (DateTimePicker)sender;
-            tbFechaFinal.Text = dtp.Value.ToShortDateString();
+            tbFechaFinal.Text = dtp.Value.ToString(localDateFormat, CultureInfo.InvariantCulture);
             FinalDate = dtp.Value;
         }
 

@@ -35,8 +35,8 @@ namespace MiraRio.Dialogs.Controls.Filters
             string mensaje = string.Empty;
             string Titulo = "Tipo Documento";
             
-            // Fails only when the list has no items, after showing the warning.
-            if (this.cbTipoDoc.Items.Count == 0)
+            // Fails when no item is selected (an empty list included), after showing the warning.
+            if (this.cbTipoDoc.SelectedIndex == -1)
             {
                 mensaje = "Debe de seleccionar un valor para Tipo Documento.";
                 MessageBox.Show(mensaje, Titulo);

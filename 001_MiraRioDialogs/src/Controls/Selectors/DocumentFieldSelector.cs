@@ -196,7 +196,7 @@ namespace MiraRio.Dialogs.Controls.Selectors
         /// </summary>
         public void FillListViewSection2(string sectionKey, string sectionHeaderText, IEnumerable<TagDomain> tagDomainFields, int columnOrder = 1)
         {
-            var lvGroup = new ListViewGroup(sectionKey);
+            var lvGroup = new ListViewGroup(sectionKey, sectionHeaderText);
 
             var itemsToAdd = tagDomainFields.Select(x =>
                 new ListViewItem(new string[]
@@ -232,17 +232,18 @@ namespace MiraRio.Dialogs.Controls.Selectors
         }
 
         /// <summary>
-        /// Fields of the section are dropped from both lists before the group itself is removed.
+        /// Fields of the section are dropped from both lists before the group itself is removed. Each
+        /// list is walked over a copy, so that a removal skips no field.
         /// </summary>
         public void RemoveGroupList(string secktionKey)
         {
-            foreach (var item in lvCamposDisponibles.Items)
+            foreach (var item in lvCamposDisponibles.Items.Cast<ListViewItem>().ToList())
             {
                 if (((System.Windows.Forms.ListViewItem)item).SubItems[2].Text == secktionKey)
                     lvCamposDisponibles.Items.Remove((System.Windows.Forms.ListViewItem)item);
             }
 
-            foreach (var item in lvCamposSeleccionados.Items)
+            foreach (var item in lvCamposSeleccionados.Items.Cast<ListViewItem>().ToList())
             {
                 if (((System.Windows.Forms.ListViewItem)item).SubItems[2].Text == secktionKey)
                     lvCamposSeleccionados.Items.Remove((System.Windows.Forms.ListViewItem)item);
