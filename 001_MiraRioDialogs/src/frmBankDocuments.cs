@@ -202,22 +202,26 @@ namespace MiraRio.Dialogs
 
         private void BgwSdkRequest_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            // Runs on the worker thread and touches controls directly. This is only allowed
-            // because cross-thread checks are switched off in the constructor.
-            bool isValidInput = ValidateFormInput();
+            // Runs on the worker thread: validation, the buttons and Close run on the form's thread
+            // (Invoke). SubmitForm only reads the controls, which the cross-thread checks switched
+            // off in the constructor allow.
+            bool isValidInput = (bool)Invoke((Func<bool>)ValidateFormInput);
             if (!isValidInput)
             {
                 return;
             }
 
             // Freezes UI - Until the processing is finished.
-            btnAceptar.Enabled = false;
-            btnCancelar.Enabled = false;
+            Invoke((Action)(() =>
+            {
+                btnAceptar.Enabled = false;
+                btnCancelar.Enabled = false;
+            }));
             Cursor.Current = Cursors.WaitCursor;
             SubmitForm();
-            // Closes right after writing. On invalid input the form stays open and the buttons are
-            // re-enabled by the completed handler.
-            Close();
+            // Closes right after writing. On invalid input or an error the form stays open and the
+            // buttons are re-enabled by the completed handler, which shows the error.
+            Invoke((Action)Close);
         }
 
         private void BgwSdkRequest_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
@@ -226,6 +230,8 @@ namespace MiraRio.Dialogs
             // Release UI.
             btnAceptar.Enabled = true;
             btnCancelar.Enabled = true;
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message, Text);
         }
 
         private void FrmBankDocuments_Shown(object sender, EventArgs e)

@@ -828,21 +828,24 @@ namespace MiraRio.Dialogs
         {
         }
 
-        private async void BackgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+        private void BackgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
             // The buttons stay disabled until RunWorkerCompleted, so a second query cannot be
-            // started while one runs.
-            btnAceptar.Enabled = false;
-            btnCancelar.Enabled = false;
+            // started while one runs. The controls are touched on the form's thread (Invoke).
+            this.Invoke((Action)(() =>
+            {
+                btnAceptar.Enabled = false;
+                btnCancelar.Enabled = false;
+            }));
 
             var filter = new FilterDocumentModel();
             // On failed validation the form stays open, and RunWorkerCompleted re-enables the
-            // buttons.
-            if (this.ValidateForm(ref filter))
+            // buttons. An error of the query reaches RunWorkerCompleted, which shows it.
+            if ((bool)this.Invoke((Func<bool>)(() => this.ValidateForm(ref filter))))
             {
-                await this.SubmitForm(filter);
-                this.Close();
+                this.SubmitForm(filter).Wait();
+                this.Invoke((Action)this.Close);
             }
         }
 
@@ -851,6 +854,8 @@ namespace MiraRio.Dialogs
             Cursor.Current = Cursors.Default;
             btnAceptar.Enabled = true;
             btnCancelar.Enabled = true;
+            if (e.Error != null)
+                MessageBox.Show(e.Error.GetBaseException().Message, Text);
         }
 
         private void CmbConceptoTipo_SelectedIndexChanged(object sender, EventArgs e)

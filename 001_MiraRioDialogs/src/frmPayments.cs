@@ -29,8 +29,8 @@ namespace MiraRio.Dialogs
         public frmPayments()
         {
             InitializeComponent();
-            // Cross-thread checks are disabled because DoWork reads the filter controls, changes
-            // button state and closes the form from the background worker thread.
+            // Cross-thread checks are disabled because SubmitForm reads the filter controls from
+            // the background worker thread.
             CheckForIllegalCrossThreadCalls = false;
         }
 
@@ -307,7 +307,7 @@ namespace MiraRio.Dialogs
             }
 
             // The server query runs on a thread-pool task and Wait() blocks the calling background
-            // worker until the sheet has been written through excelUtility; the await in DoWork
+            // worker until the sheet has been written through excelUtility; the Wait in DoWork
             // therefore finds an already completed task.
             System.Threading.Tasks.Task.Run(() =>
             provider.GetAllDataInGeneralWithPrinter(new AddQueryInfoRequest
@@ -322,25 +322,28 @@ namespace MiraRio.Dialogs
         }
 
         /// <summary>
-        /// async void: DoWork returns at the first await, so RunWorkerCompleted can fire before
-        /// Close() runs; the worker only treats the synchronous part as its work.
+        /// The controls are touched on the form's thread (Invoke); an error of the query reaches
+        /// RunWorkerCompleted, which shows it.
         /// </summary>
-        private async void BgwSdkRequest_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+        private void BgwSdkRequest_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             var guidAddGuid = new Guid();
             // When validation fails, the buttons are never disabled, and RunWorkerCompleted
             // re-enables them anyway, so the form stays usable for another attempt.
-            if (!ValidateFormInput(ref guidAddGuid))
+            if (!(bool)Invoke((Func<bool>)(() => ValidateFormInput(ref guidAddGuid))))
                 return;
 
             // The buttons stay disabled until RunWorkerCompleted, so a second click cannot start
             // the busy worker again.
-            btnAceptar.Enabled = false;
-            btnCancelar.Enabled = false;
+            Invoke((Action)(() =>
+            {
+                btnAceptar.Enabled = false;
+                btnCancelar.Enabled = false;
+            }));
 
             Cursor.Current = Cursors.WaitCursor;
-            await SubmitForm(guidAddGuid);
-            Close();
+            SubmitForm(guidAddGuid).Wait();
+            Invoke((Action)Close);
         }
 
         private void BgwSdkRequest_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
@@ -348,6 +351,8 @@ namespace MiraRio.Dialogs
             Cursor.Current = Cursors.Default;
             btnAceptar.Enabled = true;
             btnCancelar.Enabled = true;
+            if (e.Error != null)
+                MessageBox.Show(e.Error.GetBaseException().Message, Text);
         }
 
         #endregion

@@ -50,7 +50,7 @@ namespace MiraRio.Dialogs
         public frmPayrollReceipts()
         {
             InitializeComponent();
-            // As in the other dialogs, DoWork reads the filters and closes the form from the worker thread.
+            // As in the other dialogs, SubmitForm reads the filters from the worker thread.
             CheckForIllegalCrossThreadCalls = false;
         }
 
@@ -141,14 +141,18 @@ namespace MiraRio.Dialogs
 
         private void BgwSdkRequest_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            if (!ValidateFormInput())
+            // Validation, the buttons and Close run on the form's thread (Invoke).
+            if (!(bool)Invoke((Func<bool>)ValidateFormInput))
                 return;
 
-            btnAceptar.Enabled = false;
-            btnCancelar.Enabled = false;
+            Invoke((Action)(() =>
+            {
+                btnAceptar.Enabled = false;
+                btnCancelar.Enabled = false;
+            }));
             Cursor.Current = Cursors.WaitCursor;
             SubmitForm();
-            Close();
+            Invoke((Action)Close);
         }
 
         private void BgwSdkRequest_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)

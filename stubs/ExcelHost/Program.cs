@@ -28,10 +28,6 @@ namespace ExcelHost
         public Host(TextWriter output)
         {
             this.output = output;
-            // The add-ins' dialogs touch their windows from worker threads, as Windows lets them; Mono's X11 driver then
-            // races on the input method's event filters (a crash in XFilterEvent), so windows open without one.
-            if (Environment.GetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE") == null)
-                Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
             Application.Workbooks.Add();
             ExcelDnaUtil.Application = Application;
         }

@@ -38,6 +38,8 @@ namespace MiraRio.Dialogs.Tests
             });
             Assert.Empty(messages);
             Assert.Equal(new[] { "Folio|Total", "101|29580", "102|7466.66" }, excel.Rows("C3", 2));
+            // Without the storage server the query fails: the dialog says so and stays open.
+            Assert.Equal(new[] { "Factura" }, excel.WithoutServer(() => excel.Open(new frmCFDI(), f => Choose(f, "Folio"))));
         }
     
         internal static void Dates(Control range, int fromDay, int toDay, int month = 3)
@@ -60,6 +62,7 @@ namespace MiraRio.Dialogs.Tests
             Assert.Equal(new[] { "Rango de Fechas" }, excel.Open(new frmPayments(), f => { fill(f, 31); Dates(Find<Control>(f, "dateRangeFilter"), 31, 1); }));
             Assert.Empty(excel.Open(new frmPayments(), f => fill(f, 31)));
             Assert.Equal(new[] { "Folio|DR Folio", "20|101", "20|102" }, excel.Rows("E10", 2));
+            Assert.Equal(new[] { "Pago" }, excel.WithoutServer(() => excel.Open(new frmPayments(), f => fill(f, 31))));
         }
 
         [Fact]
