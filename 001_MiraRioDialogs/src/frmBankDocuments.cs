@@ -81,77 +81,83 @@ namespace MiraRio.Dialogs
             List<string> selectedItems = documentFieldSelector.SelectedItems;
             Cursor.Current = Cursors.WaitCursor;
             // Works on the Excel instance of the dialog's sheet. Screen updating, the status bar, recalculation
-            // and events are switched off for the write loop. They are turned back on only when
-            // the method ends normally, so an exception leaves them off.
+            // and events are switched off for the write loop. They are turned back on when it
+            // ends, also when it throws.
             Microsoft.Office.Interop.Excel.Application objExcel = F3Worksheet.Application;
             objExcel.ScreenUpdating = false;
             objExcel.DisplayStatusBar = false;
             objExcel.Calculation = XlCalculation.xlCalculationManual;
             objExcel.EnableEvents = false;
 
-            Microsoft.Office.Interop.Excel.Worksheet worksheetObj = F3Worksheet;
-            // With no target worksheet nothing is written, but Excel settings are still restored
-            // below.
-            if (worksheetObj != null)
+            try
             {
-                Microsoft.Office.Interop.Excel.Range f3 = F3Cell;
-
-                // Extends from the anchor through the next cell before End(xlDown), so the last
-                // row is found even when the anchor has data but the cell below it is empty.
-                int lastRow = worksheetObj.Range[f3, f3.Offset[1, 0]].End[Microsoft.Office.Interop.Excel.XlDirection.xlDown].Row;
-                // When nothing is below the anchor, End(xlDown) jumps to the bottom of the sheet.
-                // Any result over 65000 is treated that way, and clearing shrinks to the anchor
-                // row alone.
-                if (lastRow > 65000)
+                Microsoft.Office.Interop.Excel.Worksheet worksheetObj = F3Worksheet;
+                // With no target worksheet nothing is written, but Excel settings are still restored
+                // below.
+                if (worksheetObj != null)
                 {
-                    lastRow = f3.Row;
-                }
+                    Microsoft.Office.Interop.Excel.Range f3 = F3Cell;
 
-                // The cleared block is exactly as wide as the chosen fields. For example, an
-                // anchor in column 3 with 4 fields clears columns 3 to 6. Older data beyond that
-                // width is left in place.
-                int lastCol = f3.Column + selectedItems.Count - 1;
-                var lastCell = (Microsoft.Office.Interop.Excel.Range)worksheetObj.Cells[lastRow, lastCol];
-                // Runs before writing, so rows left over from a longer earlier result do not
-                // remain under the new data.
-                worksheetObj.Range[f3, lastCell].ClearContents();
-
-                int row = f3.Row;
-                int col = f3.Column;
-                int i = 0;
-                int j = 0;
-                foreach (string item in selectedItems)
-                {
-                    worksheetObj.Cells[row + i, col + j] = item;
-                    worksheetObj.Cells[row + i, col + j].Font.Bold = true;
-                    j++;
-                }
-                // Row offset 0 holds the headers. Data rows begin at offset 1.
-                i++; // Increment row counter.
-
-                List<TagDomain> headers = new List<TagDomain>();
-                headers.AddRange(TagDomain.BankDocumentFields);
-
-                foreach (Schema.BankDocument row2 in bankDocumentData)
-                {
-                    j = 0;
-                    foreach (string selectedItem in selectedItems)
+                    // Extends from the anchor through the next cell before End(xlDown), so the last
+                    // row is found even when the anchor has data but the cell below it is empty.
+                    int lastRow = worksheetObj.Range[f3, f3.Offset[1, 0]].End[Microsoft.Office.Interop.Excel.XlDirection.xlDown].Row;
+                    // When nothing is below the anchor, End(xlDown) jumps to the bottom of the sheet.
+                    // Any result over 65000 is treated that way, and clearing shrinks to the anchor
+                    // row alone.
+                    if (lastRow > 65000)
                     {
-                        // Each selected display name is mapped back to its field through the
-                        // BankDocumentFields list. Cells follow the order of the selection, not
-                        // the order of the field list.
-                        dynamic value = DataSolver.GetDataFromQueryData(row2, TagDomain.ConvertFromEntry(selectedItem, headers));
-                        worksheetObj.Cells[row + i, col + j].Value = value;
+                        lastRow = f3.Row;
+                    }
+
+                    // The cleared block is exactly as wide as the chosen fields. For example, an
+                    // anchor in column 3 with 4 fields clears columns 3 to 6. Older data beyond that
+                    // width is left in place.
+                    int lastCol = f3.Column + selectedItems.Count - 1;
+                    var lastCell = (Microsoft.Office.Interop.Excel.Range)worksheetObj.Cells[lastRow, lastCol];
+                    // Runs before writing, so rows left over from a longer earlier result do not
+                    // remain under the new data.
+                    worksheetObj.Range[f3, lastCell].ClearContents();
+
+                    int row = f3.Row;
+                    int col = f3.Column;
+                    int i = 0;
+                    int j = 0;
+                    foreach (string item in selectedItems)
+                    {
+                        worksheetObj.Cells[row + i, col + j] = item;
+                        worksheetObj.Cells[row + i, col + j].Font.Bold = true;
                         j++;
                     }
-                    i++;
+                    // Row offset 0 holds the headers. Data rows begin at offset 1.
+                    i++; // Increment row counter.
+
+                    List<TagDomain> headers = new List<TagDomain>();
+                    headers.AddRange(TagDomain.BankDocumentFields);
+
+                    foreach (Schema.BankDocument row2 in bankDocumentData)
+                    {
+                        j = 0;
+                        foreach (string selectedItem in selectedItems)
+                        {
+                            // Each selected display name is mapped back to its field through the
+                            // BankDocumentFields list. Cells follow the order of the selection, not
+                            // the order of the field list.
+                            dynamic value = DataSolver.GetDataFromQueryData(row2, TagDomain.ConvertFromEntry(selectedItem, headers));
+                            worksheetObj.Cells[row + i, col + j].Value = value;
+                            j++;
+                        }
+                        i++;
+                    }
                 }
             }
-            objExcel.ScreenUpdating = true;
-            objExcel.DisplayStatusBar = true;
-            objExcel.Calculation = XlCalculation.xlCalculationAutomatic;
-            objExcel.EnableEvents = true;
-            Cursor.Current = Cursors.Default;
+            finally
+            {
+                objExcel.ScreenUpdating = true;
+                objExcel.DisplayStatusBar = true;
+                objExcel.Calculation = XlCalculation.xlCalculationAutomatic;
+                objExcel.EnableEvents = true;
+                Cursor.Current = Cursors.Default;
+            }
         }
 
         private void InitializeCustomComponents()
