@@ -244,7 +244,7 @@ namespace MiraRio.Dialogs
                 string fieldMessage = "Debe escribir un GUID válido.";
                 string fieldTitle = "GUID Empresa";
 
-                this.txtRFCEmpresa.Focus();
+                this.txtGUIDEmpresa.Focus();
                 MessageBox.Show(fieldMessage, fieldTitle);
 
                 return false;
@@ -256,7 +256,7 @@ namespace MiraRio.Dialogs
                 string fieldTitle = "RFC Empresa";
 
                 MessageBox.Show(fieldMessage, fieldTitle);
-                this.txtGUIDEmpresa.Focus();
+                this.txtRFCEmpresa.Focus();
 
                 return false;
             }

@@ -189,7 +189,7 @@ namespace MiraRio.Dialogs
             {
 				var warningMessage = "Debe escribir un GUID válido.";
 				var warningCaption = "GUID Empresa";
-                txtRFCEmpresa.Focus();
+                txtGUIDEmpresa.Focus();
                 MessageBox.Show(warningMessage, warningCaption);
                 return false;
             }
@@ -200,7 +200,7 @@ namespace MiraRio.Dialogs
 				var warningCaption = "RFC Empresa";
                 MessageBox.Show(warningMessage, warningCaption);
 
-                txtGUIDEmpresa.Focus();
+                txtRFCEmpresa.Focus();
                 return false;
             }
 
