@@ -38,6 +38,7 @@ namespace MiraRio.Dialogs.Tests
             });
             Assert.Empty(messages);
             Assert.Equal(new[] { "Folio|Total", "101|29580", "102|7466.66" }, excel.Rows("C3", 2));
+            Assert.Equal(new[] { "Campos a Imprimir" }, excel.Open(new frmCFDI(), f => { }));
             // Without the storage server the query fails: the dialog says so and stays open.
             Assert.Equal(new[] { "Factura" }, excel.WithoutServer(() => excel.Open(new frmCFDI(), f => Choose(f, "Folio"))));
         }
