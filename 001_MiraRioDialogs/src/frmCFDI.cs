@@ -244,7 +244,7 @@ namespace MiraRio.Dialogs
                 string fieldMessage = "Debe escribir un GUID válido.";
                 string fieldTitle = "GUID Empresa";
 
-                this.txtRFCEmpresa.Focus();
+                this.txtGUIDEmpresa.Focus();
                 MessageBox.Show(fieldMessage, fieldTitle);
 
                 return false;
@@ -256,7 +256,7 @@ namespace MiraRio.Dialogs
                 string fieldTitle = "RFC Empresa";
 
                 MessageBox.Show(fieldMessage, fieldTitle);
-                this.txtGUIDEmpresa.Focus();
+                this.txtRFCEmpresa.Focus();
 
                 return false;
             }
@@ -737,7 +737,7 @@ namespace MiraRio.Dialogs
             sendBox.Text = this.formatDateValue(sendBox.Text);
             // formatDateValue always returns a string in localDateFormat, falling back to today,
             // so this ParseExact does not fail. Setting Value raises ValueChanged, which rewrites
-            // the box in the culture's short date format.
+            // the box in localDateFormat.
             this.dtpFechaIni.Value = DateTime.ParseExact(sendBox.Text, localDateFormat, null);
         }
 
@@ -766,13 +766,13 @@ namespace MiraRio.Dialogs
         private void dtpFechaIni_ValueChanged(object sender, EventArgs e)
         {
             DateTimePicker dateTimePicker = (DateTimePicker)sender;
-            this.tbFechaInicial.Text = dateTimePicker.Value.ToShortDateString();
+            this.tbFechaInicial.Text = dateTimePicker.Value.ToString(localDateFormat, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private void dtpFechaFin_ValueChanged(object sender, EventArgs e)
         {
             DateTimePicker dateTimePicker = (DateTimePicker)sender;
-            this.tbFechaFinal.Text = dateTimePicker.Value.ToShortDateString();
+            this.tbFechaFinal.Text = dateTimePicker.Value.ToString(localDateFormat, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private string formatDateValue(string inputStringDate)
@@ -828,21 +828,24 @@ namespace MiraRio.Dialogs
         {
         }
 
-        private async void BackgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+        private void BackgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
             // The buttons stay disabled until RunWorkerCompleted, so a second query cannot be
-            // started while one runs.
-            btnAceptar.Enabled = false;
-            btnCancelar.Enabled = false;
+            // started while one runs. The controls are touched on the form's thread (Invoke).
+            this.Invoke((Action)(() =>
+            {
+                btnAceptar.Enabled = false;
+                btnCancelar.Enabled = false;
+            }));
 
             var filter = new FilterDocumentModel();
             // On failed validation the form stays open, and RunWorkerCompleted re-enables the
-            // buttons.
-            if (this.ValidateForm(ref filter))
+            // buttons. An error of the query reaches RunWorkerCompleted, which shows it.
+            if ((bool)this.Invoke((Func<bool>)(() => this.ValidateForm(ref filter))))
             {
-                await this.SubmitForm(filter);
-                this.Close();
+                this.SubmitForm(filter).Wait();
+                this.Invoke((Action)this.Close);
             }
         }
 
@@ -851,6 +854,8 @@ namespace MiraRio.Dialogs
             Cursor.Current = Cursors.Default;
             btnAceptar.Enabled = true;
             btnCancelar.Enabled = true;
+            if (e.Error != null)
+                MessageBox.Show(e.Error.GetBaseException().Message, Text);
         }
 
         private void CmbConceptoTipo_SelectedIndexChanged(object sender, EventArgs e)
