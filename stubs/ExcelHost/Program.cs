@@ -28,6 +28,10 @@ namespace ExcelHost
         public Host(TextWriter output)
         {
             this.output = output;
+            // The add-ins' dialogs read their controls from worker threads, as Windows lets them; Mono's X11 driver has
+            // raced there on the input method's event filters (a crash in XFilterEvent), so windows open without one.
+            if (Environment.GetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE") == null)
+                Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
             Application.Workbooks.Add();
             ExcelDnaUtil.Application = Application;
         }
