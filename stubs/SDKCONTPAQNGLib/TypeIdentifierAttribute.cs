@@ -2,7 +2,7 @@
 namespace System.Runtime.InteropServices
 {
     /// <summary>
-    /// The interop files of 002_MiraRio/src/SDKCONTPAQNGLib mark their types [TypeIdentifier], as
+    /// The interop files of src/MiraRio.Core/SDKCONTPAQNGLib mark their types [TypeIdentifier], as
     /// copies embedded from the library. Built here they are the library's own types, so this
     /// attribute of the same name (with another constructor) takes the framework's place: compilers
     /// that reference this assembly then see them as ordinary types, not embedded copies.
