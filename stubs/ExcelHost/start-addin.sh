@@ -22,4 +22,4 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/8731) 2>/dev/null; then
   until (exec 3<>/dev/tcp/127.0.0.1/8731) 2>/dev/null; do sleep 0.2; done
 fi
 LANG=es_MX.UTF-8 MONO_REGISTRY_PATH=stubs/Saci/settings/registry mono stubs/ExcelHost/bin/Debug/net48/ExcelHost.exe \
-  src/MiraRio.Addin/bin/Debug/net48/MiraRio.Addin.dll 004_MiraRioFunctions/bin/Debug/net48/MiraRio.Functions.dll
+  src/MiraRio.Addin/bin/Debug/net48/MiraRio.Addin.dll src/MiraRio.Functions/bin/Debug/net48/MiraRio.Functions.dll
