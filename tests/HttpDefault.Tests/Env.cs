@@ -80,7 +80,7 @@ namespace HttpDefault.Tests
             l.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            var start = new ProcessStartInfo("mono", "stubs/SiteHost/bin/Debug/net48/SiteHost.exe --port " + Url.Split(':')[2] + " --root 007_HttpDefault/bin/site")
+            var start = new ProcessStartInfo("mono", "stubs/SiteHost/bin/Debug/net48/SiteHost.exe --port " + Url.Split(':')[2] + " --root src/HttpDefault/bin/site")
             { WorkingDirectory = Env.Repo, UseShellExecute = false, RedirectStandardOutput = true };
             start.EnvironmentVariables["SACI_DATA"] = Data;
             start.EnvironmentVariables["SACI_CATALOGUE"] = Env.Catalogue;
