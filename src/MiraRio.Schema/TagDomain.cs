@@ -222,9 +222,7 @@ namespace MiraRio.Schema
             // found this way if its LoweredName is already in the normalized form. The first match
             // in list order wins, and null is returned when nothing matches. Synonims is not
             // consulted here.
-            TagDomain x = domain.FirstOrDefault(i => i.LoweredName == entry);
-
-            return x;
+            return domain.FirstOrDefault(i => i.LoweredName == entry);
         }
 
         /// <summary>
