@@ -21,8 +21,7 @@ namespace com.daldara.aes
             SecretKeySpec secretKey = new SecretKeySpec(java.lang.String.instancehelper_getBytes(PWD), "AES");
             Cipher cipher = Cipher.getInstance("AES");
             cipher.init(Cipher.ENCRYPT_MODE, secretKey);
-            byte[] textoEncriptado = cipher.doFinal(java.lang.String.instancehelper_getBytes(texto));
-            return textoEncriptado;
+            return cipher.doFinal(java.lang.String.instancehelper_getBytes(texto));
         }
 
         public static String decrypt(byte[] textToDecrypt, String guidSecurity)
@@ -32,8 +31,7 @@ namespace com.daldara.aes
                 SecretKeySpec secretKey = new SecretKeySpec(java.lang.String.instancehelper_getBytes(PWD), "AES");
                 Cipher cipher = Cipher.getInstance("AES");
                 cipher.init(Cipher.DECRYPT_MODE, secretKey);
-                String textoDesencriptado = java.lang.String.newhelper(cipher.doFinal(textToDecrypt));
-                return textoDesencriptado;
+                return java.lang.String.newhelper(cipher.doFinal(textToDecrypt));
             }
             else
             {
