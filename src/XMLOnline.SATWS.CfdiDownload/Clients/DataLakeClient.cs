@@ -53,8 +53,6 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
 
             GetLicense();
 
-            var countResponse = new CountResponse();
-
             var body = new
             {
                 _data.InstanceID,
@@ -160,7 +158,7 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
             var result = new List<GetStatusResultDto>();
 
             ids.ForEach(id => {
-                var createResponse = caller.ExecuteAsync(new RestConfiguration
+                var statusResponse = caller.ExecuteAsync(new RestConfiguration
                 {
                     ApiRoute = string.Format("api/cfdiDownload/{0}/{1}", _data.InstanceID, id),
                     Endpoint = _config.UrlCfdiControl,
@@ -170,12 +168,12 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
                         new Dictionary<string, string> { { "Authorization", _data.userToken } }
                 }).Result;
 
-                _data.StatusCode = createResponse.StatusCode;
-                _data.StatusMsg = createResponse.StatusDescription;
+                _data.StatusCode = statusResponse.StatusCode;
+                _data.StatusMsg = statusResponse.StatusDescription;
 
-                if (createResponse.IsSuccessful)
+                if (statusResponse.IsSuccessful)
                 {
-                    var downloadInfo = JsonConvert.DeserializeObject<DownloadResult>(createResponse.Content);
+                    var downloadInfo = JsonConvert.DeserializeObject<DownloadResult>(statusResponse.Content);
 
                     if (!string.IsNullOrWhiteSpace(downloadInfo.CodeError))
                     {
@@ -295,8 +293,8 @@ namespace XMLOnline.SATWS.CfdiDownload.Clients
             {
                 _data.StatusCode = response.StatusCode;
                 _data.StatusMsg = response.StatusDescription;
-                var statusMsg = (response.StatusCode == System.Net.HttpStatusCode.InternalServerError) ? null : response.StatusCode.ToString(); 
-                throw new CustomException(statusMsg, response.StatusDescription, response.Content);
+                var statusCode = (response.StatusCode == System.Net.HttpStatusCode.InternalServerError) ? null : response.StatusCode.ToString(); 
+                throw new CustomException(statusCode, response.StatusDescription, response.Content);
             }
         }
 
