@@ -46,7 +46,7 @@ namespace MiraRio.Addin
             // The owner is a NativeWindow with no handle created for it, so the dialog is modal
             // without a form of this add-in as its parent. StartPosition centres it on the screen,
             // not over Excel.
-            var companyInfo = new NativeWindow();
+            var owner = new NativeWindow();
             // The dialog gets the active sheet and cell at the moment of the click. What it loads
             // is placed relative to those, so the selection must not change before this point.
             var dlg = new frmCFDI
@@ -59,8 +59,8 @@ namespace MiraRio.Addin
                 F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
             };
             // ShowDialog blocks until the form closes. The ribbon handler returns only after that.
-            dlg?.ShowDialog(companyInfo);
-            dlg?.Dispose();
+            dlg.ShowDialog(owner);
+            dlg.Dispose();
         }
 
         private void btnAyuda_Click(object sender, RibbonControlEventArgs e)
@@ -101,7 +101,7 @@ namespace MiraRio.Addin
             if (AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaContableComercial) ||
                 AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaContableCorporativo))
             {
-                var companyInfo = new NativeWindow();
+                var owner = new NativeWindow();
                 var dlg = new frmJournalAndMovements
                 {
                     FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -112,8 +112,8 @@ namespace MiraRio.Addin
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell,
                     WorkBook = Globals.ThisAddIn.Application.Application.ActiveWorkbook,
                 };
-                dlg?.ShowDialog(companyInfo);
-                dlg?.Dispose();
+                dlg.ShowDialog(owner);
+                dlg.Dispose();
             }
             else
             {
@@ -146,7 +146,7 @@ namespace MiraRio.Addin
                 return;
             }
 
-            var companyInfo = new NativeWindow();
+            var owner = new NativeWindow();
             var dlg = new frmPayments
             {
                 FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -156,8 +156,8 @@ namespace MiraRio.Addin
                 F3Worksheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet,
                 F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
             };
-            dlg?.ShowDialog(companyInfo);
-            dlg?.Dispose();
+            dlg.ShowDialog(owner);
+            dlg.Dispose();
         }
 
         private void btnBancos_Click(object sender, RibbonControlEventArgs e)
@@ -179,7 +179,7 @@ namespace MiraRio.Addin
             if (AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaContableComercial) ||
                 AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaContableCorporativo))
             {
-                var companyInfo = new NativeWindow();
+                var owner = new NativeWindow();
                 var dlg = new frmBankDocuments
                 {
                     FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -189,8 +189,8 @@ namespace MiraRio.Addin
                     F3Worksheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet,
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
                 };
-                dlg?.ShowDialog(companyInfo);
-                dlg?.Dispose();
+                dlg.ShowDialog(owner);
+                dlg.Dispose();
             }
             else
             {
@@ -221,7 +221,7 @@ namespace MiraRio.Addin
                 MessageBox.Show(globalErrors, "Hoja Electrónica del ADD");
                 return;
             }
-            var companyInfo = new NativeWindow();
+            var owner = new NativeWindow();
             var dlg = new frmPayrolls
             {
                 FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -231,8 +231,8 @@ namespace MiraRio.Addin
                 F3Worksheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet,
                 F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
             };
-            dlg?.ShowDialog(companyInfo);
-            dlg?.Dispose();
+            dlg.ShowDialog(owner);
+            dlg.Dispose();
         }
 
         private void btnComercial_Click(object sender, RibbonControlEventArgs e)
@@ -252,7 +252,7 @@ namespace MiraRio.Addin
             // is turned away here, even though it would pass the banking and accounting checks.
             if (AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaComercial))
             {
-                var companyInfo = new NativeWindow();
+                var owner = new NativeWindow();
                 var dlg = new frmCommercial
                 {
                     FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -263,8 +263,8 @@ namespace MiraRio.Addin
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell,
                     WorkBook = Globals.ThisAddIn.Application.Application.ActiveWorkbook,
                 };
-                dlg?.ShowDialog(companyInfo);
-                dlg?.Dispose();
+                dlg.ShowDialog(owner);
+                dlg.Dispose();
             }
             else
             {
@@ -291,7 +291,7 @@ namespace MiraRio.Addin
             // instead uses the company-index and AddCodeError checks, with no system test.
             if (AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaNominas))
             {
-                var companyInfo = new NativeWindow();
+                var owner = new NativeWindow();
                 var dlg = new frmPayrollReceipts
                 {
                     FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -301,8 +301,8 @@ namespace MiraRio.Addin
                     F3Worksheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet,
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
                 };
-                dlg?.ShowDialog(companyInfo);
-                dlg?.Dispose();
+                dlg.ShowDialog(owner);
+                dlg.Dispose();
             }
             else
             {
