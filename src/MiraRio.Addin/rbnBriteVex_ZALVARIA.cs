@@ -38,8 +38,7 @@ namespace MiraRio.Addin
             // all: the index test alone decides then.
             if (AddOpenCompaniesManager.CompanyActiveIndex == 0 || !string.IsNullOrWhiteSpace(AddOpenCompaniesManager.CompanyActive?.AddCodeError))
             {
-                var globalErrors = NuevoADDError;
-                MessageBox.Show(globalErrors, "Hoja Electrónica del ADD");
+                MessageBox.Show(NuevoADDError, "Hoja Electrónica del ADD");
                 return;
             }
 
@@ -141,8 +140,7 @@ namespace MiraRio.Addin
             // company with no add code error, whatever system the sheet model belongs to.
             if (AddOpenCompaniesManager.CompanyActiveIndex == 0 || !string.IsNullOrWhiteSpace(AddOpenCompaniesManager.CompanyActive?.AddCodeError))
             {
-                var globalErrors = NuevoADDError;
-                MessageBox.Show(globalErrors, "Hoja Electrónica del ADD");
+                MessageBox.Show(NuevoADDError, "Hoja Electrónica del ADD");
                 return;
             }
 
@@ -217,8 +215,7 @@ namespace MiraRio.Addin
             // button.
             if (AddOpenCompaniesManager.CompanyActiveIndex == 0 || !string.IsNullOrWhiteSpace(AddOpenCompaniesManager.CompanyActive?.AddCodeError))
             {
-                var globalErrors = NuevoADDError;
-                MessageBox.Show(globalErrors, "Hoja Electrónica del ADD");
+                MessageBox.Show(NuevoADDError, "Hoja Electrónica del ADD");
                 return;
             }
             var owner = new NativeWindow();
