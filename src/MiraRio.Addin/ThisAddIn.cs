@@ -23,11 +23,11 @@ namespace MiraRio.Addin
             var manager = new HEManager { ServerURL = SaciServerEP.getServer };
             var settings = Path.Combine(Path.GetDirectoryName(typeof(ThisAddIn).Assembly.Location), "AddOpenCompanies.txt");
             var lines = File.ReadAllLines(settings).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split('|')).ToList();
-            foreach (var x in lines)
+            foreach (var fields in lines)
             {
                 // Other holds the line's extra fields: the SDK user of an accounting model, the server, user and password
                 // of a payroll model's database (PayrollConnector).
-                var company = new CompanyInitiator { Guid = x[0], RFC = x[1], Alias = x[2], Path = x[3], Other = x.Skip(5).ToArray() };
+                var company = new CompanyInitiator { Guid = fields[0], RFC = fields[1], Alias = fields[2], Path = fields[3], Other = fields.Skip(5).ToArray() };
                 try
                 {
                     var environment = manager.GetEnvironment(Guid.Parse(company.Guid));
