@@ -4,7 +4,6 @@ using System.Linq;
 using MiraRio.Core;
 using MiraRio.Schema;
 using MiraRio.Schema.Framework.Schemas.AddConnection;
-using MiraRio.Schema;
 using ExcelDna.Integration;
 
 namespace MiraRio.Functions

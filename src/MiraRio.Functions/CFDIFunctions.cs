@@ -1,7 +1,6 @@
 using MiraRio.Core;
 using MiraRio.Schema;
 using MiraRio.Schema.Framework.Schemas.AddConnection;
-using MiraRio.Schema;
 using ExcelDna.Integration;
 using Newtonsoft.Json.Linq;
 using System;

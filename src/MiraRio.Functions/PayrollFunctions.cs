@@ -6,7 +6,6 @@ using ExcelDna.Integration;
 using MiraRio.Core;
 using MiraRio.Schema;
 using MiraRio.Schema.Framework.Schemas.AddConnection;
-using MiraRio.Schema;
 
 namespace MiraRio.Functions
 {
