@@ -47,18 +47,18 @@ namespace MiraRio.Functions
                 FunctionValidator.FunctionDebug(empresa, functParams);
 
                 object err = "";
-                string Calculo = "";
+                string rfc = "";
 
                 //Se valida que la función a usar sea la correcta, de lo contrario se regresa
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref err, ref Calculo)) {
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref err, ref rfc)) {
                     return err;
                     }
 
-                if (!string.IsNullOrWhiteSpace(Calculo))
+                if (!string.IsNullOrWhiteSpace(rfc))
                 {
-                    // Dashes are removed from the calculation text before it reaches the query
+                    // Dashes are removed from the RFC before it reaches the query
                     // function.
-                    Calculo = Calculo.Replace("-", "");
+                    rfc = rfc.Replace("-", "");
                 }
                 
                 //Se agrega la empresa como último elemento al arreglo de parámetros para la query de la siguiente manera: (parámetros..., $id_compañia)
@@ -94,7 +94,7 @@ namespace MiraRio.Functions
                 }
 
                 //Se ejecuta la función de la database
-                return func(heManager, id_empresa, mainDataTag, Calculo);
+                return func(heManager, id_empresa, mainDataTag, rfc);
             }
             catch (ArgumentException ex)
             {

@@ -58,11 +58,11 @@ namespace MiraRio.Functions
                 FunctionValidator.ValidatePermissions(new List<SystemName>() { SystemName.AddIn, SystemName.Invoice, SystemName.Salesman }, $"La función {MethodBase.GetCurrentMethod().Name} no está disponible para Britevex Nóminas");
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
                 // When validation fails, returnObj holds what the cell should show, and it is
                 // returned unchanged.
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -145,9 +145,9 @@ namespace MiraRio.Functions
                 FunctionValidator.ValidatePermissions(new List<SystemName>() { SystemName.AddIn, SystemName.Invoice, SystemName.Salesman }, $"La función {MethodBase.GetCurrentMethod().Name} no está disponible para Britevex Nóminas");
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -365,9 +365,9 @@ namespace MiraRio.Functions
                 var provider = GetHEManager.HEManager();
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -450,9 +450,9 @@ namespace MiraRio.Functions
                 var provider = GetHEManager.HEManager();
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -584,9 +584,9 @@ namespace MiraRio.Functions
                 FunctionValidator.ValidatePermissions(new List<SystemName>() { SystemName.AddIn, SystemName.Invoice, SystemName.Salesman }, $"La función {MethodBase.GetCurrentMethod().Name} no está disponible para Britevex Nóminas");
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
 
@@ -1051,9 +1051,9 @@ namespace MiraRio.Functions
 
                 object returnObj = "";
 
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }

@@ -64,11 +64,11 @@ namespace MiraRio.Functions {
 
                 // Intenta obtener el identificador de la empresa activa
                 var returnEmpresa = (object)"";
-                var e = "";
+                var rfc = "";
                 // ValidateFunction receives empresa by reference, so a blank argument can come
                 // back replaced. When it fails, returnEmpresa already holds what the cell should
                 // show and is returned unchanged.
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref e)) {
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref rfc)) {
                     return returnEmpresa;
                 }
 
@@ -151,8 +151,8 @@ namespace MiraRio.Functions {
 
                 // Intenta obtener el identificador de la empresa activa
                 var returnEmpresa = (object)"";
-                var e = "";
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref e)) {
+                var rfc = "";
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref rfc)) {
                     return returnEmpresa;
                 }
 
@@ -235,8 +235,8 @@ namespace MiraRio.Functions {
 
                 // Intenta obtener el identificador de la empresa activa
                 var returnEmpresa = (object)"";
-                var e = "";
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref e)) {
+                var rfc = "";
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref rfc)) {
                     return returnEmpresa;
                 }
 
@@ -329,8 +329,8 @@ namespace MiraRio.Functions {
 
                 // Intenta obtener el identificador de la empresa activa
                 var returnEmpresa = (object)"";
-                var e = "";
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref e)) {
+                var rfc = "";
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref rfc)) {
                     return returnEmpresa;
                 }
 
