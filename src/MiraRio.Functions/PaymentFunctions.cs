@@ -399,7 +399,7 @@ namespace MiraRio.Functions {
                 // numeric. Otherwise ConvertResultType runs a second time and its value is
                 // returned.
                 return (string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, domain).ToString())
-                    ? (object)0d
+                    ? 0d
                     : FunctionValidator.ConvertResultType(result, domain));
 
             } catch (ArgumentException ex) {

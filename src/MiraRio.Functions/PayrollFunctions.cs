@@ -342,7 +342,7 @@ namespace MiraRio.Functions
         // ConvertResultType is called twice, once for the empty check and once for the value. A
         // result that converts to an empty string becomes 0.0, so an empty range shows as zero
         // rather than blank. A null return from ConvertResultType would throw on ToString.
-        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? (object)0.0 : FunctionValidator.ConvertResultType(result, doField);
+        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? 0.0 : FunctionValidator.ConvertResultType(result, doField);
       }, companyId, parentsValues, data, TagDomain.PayrollDocumentFields
       , MethodBase.GetCurrentMethod().Name, _systemNames, true, "Nóminas", "solo");
     }
@@ -410,7 +410,7 @@ namespace MiraRio.Functions
         };
         // Accumulators pass true to ExecuteFunction where the single-value lookups pass false.
         string result = provider.GetSumGeneral(doField, filtersExtra, filters, guidAddGuid, new List<TagDomain>() { doField });
-        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? (object)0.0 : FunctionValidator.ConvertResultType(result, doField);
+        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? 0.0 : FunctionValidator.ConvertResultType(result, doField);
       }, companyId, parentsValues, data, TagDomain.PayrollDocumentFields
       , MethodBase.GetCurrentMethod().Name, _systemNames, true, "Nóminas", "solo");
     }
@@ -499,7 +499,7 @@ namespace MiraRio.Functions
                 new Filter() { Tag = TagDomain.ConvertFromEntry("Núm Concepto", TagDomain.PayrollConceptFields), Value = conceptNumber }
               };
         string result = provider.GetSumGeneral(doField, filtersExtra, filters, guidAddGuid, new List<TagDomain>() { doField });
-        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? (object)0.0 : FunctionValidator.ConvertResultType(result, doField);
+        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? 0.0 : FunctionValidator.ConvertResultType(result, doField);
       }, companyId, parentsValues, data, TagDomain.PayrollConceptFields
       , MethodBase.GetCurrentMethod().Name, _systemNames, true, "Nóminas", "solo");
     }
@@ -587,7 +587,7 @@ namespace MiraRio.Functions
                 new Filter() { Tag = TagDomain.ConvertFromEntry("Clave SAT", TagDomain.PayrollConceptFields), Value = claveSAT }
               };
         string result = provider.GetSumGeneral(doField, filtersExtra, filters, guidAddGuid, new List<TagDomain>() { doField });
-        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? (object)0.0 : FunctionValidator.ConvertResultType(result, doField);
+        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? 0.0 : FunctionValidator.ConvertResultType(result, doField);
       }, companyId, parentsValues, data, TagDomain.PayrollConceptFields
       , MethodBase.GetCurrentMethod().Name, _systemNames, true, "Nóminas", "solo");
     }
@@ -662,7 +662,7 @@ namespace MiraRio.Functions
                 new Filter() { Tag = TagDomain.ConvertFromEntry("Núm Concepto", TagDomain.PayrollConceptFields), Value = conceptNumber }
               };
         string result = provider.GetSumGeneral(doField, filtersExtra, filters, guidAddGuid, new List<TagDomain>() { doField });
-        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? (object)0.0 : FunctionValidator.ConvertResultType(result, doField);
+        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? 0.0 : FunctionValidator.ConvertResultType(result, doField);
       }, companyId, parentsValues, data, TagDomain.PayrollConceptFields
       , MethodBase.GetCurrentMethod().Name, _systemNames, true, "Nóminas", "solo");
     }
@@ -737,7 +737,7 @@ namespace MiraRio.Functions
                 new Filter() { Tag = TagDomain.ConvertFromEntry("Clave SAT", TagDomain.PayrollConceptFields), Value = claveSAT }
               };
         string result = provider.GetSumGeneral(doField, filtersExtra, filters, guidAddGuid, new List<TagDomain>() { doField });
-        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? (object)0.0 : FunctionValidator.ConvertResultType(result, doField);
+        return string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, doField).ToString()) ? 0.0 : FunctionValidator.ConvertResultType(result, doField);
       }, companyId, parentsValues, data, TagDomain.PayrollConceptFields
       , MethodBase.GetCurrentMethod().Name, _systemNames, true, "Nóminas", "solo");
     }
