@@ -1089,7 +1089,6 @@ namespace MiraRio.Functions
 
                 // These start empty and are filled only if a product/service key filter appears
                 // among the pairs.
-                Filter tempFilt = null;
                 var filtersAdd = new List<Filter>();
                 string strValueStart = "";
                 string strValueEnd = "";
@@ -1165,9 +1164,7 @@ namespace MiraRio.Functions
                         }
                         // Each remaining pair becomes an equality filter on the tag, with the
                         // value as text.
-                        tempFilt = new Filter() { Tag = tag, Value = filters[i + 1].ToString() };
-                        filtersAdd.Add(tempFilt);
-                        tempFilt = null;
+                        filtersAdd.Add(new Filter() { Tag = tag, Value = filters[i + 1].ToString() });
                         tag = null;
                     }
                 }

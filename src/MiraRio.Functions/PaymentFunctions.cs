@@ -356,7 +356,6 @@ namespace MiraRio.Functions {
                 domainfilters.AddRange(MiraRio.Schema.TagDomain.PaymentComplementFields);
                 domainfilters.AddRange(MiraRio.Schema.TagDomain.DocumentFields);
 
-                Schema.Filter f = null;
                 var filterList = new List<Schema.Filter>();
                 // Obtiene el filtro de consulta
                 for (ushort i = 0; i < values.Count(); i = (ushort)(i + 2)) {
@@ -374,12 +373,10 @@ namespace MiraRio.Functions {
                         if (string.IsNullOrEmpty(values[i + 1].ToString())) {
                             return "Debe especificar un valor para el filtro " + values[i];
                         }
-                        f = new Schema.Filter() {
+                        filterList.Add(new Schema.Filter() {
                             Tag = tagdomain_,
                             Value = values[i + 1].ToString()
-                        };
-                        filterList.Add(f);
-                        f = null;
+                        });
                     }
                 }
 
