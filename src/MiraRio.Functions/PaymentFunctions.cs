@@ -362,8 +362,8 @@ namespace MiraRio.Functions {
                     // A pair whose name is empty is skipped even if its value is filled in. For
                     // example, Filtro 3 left blank with Valor 3 set adds no filter.
                     if (!string.IsNullOrEmpty(values[i].ToString())) {
-                        var tagdomain_ = MiraRio.Schema.TagDomain.ConvertFromEntry(values[i].ToString(), domainfilters);
-                        if (tagdomain_ == null) {
+                        var tag = MiraRio.Schema.TagDomain.ConvertFromEntry(values[i].ToString(), domainfilters);
+                        if (tag == null) {
                             // The first bad pair stops the whole call with a message, and filters
                             // gathered before it are discarded.
                             return "El dato " + values[i] + " no es válido";
@@ -374,7 +374,7 @@ namespace MiraRio.Functions {
                             return "Debe especificar un valor para el filtro " + values[i];
                         }
                         filterList.Add(new Schema.Filter() {
-                            Tag = tagdomain_,
+                            Tag = tag,
                             Value = values[i + 1].ToString()
                         });
                     }
