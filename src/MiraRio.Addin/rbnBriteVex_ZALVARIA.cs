@@ -38,15 +38,14 @@ namespace MiraRio.Addin
             // all: the index test alone decides then.
             if (AddOpenCompaniesManager.CompanyActiveIndex == 0 || !string.IsNullOrWhiteSpace(AddOpenCompaniesManager.CompanyActive?.AddCodeError))
             {
-                var globalErrors = NuevoADDError;
-                MessageBox.Show(globalErrors, "Hoja Electrónica del ADD");
+                MessageBox.Show(NuevoADDError, "Hoja Electrónica del ADD");
                 return;
             }
 
             // The owner is a NativeWindow with no handle created for it, so the dialog is modal
             // without a form of this add-in as its parent. StartPosition centres it on the screen,
             // not over Excel.
-            var companyInfo = new NativeWindow();
+            var owner = new NativeWindow();
             // The dialog gets the active sheet and cell at the moment of the click. What it loads
             // is placed relative to those, so the selection must not change before this point.
             var dlg = new frmCFDI
@@ -59,8 +58,8 @@ namespace MiraRio.Addin
                 F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
             };
             // ShowDialog blocks until the form closes. The ribbon handler returns only after that.
-            dlg?.ShowDialog(companyInfo);
-            dlg?.Dispose();
+            dlg.ShowDialog(owner);
+            dlg.Dispose();
         }
 
         private void btnAyuda_Click(object sender, RibbonControlEventArgs e)
@@ -101,7 +100,7 @@ namespace MiraRio.Addin
             if (AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaContableComercial) ||
                 AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaContableCorporativo))
             {
-                var companyInfo = new NativeWindow();
+                var owner = new NativeWindow();
                 var dlg = new frmJournalAndMovements
                 {
                     FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -112,8 +111,8 @@ namespace MiraRio.Addin
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell,
                     WorkBook = Globals.ThisAddIn.Application.Application.ActiveWorkbook,
                 };
-                dlg?.ShowDialog(companyInfo);
-                dlg?.Dispose();
+                dlg.ShowDialog(owner);
+                dlg.Dispose();
             }
             else
             {
@@ -141,12 +140,11 @@ namespace MiraRio.Addin
             // company with no add code error, whatever system the sheet model belongs to.
             if (AddOpenCompaniesManager.CompanyActiveIndex == 0 || !string.IsNullOrWhiteSpace(AddOpenCompaniesManager.CompanyActive?.AddCodeError))
             {
-                var globalErrors = NuevoADDError;
-                MessageBox.Show(globalErrors, "Hoja Electrónica del ADD");
+                MessageBox.Show(NuevoADDError, "Hoja Electrónica del ADD");
                 return;
             }
 
-            var companyInfo = new NativeWindow();
+            var owner = new NativeWindow();
             var dlg = new frmPayments
             {
                 FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -156,8 +154,8 @@ namespace MiraRio.Addin
                 F3Worksheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet,
                 F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
             };
-            dlg?.ShowDialog(companyInfo);
-            dlg?.Dispose();
+            dlg.ShowDialog(owner);
+            dlg.Dispose();
         }
 
         private void btnBancos_Click(object sender, RibbonControlEventArgs e)
@@ -179,7 +177,7 @@ namespace MiraRio.Addin
             if (AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaContableComercial) ||
                 AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaContableCorporativo))
             {
-                var companyInfo = new NativeWindow();
+                var owner = new NativeWindow();
                 var dlg = new frmBankDocuments
                 {
                     FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -189,8 +187,8 @@ namespace MiraRio.Addin
                     F3Worksheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet,
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
                 };
-                dlg?.ShowDialog(companyInfo);
-                dlg?.Dispose();
+                dlg.ShowDialog(owner);
+                dlg.Dispose();
             }
             else
             {
@@ -217,11 +215,10 @@ namespace MiraRio.Addin
             // button.
             if (AddOpenCompaniesManager.CompanyActiveIndex == 0 || !string.IsNullOrWhiteSpace(AddOpenCompaniesManager.CompanyActive?.AddCodeError))
             {
-                var globalErrors = NuevoADDError;
-                MessageBox.Show(globalErrors, "Hoja Electrónica del ADD");
+                MessageBox.Show(NuevoADDError, "Hoja Electrónica del ADD");
                 return;
             }
-            var companyInfo = new NativeWindow();
+            var owner = new NativeWindow();
             var dlg = new frmPayrolls
             {
                 FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -231,8 +228,8 @@ namespace MiraRio.Addin
                 F3Worksheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet,
                 F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
             };
-            dlg?.ShowDialog(companyInfo);
-            dlg?.Dispose();
+            dlg.ShowDialog(owner);
+            dlg.Dispose();
         }
 
         private void btnComercial_Click(object sender, RibbonControlEventArgs e)
@@ -252,7 +249,7 @@ namespace MiraRio.Addin
             // is turned away here, even though it would pass the banking and accounting checks.
             if (AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaComercial))
             {
-                var companyInfo = new NativeWindow();
+                var owner = new NativeWindow();
                 var dlg = new frmCommercial
                 {
                     FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -263,8 +260,8 @@ namespace MiraRio.Addin
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell,
                     WorkBook = Globals.ThisAddIn.Application.Application.ActiveWorkbook,
                 };
-                dlg?.ShowDialog(companyInfo);
-                dlg?.Dispose();
+                dlg.ShowDialog(owner);
+                dlg.Dispose();
             }
             else
             {
@@ -291,7 +288,7 @@ namespace MiraRio.Addin
             // instead uses the company-index and AddCodeError checks, with no system test.
             if (AddOpenCompaniesManager.IsSystemOf(AddConnection.SystemName.SistemaNominas))
             {
-                var companyInfo = new NativeWindow();
+                var owner = new NativeWindow();
                 var dlg = new frmPayrollReceipts
                 {
                     FormBorderStyle = FormBorderStyle.FixedDialog,
@@ -301,8 +298,8 @@ namespace MiraRio.Addin
                     F3Worksheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet,
                     F3Cell = Globals.ThisAddIn.Application.Application.ActiveCell
                 };
-                dlg?.ShowDialog(companyInfo);
-                dlg?.Dispose();
+                dlg.ShowDialog(owner);
+                dlg.Dispose();
             }
             else
             {

@@ -1,7 +1,6 @@
 using MiraRio.Core;
 using MiraRio.Schema;
 using MiraRio.Schema.Framework.Schemas.AddConnection;
-using MiraRio.Schema;
 using ExcelDna.Integration;
 using Newtonsoft.Json.Linq;
 using System;
@@ -59,11 +58,11 @@ namespace MiraRio.Functions
                 FunctionValidator.ValidatePermissions(new List<SystemName>() { SystemName.AddIn, SystemName.Invoice, SystemName.Salesman }, $"La función {MethodBase.GetCurrentMethod().Name} no está disponible para Britevex Nóminas");
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
                 // When validation fails, returnObj holds what the cell should show, and it is
                 // returned unchanged.
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -146,9 +145,9 @@ namespace MiraRio.Functions
                 FunctionValidator.ValidatePermissions(new List<SystemName>() { SystemName.AddIn, SystemName.Invoice, SystemName.Salesman }, $"La función {MethodBase.GetCurrentMethod().Name} no está disponible para Britevex Nóminas");
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -366,9 +365,9 @@ namespace MiraRio.Functions
                 var provider = GetHEManager.HEManager();
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -451,9 +450,9 @@ namespace MiraRio.Functions
                 var provider = GetHEManager.HEManager();
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -585,9 +584,9 @@ namespace MiraRio.Functions
                 FunctionValidator.ValidatePermissions(new List<SystemName>() { SystemName.AddIn, SystemName.Invoice, SystemName.Salesman }, $"La función {MethodBase.GetCurrentMethod().Name} no está disponible para Britevex Nóminas");
 
                 object returnObj = "";
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
 
@@ -1052,9 +1051,9 @@ namespace MiraRio.Functions
 
                 object returnObj = "";
 
-                string strCompanyUUID = "";
+                string rfc = "";
 
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref strCompanyUUID))
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnObj, ref rfc))
                 {
                     return returnObj;
                 }
@@ -1090,7 +1089,6 @@ namespace MiraRio.Functions
 
                 // These start empty and are filled only if a product/service key filter appears
                 // among the pairs.
-                Filter tempFilt = null;
                 var filtersAdd = new List<Filter>();
                 string strValueStart = "";
                 string strValueEnd = "";
@@ -1166,9 +1164,7 @@ namespace MiraRio.Functions
                         }
                         // Each remaining pair becomes an equality filter on the tag, with the
                         // value as text.
-                        tempFilt = new Filter() { Tag = tag, Value = filters[i + 1].ToString() };
-                        filtersAdd.Add(tempFilt);
-                        tempFilt = null;
+                        filtersAdd.Add(new Filter() { Tag = tag, Value = filters[i + 1].ToString() });
                         tag = null;
                     }
                 }

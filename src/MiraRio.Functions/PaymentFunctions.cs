@@ -64,11 +64,11 @@ namespace MiraRio.Functions {
 
                 // Intenta obtener el identificador de la empresa activa
                 var returnEmpresa = (object)"";
-                var e = "";
+                var rfc = "";
                 // ValidateFunction receives empresa by reference, so a blank argument can come
                 // back replaced. When it fails, returnEmpresa already holds what the cell should
                 // show and is returned unchanged.
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref e)) {
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref rfc)) {
                     return returnEmpresa;
                 }
 
@@ -151,8 +151,8 @@ namespace MiraRio.Functions {
 
                 // Intenta obtener el identificador de la empresa activa
                 var returnEmpresa = (object)"";
-                var e = "";
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref e)) {
+                var rfc = "";
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref rfc)) {
                     return returnEmpresa;
                 }
 
@@ -235,8 +235,8 @@ namespace MiraRio.Functions {
 
                 // Intenta obtener el identificador de la empresa activa
                 var returnEmpresa = (object)"";
-                var e = "";
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref e)) {
+                var rfc = "";
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref rfc)) {
                     return returnEmpresa;
                 }
 
@@ -329,8 +329,8 @@ namespace MiraRio.Functions {
 
                 // Intenta obtener el identificador de la empresa activa
                 var returnEmpresa = (object)"";
-                var e = "";
-                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref e)) {
+                var rfc = "";
+                if (!FunctionValidator.ValidateFunction(ref empresa, ref returnEmpresa, ref rfc)) {
                     return returnEmpresa;
                 }
 
@@ -356,15 +356,14 @@ namespace MiraRio.Functions {
                 domainfilters.AddRange(MiraRio.Schema.TagDomain.PaymentComplementFields);
                 domainfilters.AddRange(MiraRio.Schema.TagDomain.DocumentFields);
 
-                Schema.Filter f = null;
                 var filterList = new List<Schema.Filter>();
                 // Obtiene el filtro de consulta
                 for (ushort i = 0; i < values.Count(); i = (ushort)(i + 2)) {
                     // A pair whose name is empty is skipped even if its value is filled in. For
                     // example, Filtro 3 left blank with Valor 3 set adds no filter.
                     if (!string.IsNullOrEmpty(values[i].ToString())) {
-                        var tagdomain_ = MiraRio.Schema.TagDomain.ConvertFromEntry(values[i].ToString(), domainfilters);
-                        if (tagdomain_ == null) {
+                        var tag = MiraRio.Schema.TagDomain.ConvertFromEntry(values[i].ToString(), domainfilters);
+                        if (tag == null) {
                             // The first bad pair stops the whole call with a message, and filters
                             // gathered before it are discarded.
                             return "El dato " + values[i] + " no es válido";
@@ -374,12 +373,10 @@ namespace MiraRio.Functions {
                         if (string.IsNullOrEmpty(values[i + 1].ToString())) {
                             return "Debe especificar un valor para el filtro " + values[i];
                         }
-                        f = new Schema.Filter() {
-                            Tag = tagdomain_,
+                        filterList.Add(new Schema.Filter() {
+                            Tag = tag,
                             Value = values[i + 1].ToString()
-                        };
-                        filterList.Add(f);
-                        f = null;
+                        });
                     }
                 }
 
@@ -399,7 +396,7 @@ namespace MiraRio.Functions {
                 // numeric. Otherwise ConvertResultType runs a second time and its value is
                 // returned.
                 return (string.IsNullOrEmpty(FunctionValidator.ConvertResultType(result, domain).ToString())
-                    ? (object)0d
+                    ? 0d
                     : FunctionValidator.ConvertResultType(result, domain));
 
             } catch (ArgumentException ex) {
