@@ -68,7 +68,7 @@ namespace HttpDefault.Tests
             var form = new MultipartFormDataContent();
             form.Add(new ByteArrayContent(File.ReadAllBytes(Env.Cfdi("F-102.xml"))), "f1", "F-102.xml");
             form.Add(new ByteArrayContent(File.ReadAllBytes(Env.Cfdi("A-778.xml"))), "f2", "A-778.xml");
-            var queue = (string)JObject.Parse(Site.Post(c, "/App/FileHandler.2.ashx", form).Item2)["Result"];
+            var queue = (string)JObject.Parse(Site.Post(c, "/App/FileHandler2.ashx", form).Item2)["Result"];
             Wait(c, queue);
             var results = Result(Site.Call(c, "GetResponseMessageQueue", new { guidQueue = queue }));
             Assert.Equal("5b1e4c7a-2d3f-4a8b-9c0d-1e2f3a4b5c62", (string)results[0]["UUID"]);
