@@ -16,13 +16,10 @@ namespace HttpDefault.App
 
         public void ProcessRequest(HttpContext context)
         {
-            AjaxResult result = new AjaxResult();
-            object session = context.Session["ObSession"];
-
             string jsonString = Ext.Net.JSON.Serialize(
                     ProcessFileRequest.FileUpload(
                     context.Request.Files, 
-                    (ObSession)session, 
+                    (ObSession)context.Session["ObSession"], 
                     1 /* Tipo del documento */, 
                     null /* Guia de cuidad origen */));
 
