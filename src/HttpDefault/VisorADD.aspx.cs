@@ -239,9 +239,9 @@ namespace HttpDefault
         protected void grid_RefreshData(object sender, Ext.Net.StoreRefreshDataEventArgs e)
         {
             object mpagesize;
-            string teste2 = e.Parameters["columnFilter"];
+            string columnFilter = e.Parameters["columnFilter"];
             bool esOtrosDoctos = false;
-            active.columnFilters = teste2.GetFilters(active.prefilter);
+            active.columnFilters = columnFilter.GetFilters(active.prefilter);
             int start = e.Start < 0 ? 0 : e.Start;
             int endPag = 0;
 
@@ -831,7 +831,7 @@ namespace HttpDefault
         {
             string result = "";
 
-            string teste2 = columnFilter.GetFilters(active.prefilter);
+            string columnFilters = columnFilter.GetFilters(active.prefilter);
             int start = 0;
             int pageSize = 99999999;
             StringBuilder filterBuilder = new StringBuilder();
@@ -870,9 +870,9 @@ namespace HttpDefault
                     asc = sortDir.ToLower() != "asc" ? true : false;
                 }
 
-                if (!String.IsNullOrEmpty(teste2))
+                if (!String.IsNullOrEmpty(columnFilters))
                 {
-                    filterBuilder.Append(" " + teste2);
+                    filterBuilder.Append(" " + columnFilters);
                 }
 
                 if (!String.IsNullOrEmpty(active.prefilter))
