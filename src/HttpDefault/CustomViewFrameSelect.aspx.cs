@@ -186,9 +186,9 @@ namespace HttpDefault
         }
 
         #region Public Methods
-        public string extraeRFC(string a)
+        public string extraeRFC(string filter)
         {
-            String buffer = a.ToLower() + "                ";
+            String buffer = filter.ToLower() + "                ";
             int posini = 0;
             posini = buffer.IndexOf("rfc:");
             if (posini >= 0)
@@ -221,11 +221,11 @@ namespace HttpDefault
                 int  mes = DateTime.Now.AddMonths(-1).Month;
                 int anio = DateTime.Now.AddMonths(-1).Year;
                 int days = DateTime.DaysInMonth(year, month);
-                DateTime f = new DateTime(year, month, days);
-                DateTime i = new DateTime(anio, mes, 1);
+                DateTime dateTo = new DateTime(year, month, days);
+                DateTime dateFrom = new DateTime(anio, mes, 1);
 
-                dtFrom.Value = i;
-                dtTo.Value = f;
+                dtFrom.Value = dateFrom;
+                dtTo.Value = dateTo;
               
             }
             else
@@ -245,59 +245,59 @@ namespace HttpDefault
             System.DateTime toDateFrom;
             System.DateTime toDateTo;
             string columnFilter = e.Parameters["columnFilter"];
-            object total = 0;
+            object pageSizeValue = 0;
             bool refApp = false;
             active.columnFilters = SearchExtensions.GetFilters(columnFilter, active.prefilter);
             
             int startPage = e.Start < 0 ? 0 : e.Start;
             int endPage = 0;
-            total = 0;
+            pageSizeValue = 0;
             if (active.ViewType == DSLCommon.Add.ViewType.OtrosDocumentos)
             {
-                total = ComboBox4.Value;
+                pageSizeValue = ComboBox4.Value;
                 refApp = true;
             }
             if (active.ViewType == DSLCommon.Add.ViewType.Emitidos)
             {
-                total = ComboBox2.Value;
+                pageSizeValue = ComboBox2.Value;
             }
             if (active.ViewType == DSLCommon.Add.ViewType.Almacenados)
             {
-                total = ComboBox1.Value;
+                pageSizeValue = ComboBox1.Value;
             }
             if (active.ViewType == DSLCommon.Add.ViewType.NominaComplemento)
             {
-                total = ComboBox3.Value;
+                pageSizeValue = ComboBox3.Value;
             }
             if (active.ViewType == DSLCommon.Add.ViewType.RetencionesRecibidos)
             {
-                total = ComboRetRecibidas.Value;
+                pageSizeValue = ComboRetRecibidas.Value;
             }
             if (active.ViewType == DSLCommon.Add.ViewType.RetencionesEmitidos)
             {
-                total = ComboRetEmitidas.Value;
+                pageSizeValue = ComboRetEmitidas.Value;
             }
             if (active.ViewType == DSLCommon.Add.ViewType.DoctosContaBancarios)
             {
-                total = ComboDoctosContaBan.Value;
+                pageSizeValue = ComboDoctosContaBan.Value;
                 refApp = true;
             }
             if (active.ViewType == DSLCommon.Add.ViewType.PagosRecibidos)
             {
-                total = ComboPagosRecibidos.Value;
+                pageSizeValue = ComboPagosRecibidos.Value;
             }
             if (active.ViewType == DSLCommon.Add.ViewType.PagosEmitidos)
             {
-                total = ComboPagosEmitidos.Value;
+                pageSizeValue = ComboPagosEmitidos.Value;
             }
 
             if (e.Limit > 0) { endPage = startPage + e.Limit; }
-            else { endPage = startPage + System.Convert.ToInt32(total); }
+            else { endPage = startPage + System.Convert.ToInt32(pageSizeValue); }
             active.sortColumn = e.Sort + " " + e.Dir.ToString().ToLower();
             StringBuilder filter = new StringBuilder();
             int totalRows = 0;
 
-            Store store = ((GridPanelBase)(GridPanel)this.Page.FindControl(active.rgv.ID)).GetStore();
+            Store store = ((GridPanel)this.Page.FindControl(active.rgv.ID)).GetStore();
             SaciReferences.DigitalStorageServices.DigitalStorageClient client = new SaciReferences.DigitalStorageServices.DigitalStorageClient();
             active = (ActiveControls)Session[DATA_ACTIVE];
             try
@@ -936,7 +936,7 @@ namespace HttpDefault
                     RowSelectionModel sm = active.rgv.SelectionModel.Primary as RowSelectionModel;
                     if (sm != null && sm.SelectedRows.Count == 1)
                     {
-                        WindowAssociate_Recived.SetDetails((DSLCommon.MetadataDocumentRefApplicationType)DSLCommon.MetadataDocumentRefApplicationType.CFDI_R,
+                        WindowAssociate_Recived.SetDetails(DSLCommon.MetadataDocumentRefApplicationType.CFDI_R,
                                                             GetViewTypeAssociate(active.ViewType), GetPrefilterAssociate(active.ViewType), "",
                                                             sm.SelectedRows.FirstOrDefault().RecordID);
                     }
@@ -1183,74 +1183,74 @@ namespace HttpDefault
 
         private DSLCommon.Add.ViewType GetViewTypeAssociate(DSLCommon.Add.ViewType actualView)
         {
-            DSLCommon.Add.ViewType viewType2 = DSLCommon.Add.ViewType.Almacenados;
+            DSLCommon.Add.ViewType result = DSLCommon.Add.ViewType.Almacenados;
             switch (actualView)
             {
                 case DSLCommon.Add.ViewType.Emitidos:
-                    viewType2 = DSLCommon.Add.ViewType.OtrosDocumentos;
+                    result = DSLCommon.Add.ViewType.OtrosDocumentos;
                     break;
                 case DSLCommon.Add.ViewType.Almacenados:
-                    viewType2 = DSLCommon.Add.ViewType.OtrosDocumentos;
+                    result = DSLCommon.Add.ViewType.OtrosDocumentos;
                     break;
                 case DSLCommon.Add.ViewType.NominaComplemento:
-                    viewType2 = DSLCommon.Add.ViewType.OtrosDocumentos;
+                    result = DSLCommon.Add.ViewType.OtrosDocumentos;
                     break;
                 case DSLCommon.Add.ViewType.OtrosDocumentos:
-                    viewType2 = DSLCommon.Add.ViewType.Almacenados;
+                    result = DSLCommon.Add.ViewType.Almacenados;
                     break;
                 case DSLCommon.Add.ViewType.RetencionesRecibidos:
-                    viewType2 = DSLCommon.Add.ViewType.OtrosDocumentos;
+                    result = DSLCommon.Add.ViewType.OtrosDocumentos;
                     break;
                 case DSLCommon.Add.ViewType.RetencionesEmitidos:
-                    viewType2 = DSLCommon.Add.ViewType.OtrosDocumentos;
+                    result = DSLCommon.Add.ViewType.OtrosDocumentos;
                     break;
                 case DSLCommon.Add.ViewType.DoctosContaBancarios:
-                    viewType2 = DSLCommon.Add.ViewType.OtrosDocumentos;
+                    result = DSLCommon.Add.ViewType.OtrosDocumentos;
                     break;
                 case DSLCommon.Add.ViewType.PagosRecibidos:
-                    viewType2 = DSLCommon.Add.ViewType.OtrosDocumentos;
+                    result = DSLCommon.Add.ViewType.OtrosDocumentos;
                     break;
                 case DSLCommon.Add.ViewType.PagosEmitidos:
-                    viewType2 = DSLCommon.Add.ViewType.OtrosDocumentos;
+                    result = DSLCommon.Add.ViewType.OtrosDocumentos;
                     break;
             }
-            return viewType2;
+            return result;
         }
 
         private DSLCommon.Add.PreFilter GetPrefilterAssociate(DSLCommon.Add.ViewType actualView)
         {
-            DSLCommon.Add.PreFilter prefilter2 = DSLCommon.Add.PreFilter.OnlyRecived;
+            DSLCommon.Add.PreFilter result = DSLCommon.Add.PreFilter.OnlyRecived;
             switch (actualView)
             {
                 case DSLCommon.Add.ViewType.Emitidos:
-                    prefilter2 = DSLCommon.Add.PreFilter.Payments;
+                    result = DSLCommon.Add.PreFilter.Payments;
                     break;
                 case DSLCommon.Add.ViewType.Almacenados:
-                    prefilter2 = DSLCommon.Add.PreFilter.Payments;
+                    result = DSLCommon.Add.PreFilter.Payments;
                     break;
                 case DSLCommon.Add.ViewType.NominaComplemento:
-                    prefilter2 = DSLCommon.Add.PreFilter.Payments;
+                    result = DSLCommon.Add.PreFilter.Payments;
                     break;
                 case DSLCommon.Add.ViewType.OtrosDocumentos:
-                    prefilter2 = DSLCommon.Add.PreFilter.OnlyRecived;
+                    result = DSLCommon.Add.PreFilter.OnlyRecived;
                     break;
                 case DSLCommon.Add.ViewType.RetencionesRecibidos:
-                    prefilter2 = DSLCommon.Add.PreFilter.Payments;
+                    result = DSLCommon.Add.PreFilter.Payments;
                     break;
                 case DSLCommon.Add.ViewType.RetencionesEmitidos:
-                    prefilter2 = DSLCommon.Add.PreFilter.Payments;
+                    result = DSLCommon.Add.PreFilter.Payments;
                     break;
                 case DSLCommon.Add.ViewType.DoctosContaBancarios:
-                    prefilter2 = DSLCommon.Add.PreFilter.Payments;
+                    result = DSLCommon.Add.PreFilter.Payments;
                     break;
                 case DSLCommon.Add.ViewType.PagosRecibidos:
-                    prefilter2 = DSLCommon.Add.PreFilter.Payments;
+                    result = DSLCommon.Add.PreFilter.Payments;
                     break;
                 case DSLCommon.Add.ViewType.PagosEmitidos:
-                    prefilter2 = DSLCommon.Add.PreFilter.Payments;
+                    result = DSLCommon.Add.PreFilter.Payments;
                     break;
             }
-            return prefilter2;
+            return result;
         }
         #endregion
 
