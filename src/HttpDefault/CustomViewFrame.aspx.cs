@@ -123,28 +123,28 @@ namespace HttpDefault
 
         private void InitAdvancedFilters(bool allDocuments)
         {
-            int iLastDay;
+            int iLastYear;
             int iLastMonth;
             iLastMonth = System.DateTime.Now.Month;
-            iLastDay = System.DateTime.Now.Year;
+            iLastYear = System.DateTime.Now.Year;
 
             if (!allDocuments)
             {
                 int iFirstMonth = System.DateTime.Now.AddMonths(-1).Month;
-                int iFirstDay = System.DateTime.Now.AddMonths(-1).Year;
-                int maxD = DateTime.DaysInMonth(iLastDay, iLastMonth);
+                int iFirstYear = System.DateTime.Now.AddMonths(-1).Year;
+                int maxD = DateTime.DaysInMonth(iLastYear, iLastMonth);
 
-                System.DateTime dtLastDay = new System.DateTime(iLastDay, iLastMonth, maxD);
-                System.DateTime dtFirstDay = new System.DateTime(iFirstDay, iFirstMonth, 1);
+                System.DateTime dtLastDay = new System.DateTime(iLastYear, iLastMonth, maxD);
+                System.DateTime dtFirstDay = new System.DateTime(iFirstYear, iFirstMonth, 1);
 
                 dtFrom.Value = dtFirstDay;
                 dtTo.Value = dtLastDay;
             }
             else
             {
-                int maxD = DateTime.DaysInMonth(iLastDay, iLastMonth);
+                int maxD = DateTime.DaysInMonth(iLastYear, iLastMonth);
 
-                System.DateTime dtLastDay = new System.DateTime(iLastDay, iLastMonth, maxD);
+                System.DateTime dtLastDay = new System.DateTime(iLastYear, iLastMonth, maxD);
                 System.DateTime dtFirstDay = new System.DateTime(1800, 1, 1);
 
                 dtFrom.Value = dtFirstDay;
@@ -167,7 +167,7 @@ namespace HttpDefault
             StringBuilder sbFilter = new StringBuilder();
             int iCount = 0;
 
-            Ext.Net.Store store = ((Ext.Net.GridPanelBase)(Ext.Net.GridPanel)Page.FindControl(active.rgv.ID)).GetStore();
+            Ext.Net.Store store = ((Ext.Net.GridPanel)Page.FindControl(active.rgv.ID)).GetStore();
        
             DigitalStorageClient client = new DigitalStorageClient();
             active = (ActiveControls)Session[DATA_ACTIVE];
@@ -236,9 +236,7 @@ namespace HttpDefault
                 {
                     if (!string.IsNullOrEmpty(result.PVResultsJSON))
                     {
-                        Object obj = JsonConvert.DeserializeObject(result.PVResultsJSON);
-
-                        store.DataSource = obj;
+                        store.DataSource = JsonConvert.DeserializeObject(result.PVResultsJSON);
                         store.DataBind();
 
                         iCount = result.TotalRows;
