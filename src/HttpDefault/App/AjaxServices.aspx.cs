@@ -33,7 +33,7 @@ namespace HttpDefault.App
 		[WebMethod]
 		public static string GetMainMenu(string menuName, string extraParams)
 		{
-			var jsonExtraParams = extraParams.ToString().ParseToJson<MenuExtraParams>();
+			var jsonExtraParams = extraParams.ParseToJson<MenuExtraParams>();
 			string jsonResult = string.Empty;
 			List<TopMenu> topMenuList = new List<TopMenu>();
 			try
@@ -441,7 +441,7 @@ namespace HttpDefault.App
 							SaciEntities.Sessions.Session objGenSession = new SaciEntities.Sessions.Session();
 							objGenSession.guid = objSession.Guid;
 
-							((ISessionServices)sessionService).SetValueObSession(objGenSession, "ObSession", objSession); //Actualiza session en Saci
+							sessionService.SetValueObSession(objGenSession, "ObSession", objSession); //Actualiza session en Saci
 
 							HttpContext.Current.Session["ObSession"] = objSession;
 							result = "Empresa Seleccionada Correctamente.";
@@ -788,11 +788,10 @@ namespace HttpDefault.App
 			objMail.IsBodyHtml = true;
 			objMail.Title = infoMail.Title;
 			objMail.MailConfig = new MailConfigsMailConfig();
-			string temp = infoMail.From.Trim();
-			temp = infoMail.From.Trim();
-			temp = temp.Substring(temp.IndexOf("@") + 1, temp.Length - (temp.IndexOf("@") + 1));
-			temp = temp.Substring(0, temp.IndexOf("."));
-			objMail.MailConfig.servername = temp;
+			string serverName = infoMail.From.Trim();
+			serverName = serverName.Substring(serverName.IndexOf("@") + 1, serverName.Length - (serverName.IndexOf("@") + 1));
+			serverName = serverName.Substring(0, serverName.IndexOf("."));
+			objMail.MailConfig.servername = serverName;
 			objMail.MailConfig.mailService = MailConfigsMailConfigMailService.Exchange;
 			objMail.MailConfig.username = infoMail.From;
 			objMail.MailConfig.password = infoMail.Password;
