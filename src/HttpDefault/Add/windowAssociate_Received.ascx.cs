@@ -178,8 +178,8 @@ namespace HttpDefault.Add
                     Store source = ((GridPanel)ExtNet.GetCmp(active.rgv.ID)).GetStore();
                     DigitalStorageClient digitalStorageService = new DigitalStorageClient();
                     DateTime dFrom, dTo;
-                    DateTime.TryParse(windowAssociate_Received_dtFrom.Value != null ? (string)windowAssociate_Received_dtFrom.Value.ToString() : "", out dFrom);
-                    DateTime.TryParse(windowAssociate_Received_dtTo.Value != null ? (string)windowAssociate_Received_dtTo.Value.ToString() : "", out dTo);
+                    DateTime.TryParse(windowAssociate_Received_dtFrom.Value != null ? windowAssociate_Received_dtFrom.Value.ToString() : "", out dFrom);
+                    DateTime.TryParse(windowAssociate_Received_dtTo.Value != null ? windowAssociate_Received_dtTo.Value.ToString() : "", out dTo);
 
 
                     if (active.ViewType != DSLCommon.Add.ViewType.AdministrationDocumentsTemp)
@@ -286,9 +286,9 @@ namespace HttpDefault.Add
                 // This is the day count of the current month, not the previous one. The range
                 // therefore runs from day 1 of last month to the last day of this month. For
                 // example, on any day in March it spans 1 February to 31 March.
-                int lastDayInPreviousMonth = DateTime.DaysInMonth(yearInv, monthInv);
+                int lastDayOfMonth = DateTime.DaysInMonth(yearInv, monthInv);
 
-                DateTime dtMaxMonth = new DateTime(yearInv, monthInv, lastDayInPreviousMonth);
+                DateTime dtMaxMonth = new DateTime(yearInv, monthInv, lastDayOfMonth);
 
                 DateTime dtMinMonth = new DateTime(previousYear, previousMonth, 1);
 
@@ -297,9 +297,9 @@ namespace HttpDefault.Add
             }
             else
             {
-                int lastDayInPreviousMonth = DateTime.DaysInMonth(yearInv, monthInv);
+                int lastDayOfMonth = DateTime.DaysInMonth(yearInv, monthInv);
 
-                DateTime dtMaxMonth = new DateTime(yearInv, monthInv, lastDayInPreviousMonth);
+                DateTime dtMaxMonth = new DateTime(yearInv, monthInv, lastDayOfMonth);
 
                 // This fixed early date stands in for "no lower bound", so every stored document
                 // falls inside the range.

@@ -87,11 +87,11 @@ namespace HttpDefault.Add
                     string description = adescription;
                     string refApplicationType = arefApplicationType;
 
-                    MetadataDocumentRefApplicationType myEnum = (MetadataDocumentRefApplicationType)Enum.Parse(
+                    MetadataDocumentRefApplicationType applicationType = (MetadataDocumentRefApplicationType)Enum.Parse(
                         typeof(MetadataDocumentRefApplicationType), refApplicationType);
 
                     MetadataDocumentRef reference = new MetadataDocumentRef();
-                    reference.ApplicationType = myEnum;
+                    reference.ApplicationType = applicationType;
                     reference.Comment = description;
                     reference.Guid = dataOfWindowAssociated._guidReference;
 
@@ -138,11 +138,11 @@ namespace HttpDefault.Add
                     string description = e.ExtraParams["Description"];
                     string refApplicationType = e.ExtraParams["ApplicationType"];
 
-                    MetadataDocumentRefApplicationType myEnum = (MetadataDocumentRefApplicationType)Enum.Parse(
+                    MetadataDocumentRefApplicationType applicationType = (MetadataDocumentRefApplicationType)Enum.Parse(
                         typeof(MetadataDocumentRefApplicationType), refApplicationType);
 
                     MetadataDocumentRef reference = new MetadataDocumentRef();
-                    reference.ApplicationType = myEnum;
+                    reference.ApplicationType = applicationType;
                     reference.Comment = description;
                     reference.Guid = dataOfWindowAssociated._guidReference;
 
@@ -186,7 +186,7 @@ namespace HttpDefault.Add
              List<Object> dataRefApps = new List<Object>();
              foreach (string nameRefApp in Enum.GetNames(typeof(DSLCommon.MetadataDocumentRefApplicationType)))
              {
-                 string nameRefAppTmp = (string)HttpContext.GetGlobalResourceObject("SiteResource", "" + nameRefApp);
+                 string nameRefAppTmp = (string)HttpContext.GetGlobalResourceObject("SiteResource", nameRefApp);
                  dataRefApps.Add(new object[] { nameRefApp, nameRefAppTmp });
              }
              StoreAppType.DataSource = dataRefApps;

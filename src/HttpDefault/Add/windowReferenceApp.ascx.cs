@@ -219,7 +219,7 @@ namespace HttpDefault.Add
 
                 // With a single document, its current value is read so the form opens already
                 // showing it.
-                string metadataArmour = client.GetMetadataApp(obSession.Guid, guidDocuments.First(), appTypeRef);
+                string metadataValue = client.GetMetadataApp(obSession.Guid, guidDocuments.First(), appTypeRef);
 
                 if ((MetadataAppType)Session[APP_TYPE] == MetadataAppType.NoPaymentReason)
                 {
@@ -236,7 +236,7 @@ namespace HttpDefault.Add
                     StoreNoPayment.DataSource = array;
                     StoreNoPayment.DataBind();
                     
-                    cmb_NoPaymentStatus.SelectedItem.Value = metadataArmour;
+                    cmb_NoPaymentStatus.SelectedItem.Value = metadataValue;
                 }
                 else if ((MetadataAppType)Session[APP_TYPE] == MetadataAppType.Procesos)
                 {
@@ -276,7 +276,7 @@ namespace HttpDefault.Add
                     StoreNoPayment.DataSource = array;
                     StoreNoPayment.DataBind();
 
-                    cmb_NoPaymentStatus.SelectedItem.Value = metadataArmour;
+                    cmb_NoPaymentStatus.SelectedItem.Value = metadataValue;
                 }
                 else if ((MetadataAppType)Session[APP_TYPE] == MetadataAppType.UsuarioResponsable)
                 {
@@ -305,13 +305,13 @@ namespace HttpDefault.Add
                     StoreNoPayment.DataSource = array;
                     StoreNoPayment.DataBind();
 
-                    cmb_NoPaymentStatus.SelectedItem.Value = metadataArmour;
+                    cmb_NoPaymentStatus.SelectedItem.Value = metadataValue;
                 }
                 else
                 {
                     cmb_NoPaymentStatus.Hidden = true;
                     txt_ReferenceApp.Hidden = false;
-                    this.txt_ReferenceApp.Text = metadataArmour;
+                    this.txt_ReferenceApp.Text = metadataValue;
                 }
             }
             else
