@@ -50,9 +50,8 @@ namespace HttpDefault.App
                         }
                         catch (Exception)
                         {
-                            var d = new ObSession { User = session.user.name, ControlTagSaci = new ControlTagSaci() };
-                            d.Guid = guidSess;
-                            obSession = d;
+                            obSession = new ObSession { User = session.user.name, ControlTagSaci = new ControlTagSaci() };
+                            obSession.Guid = guidSess;
                         }
 
                         // Get a Company rfc with the guidDSL
@@ -76,18 +75,18 @@ namespace HttpDefault.App
                 catch { }
             }
 
-            ObSession session3 = (ObSession)Session["ObSession"];
+            ObSession currentObSession = (ObSession)Session["ObSession"];
 
-            Session session2 = new Session { aplication = new Aplication()};
+            Session remoteSession = new Session { aplication = new Aplication()};
             try
             {
-                session2 = sessionService.GetSession(new Session { guid = session3.Guid });
+                remoteSession = sessionService.GetSession(new Session { guid = currentObSession.Guid });
             }
             catch
             {
             }
 
-            if (session2.aplication.type == SaciEntities.Sessions.Type.Satellite)
+            if (remoteSession.aplication.type == SaciEntities.Sessions.Type.Satellite)
             {
                 MnuCarga.Visible = false;
                 MnuConfig.Visible = false;

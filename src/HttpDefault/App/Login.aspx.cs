@@ -18,7 +18,7 @@ namespace HttpDefault.App
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            string guidSession = this.Context.Request.QueryString["guidSession"] == null ? "" : this.Context.Request.QueryString["guidSession"].ToString();
+            string guidSession = this.Context.Request.QueryString["guidSession"] == null ? "" : this.Context.Request.QueryString["guidSession"];
             if (!IsPostBack && Request.Form.Count <= 0)
             {
                 if (!string.IsNullOrEmpty(guidSession))

@@ -8,7 +8,6 @@ namespace HttpDefault.App
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            bool t = Page.IsPostBack;
             
         }
     }
