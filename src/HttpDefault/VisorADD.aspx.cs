@@ -307,7 +307,7 @@ namespace HttpDefault
             StringBuilder filterBuilder = new StringBuilder();
             int total = 0;
 
-            Ext.Net.Store alamacenados = ((Ext.Net.GridPanel)this.Page.FindControl(active.rgv.ID)).GetStore();
+            Ext.Net.Store store = ((Ext.Net.GridPanel)this.Page.FindControl(active.rgv.ID)).GetStore();
             DigitalStorageClient autorityClient = new DigitalStorageClient();
 
             active = (ActiveControls)Session[DATA_ACTIVE];
@@ -428,8 +428,8 @@ namespace HttpDefault
 
                 if (results != null && !String.IsNullOrEmpty(results.PVResultsJSON))
                 {
-                    alamacenados.DataSource = jsonArray;
-                    alamacenados.DataBind();
+                    store.DataSource = jsonArray;
+                    store.DataBind();
                     total = results.TotalRows;
                 }
 
@@ -561,15 +561,15 @@ namespace HttpDefault
             try
             {
                 active = (ActiveControls)Session[DATA_ACTIVE];
-                Ext.Net.RowSelectionModel selectedRetRecivedModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
+                Ext.Net.RowSelectionModel selectedDocsModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
 
-                if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count > 0)
+                if (selectedDocsModel != null && selectedDocsModel.SelectedRows.Count > 0)
                 {
 
 
                     List<string> selectedList = new List<string>();
 
-                    foreach (Ext.Net.SelectedRow row in selectedRetRecivedModel.SelectedRows)
+                    foreach (Ext.Net.SelectedRow row in selectedDocsModel.SelectedRows)
                     {
                         selectedList.Add(row.RecordID);
                     }
@@ -612,15 +612,15 @@ namespace HttpDefault
         {
             try
             {
-                Ext.Net.RowSelectionModel selectedRetRecivedModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
+                Ext.Net.RowSelectionModel selectedDocsModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
 
-                if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count > 0)
+                if (selectedDocsModel != null && selectedDocsModel.SelectedRows.Count > 0)
                 {
 
 
                     List<string> selectedList = new List<string>();
 
-                    foreach (Ext.Net.SelectedRow row in selectedRetRecivedModel.SelectedRows)
+                    foreach (Ext.Net.SelectedRow row in selectedDocsModel.SelectedRows)
                     {
                         selectedList.Add(row.RecordID);
                     }
@@ -653,12 +653,12 @@ namespace HttpDefault
                 ObSession usrSess = (ObSession)System.Web.HttpContext.Current.Session["ObSession"];
                 if (usrSess != null)
                 {
-                    Ext.Net.RowSelectionModel selectedRetRecivedModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
-                    if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count == 1)
+                    Ext.Net.RowSelectionModel selectedDocsModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
+                    if (selectedDocsModel != null && selectedDocsModel.SelectedRows.Count == 1)
                     {
-                        WindowAssociate_Recived.SetDetails(DSLCommon.MetadataDocumentRefApplicationType.Received, GetViewTypeAssociate(active.ViewType), GetPrefilterAssociate(active.ViewType), DEFAULT_VALUE_ASOC_DESCRIPT + " " + DateTime.Now.ToShortDateString(), selectedRetRecivedModel.SelectedRows.First().RecordID);
+                        WindowAssociate_Recived.SetDetails(DSLCommon.MetadataDocumentRefApplicationType.Received, GetViewTypeAssociate(active.ViewType), GetPrefilterAssociate(active.ViewType), DEFAULT_VALUE_ASOC_DESCRIPT + " " + DateTime.Now.ToShortDateString(), selectedDocsModel.SelectedRows.First().RecordID);
                     }
-                    else if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count > 1)
+                    else if (selectedDocsModel != null && selectedDocsModel.SelectedRows.Count > 1)
                     {
                         Ext.Net.ExtNet.Msg.Show(new Ext.Net.MessageBoxConfig
                         {
