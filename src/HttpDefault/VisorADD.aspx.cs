@@ -239,9 +239,9 @@ namespace HttpDefault
         protected void grid_RefreshData(object sender, Ext.Net.StoreRefreshDataEventArgs e)
         {
             object mpagesize;
-            string teste2 = e.Parameters["columnFilter"];
+            string columnFilter = e.Parameters["columnFilter"];
             bool esOtrosDoctos = false;
-            active.columnFilters = teste2.GetFilters(active.prefilter);
+            active.columnFilters = columnFilter.GetFilters(active.prefilter);
             int start = e.Start < 0 ? 0 : e.Start;
             int endPag = 0;
 
@@ -307,7 +307,7 @@ namespace HttpDefault
             StringBuilder filterBuilder = new StringBuilder();
             int total = 0;
 
-            Ext.Net.Store alamacenados = ((Ext.Net.GridPanel)this.Page.FindControl(active.rgv.ID)).GetStore();
+            Ext.Net.Store store = ((Ext.Net.GridPanel)this.Page.FindControl(active.rgv.ID)).GetStore();
             DigitalStorageClient autorityClient = new DigitalStorageClient();
 
             active = (ActiveControls)Session[DATA_ACTIVE];
@@ -428,8 +428,8 @@ namespace HttpDefault
 
                 if (results != null && !String.IsNullOrEmpty(results.PVResultsJSON))
                 {
-                    alamacenados.DataSource = jsonArray;
-                    alamacenados.DataBind();
+                    store.DataSource = jsonArray;
+                    store.DataBind();
                     total = results.TotalRows;
                 }
 
@@ -561,15 +561,15 @@ namespace HttpDefault
             try
             {
                 active = (ActiveControls)Session[DATA_ACTIVE];
-                Ext.Net.RowSelectionModel selectedRetRecivedModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
+                Ext.Net.RowSelectionModel selectedDocsModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
 
-                if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count > 0)
+                if (selectedDocsModel != null && selectedDocsModel.SelectedRows.Count > 0)
                 {
 
 
                     List<string> selectedList = new List<string>();
 
-                    foreach (Ext.Net.SelectedRow row in selectedRetRecivedModel.SelectedRows)
+                    foreach (Ext.Net.SelectedRow row in selectedDocsModel.SelectedRows)
                     {
                         selectedList.Add(row.RecordID);
                     }
@@ -612,15 +612,15 @@ namespace HttpDefault
         {
             try
             {
-                Ext.Net.RowSelectionModel selectedRetRecivedModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
+                Ext.Net.RowSelectionModel selectedDocsModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
 
-                if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count > 0)
+                if (selectedDocsModel != null && selectedDocsModel.SelectedRows.Count > 0)
                 {
 
 
                     List<string> selectedList = new List<string>();
 
-                    foreach (Ext.Net.SelectedRow row in selectedRetRecivedModel.SelectedRows)
+                    foreach (Ext.Net.SelectedRow row in selectedDocsModel.SelectedRows)
                     {
                         selectedList.Add(row.RecordID);
                     }
@@ -653,12 +653,12 @@ namespace HttpDefault
                 ObSession usrSess = (ObSession)System.Web.HttpContext.Current.Session["ObSession"];
                 if (usrSess != null)
                 {
-                    Ext.Net.RowSelectionModel selectedRetRecivedModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
-                    if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count == 1)
+                    Ext.Net.RowSelectionModel selectedDocsModel = active.rgv.SelectionModel.Primary as Ext.Net.RowSelectionModel;
+                    if (selectedDocsModel != null && selectedDocsModel.SelectedRows.Count == 1)
                     {
-                        WindowAssociate_Recived.SetDetails(DSLCommon.MetadataDocumentRefApplicationType.Received, GetViewTypeAssociate(active.ViewType), GetPrefilterAssociate(active.ViewType), DEFAULT_VALUE_ASOC_DESCRIPT + " " + DateTime.Now.ToShortDateString(), selectedRetRecivedModel.SelectedRows.First().RecordID);
+                        WindowAssociate_Recived.SetDetails(DSLCommon.MetadataDocumentRefApplicationType.Received, GetViewTypeAssociate(active.ViewType), GetPrefilterAssociate(active.ViewType), DEFAULT_VALUE_ASOC_DESCRIPT + " " + DateTime.Now.ToShortDateString(), selectedDocsModel.SelectedRows.First().RecordID);
                     }
-                    else if (selectedRetRecivedModel != null && selectedRetRecivedModel.SelectedRows.Count > 1)
+                    else if (selectedDocsModel != null && selectedDocsModel.SelectedRows.Count > 1)
                     {
                         Ext.Net.ExtNet.Msg.Show(new Ext.Net.MessageBoxConfig
                         {
@@ -831,7 +831,7 @@ namespace HttpDefault
         {
             string result = "";
 
-            string teste2 = columnFilter.GetFilters(active.prefilter);
+            string columnFilters = columnFilter.GetFilters(active.prefilter);
             int start = 0;
             int pageSize = 99999999;
             StringBuilder filterBuilder = new StringBuilder();
@@ -870,9 +870,9 @@ namespace HttpDefault
                     asc = sortDir.ToLower() != "asc" ? true : false;
                 }
 
-                if (!String.IsNullOrEmpty(teste2))
+                if (!String.IsNullOrEmpty(columnFilters))
                 {
-                    filterBuilder.Append(" " + teste2);
+                    filterBuilder.Append(" " + columnFilters);
                 }
 
                 if (!String.IsNullOrEmpty(active.prefilter))
