@@ -1,6 +1,5 @@
 using MiraRio.Core.Schema;
 using MiraRio.Schema;
-using MiraRio.Schema;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using MiraRio.Schema;
 using ConfigurationManagement;
-using MiraRio.Schema;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SDKCONTPAQNGLib;

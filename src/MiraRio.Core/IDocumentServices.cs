@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MiraRio.Schema;
-using MiraRio.Schema;
 
 
 namespace MiraRio.Core

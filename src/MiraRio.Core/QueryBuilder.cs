@@ -1,5 +1,4 @@
 using MiraRio.Schema;
-using MiraRio.Schema;
 using System;
 using System.Collections.Generic;
 using System.Linq;
