@@ -122,12 +122,12 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(Global);
-            var quePasoField = field.SchemaProperty;
+            var propertyName = field.SchemaProperty;
             // Hora is read from its own property, which GetInvoiceFromJson takes from the full
             // timestamp before Fecha keeps only the date; without it, from Fecha. Either is
             // formatted as the time below.
-            quePasoField = (quePasoField == "Hora" && data.Hora == null ? "Fecha" : quePasoField);
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            propertyName = (propertyName == "Hora" && data.Hora == null ? "Fecha" : propertyName);
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             if (rowValue != null)
@@ -200,8 +200,8 @@ namespace MiraRio.Core
         {
             if (data == null)
                 return "";
-            var quePasoField = field.SchemaProperty.ToLower();
-            var rowValue = data[quePasoField]?.ToString();
+            var propertyName = field.SchemaProperty.ToLower();
+            var rowValue = data[propertyName]?.ToString();
 
             return rowValue;
         }
@@ -211,10 +211,10 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(Global);
-            var quePasoField = field.SchemaProperty;
+            var propertyName = field.SchemaProperty;
 
             // If SchemaProperty names no public property, prop is null and GetValue throws.
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             return rowValue == null ? string.Empty : rowValue.ToString();
@@ -229,26 +229,26 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(T);
-            var quePasoField = field.SchemaProperty;
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            var propertyName = field.SchemaProperty;
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             if (rowValue != null)
             {
                 if (field.SchemaProperty == "Date")
                 {
-                    var culturaActual = CultureInfo.InvariantCulture;
+                    var invariantCulture = CultureInfo.InvariantCulture;
                     DateTime dateParsed;
                     try
                     {
                         // Day-first formats are tried first, then month-first; "03/04/2024" is
                         // therefore read as 3 April. A value that matches neither throws.
-                        dateParsed = DateTime.ParseExact(rowValue.ToString(), new string[] { "dd/MM/yyyy", "d/M/yyyy" }, culturaActual,
+                        dateParsed = DateTime.ParseExact(rowValue.ToString(), new string[] { "dd/MM/yyyy", "d/M/yyyy" }, invariantCulture,
                             DateTimeStyles.None);
                     }
                     catch
                     {
-                        dateParsed = DateTime.ParseExact(rowValue.ToString(), new string[] { "MM/dd/yyyy", "M/d/yyyy" }, culturaActual,
+                        dateParsed = DateTime.ParseExact(rowValue.ToString(), new string[] { "MM/dd/yyyy", "M/d/yyyy" }, invariantCulture,
                        DateTimeStyles.None);
                     }
                     rowValue = dateParsed.ToString("dd/MM/yyyy");
@@ -269,9 +269,9 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(InvoiceConcept);
-            var quePasoField = field.SchemaProperty;
+            var propertyName = field.SchemaProperty;
 
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             return rowValue == null ? string.Empty : rowValue.ToString();
@@ -282,9 +282,9 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(InvoiceConceptTax);
-            var quePasoField = field.SchemaProperty;
+            var propertyName = field.SchemaProperty;
 
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             return rowValue == null ? string.Empty : rowValue.ToString();
@@ -295,9 +295,9 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(InvoiceLocalTax);
-            var quePasoField = field.SchemaProperty;
+            var propertyName = field.SchemaProperty;
 
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             return rowValue == null ? string.Empty : rowValue.ToString();
@@ -437,9 +437,9 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(PaymentComplement);
-            var quePasoField = field.SchemaProperty;
+            var propertyName = field.SchemaProperty;
 
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             return rowValue == null ? string.Empty : rowValue.ToString();
@@ -450,9 +450,9 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(PaymentAsocDocument);
-            var quePasoField = field.SchemaProperty;
+            var propertyName = field.SchemaProperty;
 
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             return rowValue == null ? string.Empty : rowValue.ToString();
@@ -463,9 +463,9 @@ namespace MiraRio.Core
             if (data == null)
                 return "";
             var myObjectType = typeof(PaymentAsocDocumentTax);
-            var quePasoField = field.SchemaProperty;
+            var propertyName = field.SchemaProperty;
 
-            PropertyInfo prop = myObjectType.GetProperty(quePasoField);
+            PropertyInfo prop = myObjectType.GetProperty(propertyName);
             object rowValue = prop.GetValue(data);
 
             return rowValue == null ? string.Empty : rowValue.ToString();
