@@ -445,7 +445,7 @@ namespace MiraRio.Core
             return rowValue == null ? string.Empty : rowValue.ToString();
         }
 
-        public static string GetDataFromPaymentASocDocTax(PaymentAsocDocument data, TagDomain field)
+        public static string GetDataFromPaymentAsocDoc(PaymentAsocDocument data, TagDomain field)
         {
             if (data == null)
                 return "";

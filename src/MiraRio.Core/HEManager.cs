@@ -870,7 +870,7 @@ namespace MiraRio.Core
                     paymentAsocDocument = invoice;
                     voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString()), invoice, cacheEntryOptions);
                 }
-                return DataSolver.GetDataFromPaymentASocDocTax(paymentAsocDocument, field);
+                return DataSolver.GetDataFromPaymentAsocDoc(paymentAsocDocument, field);
             }
             catch (ArgumentException ex)
             {
@@ -1009,7 +1009,7 @@ namespace MiraRio.Core
                     GetMetadataResponsePaymentAsocDoc nextMetadataResponse = JsonConvert.DeserializeObject<GetMetadataResponsePaymentAsocDoc>(nextResponse);
                     invoiceList.AddRange(nextMetadataResponse.Data);
                 }
-                double sumValue = invoiceList.Sum(x => { double v; return Double.TryParse(DataSolver.GetDataFromPaymentASocDocTax(x, field), out v) ? v : 0; });
+                double sumValue = invoiceList.Sum(x => { double v; return Double.TryParse(DataSolver.GetDataFromPaymentAsocDoc(x, field), out v) ? v : 0; });
                 return sumValue.ToString();
             }
             catch (ArgumentException ex)
