@@ -1816,19 +1816,19 @@ namespace MiraRio.Core
         /// </summary>
         public void GetAllDataInGeneralWithPrinter(AddQueryInfoRequest request)
         {
-            int itemsTotal = -1;
-            int itemsRead = 0;
+            int itemsRead = -1;
+            int itemsTotal = 0;
 
             int pageNumber = int.Parse(initialPageNumber);
 
             GetMetadataGenericResponse response = null;
             // The fetch runs before the count test, so each pass first requests page pageNumber
-            // and then checks whether to go on. Despite their names, itemsTotal counts rows read
-            // so far and itemsRead holds the service total. They start at -1 and 0 so that the
+            // and then checks whether to go on. itemsRead counts rows read so far and
+            // itemsTotal holds the service total. They start at -1 and 0 so that the
             // first pass always enters. Example with 650 rows: after the pages give 300, 300 and
             // 50 rows, the counts are 300/650, 600/650 and 650/650. The fourth pass's request is
             // still made before 650 < 650 ends the loop.
-            while ((response = GetDataByGeneralFilterAndPrint(request, pageNumber)) != null && itemsTotal < itemsRead)
+            while ((response = GetDataByGeneralFilterAndPrint(request, pageNumber)) != null && itemsRead < itemsTotal)
             {
                 List<JObject> documents = response.Data;
 
@@ -1838,8 +1838,8 @@ namespace MiraRio.Core
 
                 // The -1 start value must not be added in, so the first page sets the count
                 // directly.
-                itemsTotal = (documents.Count + (itemsTotal == -1 ? 0 : itemsTotal));
-                itemsRead = response.TotalItems;
+                itemsRead = (documents.Count + (itemsRead == -1 ? 0 : itemsRead));
+                itemsTotal = response.TotalItems;
                 pageNumber++;
 
                 List<object[]> valuesToPrint = new List<object[]>();
