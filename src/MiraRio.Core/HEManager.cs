@@ -1540,11 +1540,11 @@ namespace MiraRio.Core
         /// </summary>
         private List<JournalEntry> GetJournalEntryDataByFilterWindow(JournalEntryFilterWindowModel filterWindowModel, List<TagDomain> documentFields, string pageNumber, string itemsPerPage)
         {
-            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
-            IJournalEntryTypeService setVoucherType = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
-            IJournalEntryService getJournalStart = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
-            AccountingManager journalEntryManager = new AccountingManager(session, openCompany, setVoucherType, getJournalStart);
+            ILoginService loginService = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService companyService = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IJournalEntryTypeService journalEntryTypeService = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
+            IJournalEntryService journalEntryService = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
+            AccountingManager journalEntryManager = new AccountingManager(loginService, companyService, journalEntryTypeService, journalEntryService);
             Schema.Session lSession = journalEntryManager.GetLogin();
             journalEntryManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());
             return journalEntryManager.GetJournalEntry(lSession, filterWindowModel);
@@ -1552,11 +1552,11 @@ namespace MiraRio.Core
 
         private List<JournalEntryMovement> GetJournalEntryMovementDataByFilterWindow(JournalEntryMovementFilterWindowModel filterWindowModel, List<TagDomain> documentFields, string pageNumber, string itemsPerPage)
         {
-            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
-            IJournalEntryTypeService setVoucherType = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
-            IJournalEntryService getJournalStart = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
-            AccountingManager journalEntryMovementManager = new AccountingManager(session, openCompany, setVoucherType, getJournalStart);
+            ILoginService loginService = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService companyService = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IJournalEntryTypeService journalEntryTypeService = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
+            IJournalEntryService journalEntryService = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
+            AccountingManager journalEntryMovementManager = new AccountingManager(loginService, companyService, journalEntryTypeService, journalEntryService);
             Schema.Session lSession = journalEntryMovementManager.GetLogin();
             journalEntryMovementManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());
             return journalEntryMovementManager.GetJournalEntryMovement(lSession, filterWindowModel);
@@ -1615,10 +1615,10 @@ namespace MiraRio.Core
         /// <returns></returns>
         private List<BankDocument> GetBankDocumentDataByFilterWindow(BankDocumentFilterWindowModel filterWindowModel, List<TagDomain> documentFields)
         {
-            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
-            IBankDocumentService getBankDocuments = new BankDocumentService(new ContpaqLegacyBankDocumentProvider());
-            BankingManager bankDocumentManager = new BankingManager(session, openCompany, getBankDocuments);
+            ILoginService loginService = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService companyService = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IBankDocumentService bankDocumentService = new BankDocumentService(new ContpaqLegacyBankDocumentProvider());
+            BankingManager bankDocumentManager = new BankingManager(loginService, companyService, bankDocumentService);
             Schema.Session lSession = bankDocumentManager.GetLogin();
             bankDocumentManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());
             return bankDocumentManager.GetBankDocument(lSession, filterWindowModel);
