@@ -29,12 +29,12 @@ namespace MiraRio.Core
         static JournalAndMovementsConfiguration()
         {
             //Start variables required to get static journal and movements items
-            var session = new ContpaqLegacySessionProvider();
-            ILoginService loginService = new LoginService(session);
-            var company = new ContpaqLegacyCompanyProvider();
-            ICompanyService companyService = new CompanyService(company);
-            var journalType = new ContpaqLegacyJournalEntryTypeProvider();
-            IJournalEntryTypeService journalEntryTypeService = new JournalEntryTypeService(journalType);
+            var sessionProvider = new ContpaqLegacySessionProvider();
+            ILoginService loginService = new LoginService(sessionProvider);
+            var companyProvider = new ContpaqLegacyCompanyProvider();
+            ICompanyService companyService = new CompanyService(companyProvider);
+            var journalTypeProvider = new ContpaqLegacyJournalEntryTypeProvider();
+            IJournalEntryTypeService journalEntryTypeService = new JournalEntryTypeService(journalTypeProvider);
             var journalProvider = new ContpaqLegacyJournalEntryProvider();
             IJournalEntryService journalEntryService = new JournalEntryService(journalProvider);
             _logic = new JournalAndMovements(
