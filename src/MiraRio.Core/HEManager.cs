@@ -226,9 +226,9 @@ namespace MiraRio.Core
                 // These seven values plus NumImp make up the cache key. With cantidad "2", importe
                 // "100" and NumImp 1, the key ends in "...2...100...1". If any concept lookup
                 // returns an error message, that text becomes part of the key and the query.
-                string keyDic_01 = string.Concat(cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad, NumImp.ToString());
+                string conceptKey = string.Concat(cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad, NumImp.ToString());
 
-                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
+                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), movementNumber.ToString(), conceptKey), out invoiceConceptTax);
                 if (!isInDictionary)
                 {
                     // The concept values are passed as query criteria, so the service returns the
@@ -243,7 +243,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConceptTax = invoice;
-                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString(), conceptKey), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConceptTax(invoiceConceptTax, field);
             }
@@ -277,11 +277,11 @@ namespace MiraRio.Core
                 string claveprodserv = GetDataConceptDocumentBySeriesNumberType(addCompanyID, series, number, type, movementNumber, TagDomain.ConvertFromEntry("claveprod/serv", TagDomain.ConceptFields));
                 string claveunidad = GetDataConceptDocumentBySeriesNumberType(addCompanyID, series, number, type, movementNumber, TagDomain.ConvertFromEntry("claveunidad", TagDomain.ConceptFields));
 
-                string keyDic_01 = string.Concat(cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad, NumImp.ToString());
+                string conceptKey = string.Concat(cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad, NumImp.ToString());
 
                 // The series, number, type and movement prefix sits before the seven concept
                 // values and NumImp in this key.
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), conceptKey), out invoiceConceptTax);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataConceptTaxBySeriesNumberType(addCompanyID, series, number, type, cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad);
@@ -292,7 +292,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConceptTax = invoice;
-                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), conceptKey), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConceptTax(invoiceConceptTax, field);
             }
@@ -853,9 +853,9 @@ namespace MiraRio.Core
 
                 // These six values come after the UUID and payment number in the cache key,
                 // and docNumber after them.
-                string keyDic_01 = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
+                string paymentKey = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
 
-                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString()), out paymentAsocDocument);
+                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), paymentKey, docNumber.ToString()), out paymentAsocDocument);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataPaymentAsocDocByUUID(addCompanyID, uuid, fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
@@ -868,7 +868,7 @@ namespace MiraRio.Core
                     }
 
                     paymentAsocDocument = invoice;
-                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), paymentKey, docNumber.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromPaymentAsocDoc(paymentAsocDocument, field);
             }
@@ -898,9 +898,9 @@ namespace MiraRio.Core
                 string cuentaBen = GetDataPaymentComplementByUUID(addCompanyID, uuid, paymentNumber, TagDomain.ConvertFromEntry("CtaBancoBenef", TagDomain.PaymentComplementFields));
                 string cuentaOrd = GetDataPaymentComplementByUUID(addCompanyID, uuid, paymentNumber, TagDomain.ConvertFromEntry("CtaBancoOrden", TagDomain.PaymentComplementFields));
 
-                string keyDic_01 = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
+                string paymentKey = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
 
-                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), out paymentAsocDocument);
+                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), paymentKey, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), out paymentAsocDocument);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataPaymentAsocDocTaxByUUID(addCompanyID, uuid, fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
@@ -911,7 +911,7 @@ namespace MiraRio.Core
                     }
 
                     paymentAsocDocument = invoice;
-                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), paymentKey, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromPaymentASocDocTaxes(paymentAsocDocument, field);
             }
