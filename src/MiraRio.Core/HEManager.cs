@@ -382,7 +382,6 @@ namespace MiraRio.Core
         public List<Global> GetDocumentDataByFilterDocumentModel(FilterDocumentModel filterWindowModel)
         {
             List<TagDomain> documentFields = new List<TagDomain>();
-            List<TagDomain> currentFields = new List<TagDomain>();
             GuidValidator.ValidateGuid(filterWindowModel.CompanyID, "Id compañia");
             List<TagDomain> f3Domain = new List<TagDomain>();
             f3Domain.AddRange(TagDomain.DocumentFields);
@@ -544,7 +543,6 @@ namespace MiraRio.Core
                 }
                 bankDocumentFields.Add(TagDomain.ConvertFromEntry(x, bankDocFields));
             });
-            short numPage = Convert.ToInt16(initialPageNumber);
             List<BankDocument> bankDocList = GetBankDocumentDataByFilterWindow(filterWindowModel, bankDocumentFields);
 
             return bankDocList;
@@ -1779,7 +1777,7 @@ namespace MiraRio.Core
             {
                 // tempKey is the same list instance on every pass. Keys added in the loop below
                 // become part of the next pass's filter.
-                string response = GetDataByGeneralFilter(specificFilters, new List<Filter> { new Filter { Tag = distinctTag, MultipleValue = tempKey, O = 3, I = new int?(1) } }, addCompanyId, pageNumber.ToString(), documentFields);
+                string response = GetDataByGeneralFilter(specificFilters, new List<Filter> { new Filter { Tag = distinctTag, MultipleValue = tempKey, O = 3, I = 1 } }, addCompanyId, pageNumber.ToString(), documentFields);
                 if (string.IsNullOrWhiteSpace(response))
                     return results;
 
