@@ -99,8 +99,6 @@ namespace MiraRio.Core
 
             System.Collections.Generic.List<string> journalTypes = new System.Collections.Generic.List<string>();
 
-            var journalType = new MiraRio.Schema.JournalEntry();
-
             //Creating a list of journal entry types to search for when we don't have a journal entry type to search by
             if (journalEntryTypeCode.Equals("0"))
             {
@@ -122,8 +120,8 @@ namespace MiraRio.Core
                     // The first pass only counts records for each origin system and entry type
                     // pair. Only pairs with a positive result and a non-zero record count go into
                     // whereToFind, so the second pass never walks an empty listing.
-                    int x = tSdkPoliza.consultaPolizasPorSistOrigenRango_buscaListado(originSystem, type, initialDate, finalDate);
-                    if (x > 0)
+                    int found = tSdkPoliza.consultaPolizasPorSistOrigenRango_buscaListado(originSystem, type, initialDate, finalDate);
+                    if (found > 0)
                     {
                         int numRegistros = tSdkPoliza.consultaPolizasPorSistOrigenRango_getNumRegistros();
                         if (numRegistros != 0)
@@ -276,7 +274,7 @@ namespace MiraRio.Core
 
                 // The account is loaded before evaluation so that tSdkCuenta.Tipo matches the
                 // current movement when filtering by account type.
-                int phi = tSdkCuenta.buscaPorId(tSdkPolizaMovement.IdCuenta);
+                tSdkCuenta.buscaPorId(tSdkPolizaMovement.IdCuenta);
 
                 if (hasFirstMovement > 0)
                 {
@@ -327,7 +325,7 @@ namespace MiraRio.Core
 
                         // The account is reloaded for each movement; otherwise the type filter
                         // would compare against the previous movement's account.
-                        phi = tSdkCuenta.buscaPorId(tSdkPolizaMovement.IdCuenta);
+                        tSdkCuenta.buscaPorId(tSdkPolizaMovement.IdCuenta);
 
                         var evaluationWhile = EvaluateJournalMovementRegister(tSdkPolizaMovement, tSdkCuenta, filter);
 
