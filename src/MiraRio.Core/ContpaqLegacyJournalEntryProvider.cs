@@ -440,7 +440,7 @@ namespace MiraRio.Core
         {
 
             // An AccountType of -1 means no account filter, so every movement is accepted.
-            if ((int)filter.AccountType == -1)
+            if (filter.AccountType == MiraRio.Schema.AccountingAccountOptions.Todas)
             {
                 return SearchRuleResult.ValidResult;
             }
