@@ -233,9 +233,7 @@ namespace MiraRio.Core
 				V = new List<string> { vt.ToString() },
 				O = 0,
 			});
-			var queryList = new List<QuerySet> { rfcQuerySet, queryByVT };
-
-			return queryList;
+			return new List<QuerySet> { rfcQuerySet, queryByVT };
 		}
 
 		public static List<QuerySet> GetQueryByDateRangeFilters(DateRangeFilter dateRange, List<Filter> Filters, string ProdServIni = null, string ProdServFin = null)
@@ -393,7 +391,7 @@ namespace MiraRio.Core
 
 		public static List<QuerySet> GetQueryBySeriesNumberTypeNoIdProd(string serie, string number, VoucherType vt, string noIdProd)
 		{
-			var list = new List<QuerySet>()
+			return new List<QuerySet>()
 			{
 				new QueryBasicSet()
 				{
@@ -420,8 +418,6 @@ namespace MiraRio.Core
 					O = 0,
 				}
 			};
-
-			return list;
 		}
 
 		public static List<QuerySet> GetQueryByFileterWindow(FilterDocumentModel filterWindowModel, VoucherType vt)
@@ -463,10 +459,10 @@ namespace MiraRio.Core
 				// The company RFC is matched against the side it plays: issuer role filters
 				// RFCEmisor, any other role filters RFCReceptor. The range filter further down
 				// uses the opposite side, so the two never constrain the same column.
-				var type = filterWindowModel.CompanyRole == RfcType.issuer ? "RFCEmisor" : "RFCReceptor";
+				var column = filterWindowModel.CompanyRole == RfcType.issuer ? "RFCEmisor" : "RFCReceptor";
 				queryByRFCCompany = (new QueryBasicSet()
 				{
-					C = type.ToString(),
+					C = column,
 					V = new List<string> { filterWindowModel.CompanyRFC },
 					O = 0,
 				});
@@ -484,10 +480,10 @@ namespace MiraRio.Core
 			// without null checks, so each must be set on the model even when disabled.
 			if (filterWindowModel.RFCRangeFilter.Enable)
 			{
-				var type = filterWindowModel.CompanyRole == RfcType.issuer ? "RFCReceptor" : "RFCEmisor";
+				var column = filterWindowModel.CompanyRole == RfcType.issuer ? "RFCReceptor" : "RFCEmisor";
 				queryByRFCRange = (new QueryBasicSet()
 				{
-					C = type.ToString(),
+					C = column,
 					V = new List<string> { filterWindowModel.RFCRangeFilter.InitialRFC, filterWindowModel.RFCRangeFilter.FinalRFC },
 					O = 2
 				});
@@ -527,10 +523,10 @@ namespace MiraRio.Core
 			{
 				// Concept range applies to NoIdentificacion only when ConceptsFilterType is
 				// ID; every other value falls back to ProductoServicio.
-				var type = filterWindowModel.ConceptsFilter.ConceptsFilterType == ConceptsFilterType.ID ? "NoIdentificacion" : "ProductoServicio";
+				var column = filterWindowModel.ConceptsFilter.ConceptsFilterType == ConceptsFilterType.ID ? "NoIdentificacion" : "ProductoServicio";
 				queryByConceptKeys = (new QueryBasicSet()
 				{
-					C = type.ToString(),
+					C = column,
 					V = new List<string> { filterWindowModel.ConceptsFilter.Initial , filterWindowModel.ConceptsFilter.Final },
 					O = 2,
 				});
@@ -620,7 +616,7 @@ namespace MiraRio.Core
 						// a supplied MultipleValue list passes through unencoded, and the list
 						// reference is shared rather than copied. The multi-tag branch above never
 						// encodes, even for Value.
-						query = new QueryBasicSet { C = filter.Tag?.Name, V = filter.MultipleValue ?? new List<string> { System.Web.HttpUtility.UrlEncode(filter.Value) }, O = filter.O, I = (int)(filter?.I ?? 0) };
+						query = new QueryBasicSet { C = filter.Tag?.Name, V = filter.MultipleValue ?? new List<string> { System.Web.HttpUtility.UrlEncode(filter.Value) }, O = filter.O, I = filter?.I ?? 0 };
 					}
 					result.Add(query);
 				}
@@ -637,7 +633,7 @@ namespace MiraRio.Core
 					}
 					else
 					{
-						query = new QueryBasicSet { C = filter.Tag?.Name, V = filter.MultipleValue ?? new List<string> { System.Web.HttpUtility.UrlEncode(filter.Value) }, O = filter.O, I = (int)(filter?.I ?? 0) };
+						query = new QueryBasicSet { C = filter.Tag?.Name, V = filter.MultipleValue ?? new List<string> { System.Web.HttpUtility.UrlEncode(filter.Value) }, O = filter.O, I = filter?.I ?? 0 };
 					}
 					result.Add(query);
 				}
