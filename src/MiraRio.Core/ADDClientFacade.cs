@@ -310,7 +310,6 @@ namespace MiraRio.Core
                 ValidateGuid(guidDSL, "Id compañia");
                 ValidateList(columnsToRetrieve, "Columnas a consultar");
                 ValidateList(querySets, "Criterios de busqueda");
-                var columns = columnsToRetrieve;
 
                 var sb = new StringBuilder();
 
@@ -319,7 +318,7 @@ namespace MiraRio.Core
                 sb.Append(guidDSL.ToString());
                 sb.Append(columnParam);
                 // Column names are joined with commas and not URL-escaped here.
-                sb.Append(StringUtilities.GetFormatedString(columns, ","));
+                sb.Append(StringUtilities.GetFormatedString(columnsToRetrieve, ","));
                 // The query set JSON is sent without escaping in this version; the Sync variant
                 // escapes it.
                 sb.Append(GetQuerySetSerialized(querySets));
@@ -355,7 +354,6 @@ namespace MiraRio.Core
                 ValidateGuid(guidDSL, "Id compañia");
                 ValidateList(columnsToRetrieve, "Columnas a consultar");
                 ValidateList(querySets, "Criterios de busqueda");
-                var columns = columnsToRetrieve;
 
                 var sb = new StringBuilder();
 
@@ -363,7 +361,7 @@ namespace MiraRio.Core
                 sb.Append(endPoint);
                 sb.Append(guidDSL.ToString());
                 sb.Append(columnParam);
-                sb.Append(StringUtilities.GetFormatedString(columns, ","));
+                sb.Append(StringUtilities.GetFormatedString(columnsToRetrieve, ","));
                 sb.Append(GetQuerySetSerialized(querySets, true));
                 sb.Append(pageParam);
                 sb.Append(page);
@@ -394,8 +392,6 @@ namespace MiraRio.Core
         private string GetQuerySetSerialized(List<QuerySet> querySets, bool ActiveEscapeData = false)
         {
             StringBuilder QrySerialized = new StringBuilder();
-            var querySetBasics = new List<QueryBasicSet>();
-            var querySetMultiple = new List<QueryMultipleSet>();
             var ltoSerialized = new List<object>();
             QrySerialized.Append(querySetParam);
             foreach (var query in querySets)
@@ -404,12 +400,10 @@ namespace MiraRio.Core
                 // order is kept because both kinds are added to the one list.
                 if (query is QueryBasicSet)
                 {
-                    querySetBasics.Add((QueryBasicSet)query);
                     ltoSerialized.Add((QueryBasicSet)query);
                 }
                 if (query is QueryMultipleSet)
                 {
-                    querySetMultiple.Add((QueryMultipleSet)query);
                     ltoSerialized.Add((QueryMultipleSet)query);
                 }
             }
