@@ -95,10 +95,10 @@ namespace MiraRio.Core.Framework.Commercial
                     // unchanged. Three fields are expected in the order guid, alias, rfc.
                     if (!string.IsNullOrWhiteSpace(Result) && Result != "~")
                     {
-                        var t = Result.Split('~');
-                        companyInitiator.Guid = t[0];
-                        companyInitiator.Alias = t[1];
-                        companyInitiator.RFC = t[2];
+                        var fields = Result.Split('~');
+                        companyInitiator.Guid = fields[0];
+                        companyInitiator.Alias = fields[1];
+                        companyInitiator.RFC = fields[2];
                     }
                 }
             }

@@ -104,8 +104,8 @@ namespace MiraRio.Core.Framework.Payroll
             // and a shorter array throws IndexOutOfRangeException.
             _sesion.setEmpresaServidorUsuario(Alias, OtherInfo[0], OtherInfo[1], OtherInfo[2]);
 
-            var s = new SdkNominas();
-            s.setSesion(_sesion);
+            var sdk = new SdkNominas();
+            sdk.setSesion(_sesion);
             return true;
         }
 
@@ -114,17 +114,17 @@ namespace MiraRio.Core.Framework.Payroll
             _sesion = new SdkHojaElectronica.Sesion();
             _sesion.setEmpresaServidorUsuario(companyInitiator.Alias, companyInitiator.Other[0], companyInitiator.Other[1], companyInitiator.Other[2]);
 
-            var s = new SdkNominas();
-            s.setSesion(_sesion);
+            var sdk = new SdkNominas();
+            sdk.setSesion(_sesion);
 
             // The company values are read in fast mode, then the mode is set back to normal so
             // later queries on this session run as before.
-            s.setModoEjecucion(SdkHojaElectronica.TSdkHojaElectronica.modo.modoRapido);
+            sdk.setModoEjecucion(SdkHojaElectronica.TSdkHojaElectronica.modo.modoRapido);
             // The guiddsl and rfc values are written back into the caller's initiator, which is
             // why it is passed by ref.
-            companyInitiator.Guid = s.DatoEmpresa(EMPR_GUIDDSL);
-            companyInitiator.RFC = s.DatoEmpresa(EMPR_RFC);
-            s.setModoEjecucion(SdkHojaElectronica.TSdkHojaElectronica.modo.modoNormal);
+            companyInitiator.Guid = sdk.DatoEmpresa(EMPR_GUIDDSL);
+            companyInitiator.RFC = sdk.DatoEmpresa(EMPR_RFC);
+            sdk.setModoEjecucion(SdkHojaElectronica.TSdkHojaElectronica.modo.modoNormal);
 
             return true;
         }
@@ -203,7 +203,7 @@ namespace MiraRio.Core.Framework.Payroll
             // Keeps only the first column of each row, flattening the rows into a one-dimensional
             // array.
             if (ExecuteFunction(query, parameters))
-                return Result.Select(x => (object)x.First()).ToArray();
+                return Result.Select(x => x.First()).ToArray();
 
             return null;
         }
@@ -215,7 +215,7 @@ namespace MiraRio.Core.Framework.Payroll
             SdkHojaElectronica.Parametros parameters = new SdkHojaElectronica.Parametros();
 
             if (ExecuteFunction(query, parameters))
-                return Result.Select(x => (object)x.First()).ToArray();
+                return Result.Select(x => x.First()).ToArray();
 
             return null;
         }
@@ -241,7 +241,7 @@ namespace MiraRio.Core.Framework.Payroll
                 _result.Clear();
                 while (rs.next())
                 {
-                    var result = new object[rs.getColumnCount()];
+                    var row = new object[rs.getColumnCount()];
 
                     for (int j = 0; j < rs.getColumnCount(); j++)
                     {
@@ -255,15 +255,15 @@ namespace MiraRio.Core.Framework.Payroll
                         // Status columns get a readable label instead of the converted value.
                         if (customTag != null && customTag.Tag.Description == "Estatus")
                         {
-                            result[j] = GetStatusDescr(correctTypeValue);
+                            row[j] = GetStatusDescr(correctTypeValue);
                         }
                         else
                         {
-                            result[j] = correctTypeValue;
+                            row[j] = correctTypeValue;
                         }
                     }
 
-                    _result.Add(result);
+                    _result.Add(row);
                 }
                 rs.close();
             }
