@@ -170,8 +170,7 @@ namespace MiraRio.Core.Framework.Commercial
                 string queryPagination =
                     $"select DISTINCT({_paginationId}), RowNum from ({ string.Format("{0} RowNum,{1} FROM ( {2} ROW_NUMBER() OVER (ORDER BY {3}) as RowNum, {4} {5} {6} {7} ) as PrevResult WHERE (RowNum%{8} = 0)", SELECT, _paginationId, SELECT, PaginationId, PaginationId, FROM, tables, getFilters(), TOPN)} " +
                                 $"union select 1 AS RowNum, MAX({PaginationId}) from {tables} {getFilters()}  ) AS fullQuery order by {_paginationId}";
-                var result = func.Invoke(queryPagination, 2);
-                return result;
+                return func.Invoke(queryPagination, 2);
             }
             catch
             {
@@ -251,7 +250,6 @@ namespace MiraRio.Core.Framework.Commercial
                 {
                     List<string> ids = getResults.Invoke().Select(x => x[0].ToString()).ToList();
                     int i = 1;
-                    List<List<string>> list = new List<List<string>>();
                     foreach (string id in ids)
                     {
                         // Moves the page window forward: the previous boundary becomes the
