@@ -257,7 +257,7 @@ namespace MiraRio.Core
             bool filterBankDocumentEval = EvaluateFilterCondition(sdkCuentaCheque.Codigo, sdkDocumentoDe.Nombre, filter);
             if (filterBankDocumentEval)
             {
-                BankDocument incomeDocument = new BankDocument()
+                BankDocument expenseDocument = new BankDocument()
                 {
                     BankAccount = sdkCuentaCheque.Codigo,
                     Date = sdkEgreso.Fecha.ToShortDateString(),
@@ -267,7 +267,7 @@ namespace MiraRio.Core
                     Number = sdkEgreso.Folio,
                     UUIDReferences = ""
                 };
-                bankDocuments.Add(incomeDocument);
+                bankDocuments.Add(expenseDocument);
             }
 
         }
@@ -281,7 +281,7 @@ namespace MiraRio.Core
             bool filterBankDocumentEval = EvaluateFilterCondition(sdkCuentaCheque.Codigo, sdkDocumentoDe.Nombre, filter);
             if (filterBankDocumentEval)
             {
-                BankDocument incomeDocument = new BankDocument()
+                BankDocument depositDocument = new BankDocument()
                 {
                     BankAccount = sdkCuentaCheque.Codigo,
                     Date = sdkDeposito.Fecha.ToShortDateString(),
@@ -291,7 +291,7 @@ namespace MiraRio.Core
                     Number = sdkDeposito.Folio,
                     UUIDReferences = ""
                 };
-                bankDocuments.Add(incomeDocument);
+                bankDocuments.Add(depositDocument);
             }
         }
 
@@ -304,7 +304,7 @@ namespace MiraRio.Core
             bool filterBankDocumentEval = EvaluateFilterCondition(sdkCuentaCheque.Codigo, sdkDocumentoDe.Nombre, filter);
             if (filterBankDocumentEval)
             {
-                BankDocument incomeDocument = new BankDocument()
+                BankDocument checkDocument = new BankDocument()
                 {
                     BankAccount = sdkCuentaCheque.Codigo,
                     Date = sdkCheque.Fecha.ToShortDateString(),
@@ -314,7 +314,7 @@ namespace MiraRio.Core
                     Number = sdkCheque.Folio,
                     UUIDReferences = ""
                 };
-                bankDocuments.Add(incomeDocument);
+                bankDocuments.Add(checkDocument);
             }
         }
 
