@@ -82,9 +82,6 @@ namespace MiraRio.Core
             session.firmaUsuarioParams("SUPERVISOR", "");
 
             //Lista de las empresas obtenidas
-            System.Collections.Generic.List<string> companyList = new System.Collections.Generic.List<string>();
-
-            //Lista de las empresas obtenidas
             var companies = (TSdkListaEmpresas)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("05EE7C19-57BC-4E32-BE5C-57B041738C2D")));
 
             //Encontramos la primera
@@ -98,9 +95,7 @@ namespace MiraRio.Core
             // session that already has the company open.
             var company = (TSdkEmpresa)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("781A44B8-2E03-49F4-83A9-40945605595C")));
             company.setSesion(session);
-            string ret = company.GuidDSL;
-
-            return ret;
+            return company.GuidDSL;
         }
 
     }

@@ -57,14 +57,11 @@ namespace MiraRio.Core
         }
 
         /// <summary>
-        /// Delegates to GetBankDocuments. The first list allocated here is replaced by the returned
-        /// one.
+        /// Delegates to GetBankDocuments.
         /// </summary>
         public List<BankDocument> GetBankDocument(Session session, BankDocumentFilterWindowModel filter)
         {
-            List<BankDocument> bankDocuments = new List<BankDocument>();
-            bankDocuments = GetBankDocuments(session, filter);
-            return bankDocuments;
+            return GetBankDocuments(session, filter);
         }
 
         /// <summary>

@@ -14,9 +14,8 @@ namespace MiraRio.Core
 		public static string GetFormatedString(IEnumerable<string> strings, string separator)
 		{
 
-			var srt = strings.ToList();
-			var result = srt.Aggregate((workingSentence, next) => workingSentence + separator + next);
-			return result;
+			var list = strings.ToList();
+			return list.Aggregate((workingSentence, next) => workingSentence + separator + next);
 		}
 
         /// <summary>
