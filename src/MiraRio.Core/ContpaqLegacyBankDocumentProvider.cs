@@ -57,14 +57,11 @@ namespace MiraRio.Core
         }
 
         /// <summary>
-        /// Delegates to GetBankDocuments. The first list allocated here is replaced by the returned
-        /// one.
+        /// Delegates to GetBankDocuments.
         /// </summary>
         public List<BankDocument> GetBankDocument(Session session, BankDocumentFilterWindowModel filter)
         {
-            List<BankDocument> bankDocuments = new List<BankDocument>();
-            bankDocuments = GetBankDocuments(session, filter);
-            return bankDocuments;
+            return GetBankDocuments(session, filter);
         }
 
         /// <summary>
@@ -257,7 +254,7 @@ namespace MiraRio.Core
             bool filterBankDocumentEval = EvaluateFilterCondition(sdkCuentaCheque.Codigo, sdkDocumentoDe.Nombre, filter);
             if (filterBankDocumentEval)
             {
-                BankDocument incomeDocument = new BankDocument()
+                BankDocument expenseDocument = new BankDocument()
                 {
                     BankAccount = sdkCuentaCheque.Codigo,
                     Date = sdkEgreso.Fecha.ToShortDateString(),
@@ -267,7 +264,7 @@ namespace MiraRio.Core
                     Number = sdkEgreso.Folio,
                     UUIDReferences = ""
                 };
-                bankDocuments.Add(incomeDocument);
+                bankDocuments.Add(expenseDocument);
             }
 
         }
@@ -281,7 +278,7 @@ namespace MiraRio.Core
             bool filterBankDocumentEval = EvaluateFilterCondition(sdkCuentaCheque.Codigo, sdkDocumentoDe.Nombre, filter);
             if (filterBankDocumentEval)
             {
-                BankDocument incomeDocument = new BankDocument()
+                BankDocument depositDocument = new BankDocument()
                 {
                     BankAccount = sdkCuentaCheque.Codigo,
                     Date = sdkDeposito.Fecha.ToShortDateString(),
@@ -291,7 +288,7 @@ namespace MiraRio.Core
                     Number = sdkDeposito.Folio,
                     UUIDReferences = ""
                 };
-                bankDocuments.Add(incomeDocument);
+                bankDocuments.Add(depositDocument);
             }
         }
 
@@ -304,7 +301,7 @@ namespace MiraRio.Core
             bool filterBankDocumentEval = EvaluateFilterCondition(sdkCuentaCheque.Codigo, sdkDocumentoDe.Nombre, filter);
             if (filterBankDocumentEval)
             {
-                BankDocument incomeDocument = new BankDocument()
+                BankDocument checkDocument = new BankDocument()
                 {
                     BankAccount = sdkCuentaCheque.Codigo,
                     Date = sdkCheque.Fecha.ToShortDateString(),
@@ -314,7 +311,7 @@ namespace MiraRio.Core
                     Number = sdkCheque.Folio,
                     UUIDReferences = ""
                 };
-                bankDocuments.Add(incomeDocument);
+                bankDocuments.Add(checkDocument);
             }
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using MiraRio.Schema;
-using MiraRio.Schema;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -227,9 +226,9 @@ namespace MiraRio.Core
                 // These seven values plus NumImp make up the cache key. With cantidad "2", importe
                 // "100" and NumImp 1, the key ends in "...2...100...1". If any concept lookup
                 // returns an error message, that text becomes part of the key and the query.
-                string keyDic_01 = string.Concat(cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad, NumImp.ToString());
+                string conceptKey = string.Concat(cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad, NumImp.ToString());
 
-                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
+                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), movementNumber.ToString(), conceptKey), out invoiceConceptTax);
                 if (!isInDictionary)
                 {
                     // The concept values are passed as query criteria, so the service returns the
@@ -244,7 +243,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConceptTax = invoice;
-                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), movementNumber.ToString(), conceptKey), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConceptTax(invoiceConceptTax, field);
             }
@@ -278,11 +277,11 @@ namespace MiraRio.Core
                 string claveprodserv = GetDataConceptDocumentBySeriesNumberType(addCompanyID, series, number, type, movementNumber, TagDomain.ConvertFromEntry("claveprod/serv", TagDomain.ConceptFields));
                 string claveunidad = GetDataConceptDocumentBySeriesNumberType(addCompanyID, series, number, type, movementNumber, TagDomain.ConvertFromEntry("claveunidad", TagDomain.ConceptFields));
 
-                string keyDic_01 = string.Concat(cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad, NumImp.ToString());
+                string conceptKey = string.Concat(cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad, NumImp.ToString());
 
                 // The series, number, type and movement prefix sits before the seven concept
                 // values and NumImp in this key.
-                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), keyDic_01), out invoiceConceptTax);
+                bool isInDictionary = voucherConceptsCache.TryGetValue(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), conceptKey), out invoiceConceptTax);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataConceptTaxBySeriesNumberType(addCompanyID, series, number, type, cantidad, numidentificacion, descripcion, valorunitario, importe, claveprodserv, claveunidad);
@@ -293,7 +292,7 @@ namespace MiraRio.Core
                     }
 
                     invoiceConceptTax = invoice;
-                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), keyDic_01), invoice, cacheEntryOptions);
+                    voucherConceptsCache.Set(string.Concat(addCompanyID.ToString(), series, "|", number, "|", type, movementNumber.ToString(), conceptKey), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromInvoiceConceptTax(invoiceConceptTax, field);
             }
@@ -383,7 +382,6 @@ namespace MiraRio.Core
         public List<Global> GetDocumentDataByFilterDocumentModel(FilterDocumentModel filterWindowModel)
         {
             List<TagDomain> documentFields = new List<TagDomain>();
-            List<TagDomain> currentFields = new List<TagDomain>();
             GuidValidator.ValidateGuid(filterWindowModel.CompanyID, "Id compañia");
             List<TagDomain> f3Domain = new List<TagDomain>();
             f3Domain.AddRange(TagDomain.DocumentFields);
@@ -545,7 +543,6 @@ namespace MiraRio.Core
                 }
                 bankDocumentFields.Add(TagDomain.ConvertFromEntry(x, bankDocFields));
             });
-            short numPage = Convert.ToInt16(initialPageNumber);
             List<BankDocument> bankDocList = GetBankDocumentDataByFilterWindow(filterWindowModel, bankDocumentFields);
 
             return bankDocList;
@@ -854,9 +851,9 @@ namespace MiraRio.Core
 
                 // These six values come after the UUID and payment number in the cache key,
                 // and docNumber after them.
-                string keyDic_01 = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
+                string paymentKey = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
 
-                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString()), out paymentAsocDocument);
+                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), paymentKey, docNumber.ToString()), out paymentAsocDocument);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataPaymentAsocDocByUUID(addCompanyID, uuid, fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
@@ -869,9 +866,9 @@ namespace MiraRio.Core
                     }
 
                     paymentAsocDocument = invoice;
-                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), paymentKey, docNumber.ToString()), invoice, cacheEntryOptions);
                 }
-                return DataSolver.GetDataFromPaymentASocDocTax(paymentAsocDocument, field);
+                return DataSolver.GetDataFromPaymentAsocDoc(paymentAsocDocument, field);
             }
             catch (ArgumentException ex)
             {
@@ -899,9 +896,9 @@ namespace MiraRio.Core
                 string cuentaBen = GetDataPaymentComplementByUUID(addCompanyID, uuid, paymentNumber, TagDomain.ConvertFromEntry("CtaBancoBenef", TagDomain.PaymentComplementFields));
                 string cuentaOrd = GetDataPaymentComplementByUUID(addCompanyID, uuid, paymentNumber, TagDomain.ConvertFromEntry("CtaBancoOrden", TagDomain.PaymentComplementFields));
 
-                string keyDic_01 = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
+                string paymentKey = string.Concat(fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
 
-                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), out paymentAsocDocument);
+                bool isInDictionary = voucherConceptsTaxCache.TryGetValue(string.Concat(uuid.ToString(), paymentNumber.ToString(), paymentKey, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), out paymentAsocDocument);
                 if (!isInDictionary)
                 {
                     string jsonResponse = GetDataPaymentAsocDocTaxByUUID(addCompanyID, uuid, fechaPago, numeroOperacion, monto, formaPago, cuentaBen, cuentaOrd);
@@ -912,7 +909,7 @@ namespace MiraRio.Core
                     }
 
                     paymentAsocDocument = invoice;
-                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), keyDic_01, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), invoice, cacheEntryOptions);
+                    voucherConceptsTaxCache.Set(string.Concat(uuid.ToString(), paymentNumber.ToString(), paymentKey, docNumber.ToString(), tasaImp.ToString(), tipoImp.ToString()), invoice, cacheEntryOptions);
                 }
                 return DataSolver.GetDataFromPaymentASocDocTaxes(paymentAsocDocument, field);
             }
@@ -1010,7 +1007,7 @@ namespace MiraRio.Core
                     GetMetadataResponsePaymentAsocDoc nextMetadataResponse = JsonConvert.DeserializeObject<GetMetadataResponsePaymentAsocDoc>(nextResponse);
                     invoiceList.AddRange(nextMetadataResponse.Data);
                 }
-                double sumValue = invoiceList.Sum(x => { double v; return Double.TryParse(DataSolver.GetDataFromPaymentASocDocTax(x, field), out v) ? v : 0; });
+                double sumValue = invoiceList.Sum(x => { double v; return Double.TryParse(DataSolver.GetDataFromPaymentAsocDoc(x, field), out v) ? v : 0; });
                 return sumValue.ToString();
             }
             catch (ArgumentException ex)
@@ -1541,11 +1538,11 @@ namespace MiraRio.Core
         /// </summary>
         private List<JournalEntry> GetJournalEntryDataByFilterWindow(JournalEntryFilterWindowModel filterWindowModel, List<TagDomain> documentFields, string pageNumber, string itemsPerPage)
         {
-            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
-            IJournalEntryTypeService setVoucherType = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
-            IJournalEntryService getJournalStart = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
-            AccountingManager journalEntryManager = new AccountingManager(session, openCompany, setVoucherType, getJournalStart);
+            ILoginService loginService = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService companyService = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IJournalEntryTypeService journalEntryTypeService = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
+            IJournalEntryService journalEntryService = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
+            AccountingManager journalEntryManager = new AccountingManager(loginService, companyService, journalEntryTypeService, journalEntryService);
             Schema.Session lSession = journalEntryManager.GetLogin();
             journalEntryManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());
             return journalEntryManager.GetJournalEntry(lSession, filterWindowModel);
@@ -1553,11 +1550,11 @@ namespace MiraRio.Core
 
         private List<JournalEntryMovement> GetJournalEntryMovementDataByFilterWindow(JournalEntryMovementFilterWindowModel filterWindowModel, List<TagDomain> documentFields, string pageNumber, string itemsPerPage)
         {
-            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
-            IJournalEntryTypeService setVoucherType = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
-            IJournalEntryService getJournalStart = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
-            AccountingManager journalEntryMovementManager = new AccountingManager(session, openCompany, setVoucherType, getJournalStart);
+            ILoginService loginService = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService companyService = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IJournalEntryTypeService journalEntryTypeService = new JournalEntryTypeService(new ContpaqLegacyJournalEntryTypeProvider());
+            IJournalEntryService journalEntryService = new JournalEntryService(new ContpaqLegacyJournalEntryProvider());
+            AccountingManager journalEntryMovementManager = new AccountingManager(loginService, companyService, journalEntryTypeService, journalEntryService);
             Schema.Session lSession = journalEntryMovementManager.GetLogin();
             journalEntryMovementManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());
             return journalEntryMovementManager.GetJournalEntryMovement(lSession, filterWindowModel);
@@ -1616,10 +1613,10 @@ namespace MiraRio.Core
         /// <returns></returns>
         private List<BankDocument> GetBankDocumentDataByFilterWindow(BankDocumentFilterWindowModel filterWindowModel, List<TagDomain> documentFields)
         {
-            ILoginService session = new LoginService(new ContpaqLegacySessionProvider());
-            ICompanyService openCompany = new CompanyService(new ContpaqLegacyCompanyProvider());
-            IBankDocumentService getBankDocuments = new BankDocumentService(new ContpaqLegacyBankDocumentProvider());
-            BankingManager bankDocumentManager = new BankingManager(session, openCompany, getBankDocuments);
+            ILoginService loginService = new LoginService(new ContpaqLegacySessionProvider());
+            ICompanyService companyService = new CompanyService(new ContpaqLegacyCompanyProvider());
+            IBankDocumentService bankDocumentService = new BankDocumentService(new ContpaqLegacyBankDocumentProvider());
+            BankingManager bankDocumentManager = new BankingManager(loginService, companyService, bankDocumentService);
             Schema.Session lSession = bankDocumentManager.GetLogin();
             bankDocumentManager.OpenCompany(lSession, AddOpenCompaniesManager.GetAlias());
             return bankDocumentManager.GetBankDocument(lSession, filterWindowModel);
@@ -1780,7 +1777,7 @@ namespace MiraRio.Core
             {
                 // tempKey is the same list instance on every pass. Keys added in the loop below
                 // become part of the next pass's filter.
-                string response = GetDataByGeneralFilter(specificFilters, new List<Filter> { new Filter { Tag = distinctTag, MultipleValue = tempKey, O = 3, I = new int?(1) } }, addCompanyId, pageNumber.ToString(), documentFields);
+                string response = GetDataByGeneralFilter(specificFilters, new List<Filter> { new Filter { Tag = distinctTag, MultipleValue = tempKey, O = 3, I = 1 } }, addCompanyId, pageNumber.ToString(), documentFields);
                 if (string.IsNullOrWhiteSpace(response))
                     return results;
 
@@ -1817,19 +1814,19 @@ namespace MiraRio.Core
         /// </summary>
         public void GetAllDataInGeneralWithPrinter(AddQueryInfoRequest request)
         {
-            int itemsTotal = -1;
-            int itemsRead = 0;
+            int itemsRead = -1;
+            int itemsTotal = 0;
 
             int pageNumber = int.Parse(initialPageNumber);
 
             GetMetadataGenericResponse response = null;
             // The fetch runs before the count test, so each pass first requests page pageNumber
-            // and then checks whether to go on. Despite their names, itemsTotal counts rows read
-            // so far and itemsRead holds the service total. They start at -1 and 0 so that the
+            // and then checks whether to go on. itemsRead counts rows read so far and
+            // itemsTotal holds the service total. They start at -1 and 0 so that the
             // first pass always enters. Example with 650 rows: after the pages give 300, 300 and
             // 50 rows, the counts are 300/650, 600/650 and 650/650. The fourth pass's request is
             // still made before 650 < 650 ends the loop.
-            while ((response = GetDataByGeneralFilterAndPrint(request, pageNumber)) != null && itemsTotal < itemsRead)
+            while ((response = GetDataByGeneralFilterAndPrint(request, pageNumber)) != null && itemsRead < itemsTotal)
             {
                 List<JObject> documents = response.Data;
 
@@ -1839,8 +1836,8 @@ namespace MiraRio.Core
 
                 // The -1 start value must not be added in, so the first page sets the count
                 // directly.
-                itemsTotal = (documents.Count + (itemsTotal == -1 ? 0 : itemsTotal));
-                itemsRead = response.TotalItems;
+                itemsRead = (documents.Count + (itemsRead == -1 ? 0 : itemsRead));
+                itemsTotal = response.TotalItems;
                 pageNumber++;
 
                 List<object[]> valuesToPrint = new List<object[]>();
