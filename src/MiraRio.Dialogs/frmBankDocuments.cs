@@ -5,7 +5,6 @@ using Microsoft.Office.Interop.Excel;
 using MiraRio.Core;
 using MiraRio.Schema;
 using System.Runtime.InteropServices;
-using MiraRio.Schema;
 
 
 namespace MiraRio.Dialogs

@@ -3,7 +3,6 @@ using MiraRio.Dialogs.Controls.Selectors;
 using MiraRio.Dialogs.Helpers;
 using MiraRio.Dialogs.Utilities;
 using MiraRio.Schema;
-using MiraRio.Schema;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

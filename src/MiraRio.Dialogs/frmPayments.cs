@@ -7,7 +7,6 @@ using MiraRio.Dialogs.Helpers;
 using MiraRio.Dialogs.Utilities;
 using MiraRio.Schema;
 using MiraRio.Schema.Framework.Schemas.AddConnection;
-using MiraRio.Schema;
 using SDKCONTPAQNGLib;
 using Microsoft.Office.Interop.Excel;
 using MiraRio.Schema.Framework.Interfaces;
