@@ -484,10 +484,10 @@ namespace MiraRio.Dialogs
 
             List<MiraRio.Schema.Filter> filters = new List<MiraRio.Schema.Filter>();
 
-            var tag2 = MiraRio.Schema.TagDomain.ConvertFromEntry("Fecha Comprobante", MiraRio.Schema.TagDomain.DocumentFields);
+            var dateTag = MiraRio.Schema.TagDomain.ConvertFromEntry("Fecha Comprobante", MiraRio.Schema.TagDomain.DocumentFields);
             // The date range is always sent as two values with O = 2, the same shape used for the
             // other ranges below.
-            filters.Add(new MiraRio.Schema.Filter { Tag = tag2, MultipleValue = new List<string> { filter.DateRangeFilter.InitialDate.ToString(localDateFormat), filter.DateRangeFilter.FinalDate.ToString(localDateFormat) }, O = 2 });
+            filters.Add(new MiraRio.Schema.Filter { Tag = dateTag, MultipleValue = new List<string> { filter.DateRangeFilter.InitialDate.ToString(localDateFormat), filter.DateRangeFilter.FinalDate.ToString(localDateFormat) }, O = 2 });
 
             VoucherType voucher = VoucherTypeTranslator.ConvertFromEntryToVoucherType(filter.VoucherType);
 
