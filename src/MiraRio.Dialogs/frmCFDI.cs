@@ -447,7 +447,7 @@ namespace MiraRio.Dialogs
                 }
                 else
                 {
-                    voucherType = (string)this.cmbTipoComprobante.SelectedItem.ToString().Substring(0, 1);
+                    voucherType = this.cmbTipoComprobante.SelectedItem.ToString().Substring(0, 1);
                 }
 
                 // The filter is assigned only on success, so after a false return the caller's
@@ -603,7 +603,6 @@ namespace MiraRio.Dialogs
         private static void MoveListViewItems(ListView sender, MoveDirection direction)
         {
             int offset = (int)direction;
-            int reverse = offset * -1;
 
             // Nothing moves unless something is selected and the block is not already at the edge
             // it is moving toward. This keeps the selection moving as one unit.
@@ -776,7 +775,6 @@ namespace MiraRio.Dialogs
 
         private string formatDateValue(string inputStringDate)
         {
-            string formatedDate = string.Empty;
             string regExp = "[^0-9]";
             MatchEvaluator rule = new MatchEvaluator((x) =>
             {
