@@ -210,7 +210,6 @@ namespace MiraRio.Dialogs
         {
             var RFCFilter = rfcRangeFilter.FilterData;
             var DocFilter = documentFilter.FilterData;
-            var DateFilter = dateRangeFilter.FilterData;
 
             var selectedFields = documentFieldSelector.SelectedItems;
             // Only the first letter of the selected voucher type is passed on, e.g. "Pagos"
