@@ -133,7 +133,7 @@ namespace MiraRio.Dialogs
                     List<TagDomain> headers = new List<TagDomain>();
                     headers.AddRange(TagDomain.BankDocumentFields);
 
-                    foreach (Schema.BankDocument row2 in bankDocumentData)
+                    foreach (Schema.BankDocument bankDocument in bankDocumentData)
                     {
                         j = 0;
                         foreach (string selectedItem in selectedItems)
@@ -141,7 +141,7 @@ namespace MiraRio.Dialogs
                             // Each selected display name is mapped back to its field through the
                             // BankDocumentFields list. Cells follow the order of the selection, not
                             // the order of the field list.
-                            dynamic value = DataSolver.GetDataFromQueryData(row2, TagDomain.ConvertFromEntry(selectedItem, headers));
+                            dynamic value = DataSolver.GetDataFromQueryData(bankDocument, TagDomain.ConvertFromEntry(selectedItem, headers));
                             worksheetObj.Cells[row + i, col + j].Value = value;
                             j++;
                         }
