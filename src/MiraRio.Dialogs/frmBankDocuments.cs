@@ -194,13 +194,12 @@ namespace MiraRio.Dialogs
 
         private BankDocumentFilterWindowModel CreateBankDocumentFilter()
         {
-            BankDocumentFilterWindowModel result = new BankDocumentFilterWindowModel()
+            return new BankDocumentFilterWindowModel()
             {
                 DateRangeFilter = dateRangeFilter.FilterData,
                 Fields = documentFieldSelector.SelectedItems,
                 BankDocumentFilter = bankDocumentFilter.FilterData,
             };
-            return result;
         }
 #endregion
 
