@@ -109,9 +109,9 @@ namespace MiraRio.Dialogs.Controls.Filters
         {
             ILoginService loginService = new LoginService(new ContpaqLegacySessionProvider());
             ICompanyService companyService = new CompanyService(new ContpaqLegacyCompanyProvider());
-            IBankDocumentService loggingHistoryService = new BankDocumentService(new ContpaqLegacyBankDocumentProvider());
+            IBankDocumentService bankDocumentService = new BankDocumentService(new ContpaqLegacyBankDocumentProvider());
 
-            BankingManager bankingManager = new BankingManager(loginService, companyService, loggingHistoryService);
+            BankingManager bankingManager = new BankingManager(loginService, companyService, bankDocumentService);
 
             Session session = bankingManager.GetLogin();
             bankingManager.OpenCompany(session, AddOpenCompaniesManager.GetAlias());
