@@ -239,14 +239,14 @@ namespace MiraRio.Dialogs.Controls.Selectors
         {
             foreach (var item in lvCamposDisponibles.Items.Cast<ListViewItem>().ToList())
             {
-                if (((System.Windows.Forms.ListViewItem)item).SubItems[2].Text == secktionKey)
-                    lvCamposDisponibles.Items.Remove((System.Windows.Forms.ListViewItem)item);
+                if (item.SubItems[2].Text == secktionKey)
+                    lvCamposDisponibles.Items.Remove(item);
             }
 
             foreach (var item in lvCamposSeleccionados.Items.Cast<ListViewItem>().ToList())
             {
-                if (((System.Windows.Forms.ListViewItem)item).SubItems[2].Text == secktionKey)
-                    lvCamposSeleccionados.Items.Remove((System.Windows.Forms.ListViewItem)item);
+                if (item.SubItems[2].Text == secktionKey)
+                    lvCamposSeleccionados.Items.Remove(item);
             }
 
             ListViewGroup lvGroup = lvCamposDisponibles.Groups[secktionKey];
