@@ -235,21 +235,21 @@ namespace MiraRio.Dialogs.Controls.Selectors
         /// Fields of the section are dropped from both lists before the group itself is removed. Each
         /// list is walked over a copy, so that a removal skips no field.
         /// </summary>
-        public void RemoveGroupList(string secktionKey)
+        public void RemoveGroupList(string sectionKey)
         {
             foreach (var item in lvCamposDisponibles.Items.Cast<ListViewItem>().ToList())
             {
-                if (item.SubItems[2].Text == secktionKey)
+                if (item.SubItems[2].Text == sectionKey)
                     lvCamposDisponibles.Items.Remove(item);
             }
 
             foreach (var item in lvCamposSeleccionados.Items.Cast<ListViewItem>().ToList())
             {
-                if (item.SubItems[2].Text == secktionKey)
+                if (item.SubItems[2].Text == sectionKey)
                     lvCamposSeleccionados.Items.Remove(item);
             }
 
-            ListViewGroup lvGroup = lvCamposDisponibles.Groups[secktionKey];
+            ListViewGroup lvGroup = lvCamposDisponibles.Groups[sectionKey];
             if (lvGroup != null)
                 lvCamposDisponibles.Groups.Remove(lvGroup);
         }
