@@ -259,8 +259,8 @@ namespace MiraRio.Dialogs.Controls.Selectors
             var offset = (int)direction;
             // Nothing moves when the selection already touches the edge in the chosen direction,
             // so every new index stays inside the list.
-            var selectedIndex = sender.SelectedItems.Count > 0 && (direction == MoveDirection.Down && sender.SelectedItems[sender.SelectedItems.Count - 1].Index < (sender.Items.Count - 1) || direction == MoveDirection.Up && sender.SelectedItems[0].Index > 0);
-            if (selectedIndex)
+            var canMove = sender.SelectedItems.Count > 0 && (direction == MoveDirection.Down && sender.SelectedItems[sender.SelectedItems.Count - 1].Index < (sender.Items.Count - 1) || direction == MoveDirection.Up && sender.SelectedItems[0].Index > 0);
+            if (canMove)
             {
                 ListViewItem[] selectedItems = sender.SelectedItems.Cast<ListViewItem>().ToArray();
                 IEnumerable<ListViewItem> iterate;
