@@ -80,12 +80,12 @@ namespace MiraRio.Dialogs.Controls.Selectors
 
         private void lvCamposDisponibles_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == Convert.ToChar(13)) MoveSelectedItems(lvCamposDisponibles, lvCamposSeleccionados);
+            if (e.KeyChar == (char)Keys.Enter) MoveSelectedItems(lvCamposDisponibles, lvCamposSeleccionados);
         }
 
         private void lvCamposSeleccionados_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == Convert.ToChar(13)) MoveSelectedItems(lvCamposSeleccionados, lvCamposDisponibles);
+            if (e.KeyChar == (char)Keys.Enter) MoveSelectedItems(lvCamposSeleccionados, lvCamposDisponibles);
         }
 
         private void lvCamposSeleccionados_DoubleClick(object sender, EventArgs e) => MoveSelectedItems(lvCamposSeleccionados, lvCamposDisponibles);
