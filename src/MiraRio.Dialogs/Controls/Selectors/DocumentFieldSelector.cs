@@ -411,13 +411,11 @@ namespace MiraRio.Dialogs.Controls.Selectors
 
         public int Compare(object x, object y)
         {
-            int iCompareReturn;
             ListViewItem item1, item2;
             item1 = (ListViewItem)x;
             item2 = (ListViewItem)y;
 
-            iCompareReturn = _objectCompare.Compare(item1.SubItems[_compareColumn].Text, item2.SubItems[_compareColumn].Text);
-            return iCompareReturn;
+            return _objectCompare.Compare(item1.SubItems[_compareColumn].Text, item2.SubItems[_compareColumn].Text);
         }
     }
 }
