@@ -82,7 +82,7 @@ namespace MiraRio.Dialogs.Tests
             // A section of the field selector is found by its key and shows its header; removing it removes its fields.
             var selector = new DocumentFieldSelector();
             var fields = Find<ListView>(selector, "lvCamposDisponibles");
-            selector.FillListViewSection2("Mov", "Movimientos", new[] { new Schema.TagDomain { Name = "Cuenta" }, new Schema.TagDomain { Name = "Folio" } });
+            selector.FillListViewSectionByName("Mov", "Movimientos", new[] { new Schema.TagDomain { Name = "Cuenta" }, new Schema.TagDomain { Name = "Folio" } });
             Assert.Equal("Movimientos", fields.Groups["Mov"]?.Header);
             selector.RemoveGroupList("Mov");
             Assert.Equal(0, fields.Items.Count);

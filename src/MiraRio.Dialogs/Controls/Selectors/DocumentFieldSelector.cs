@@ -194,7 +194,7 @@ namespace MiraRio.Dialogs.Controls.Selectors
         /// <summary>
         /// Every item gets columnOrder as its order key, and the group is added after the items.
         /// </summary>
-        public void FillListViewSection2(string sectionKey, string sectionHeaderText, IEnumerable<TagDomain> tagDomainFields, int columnOrder = 1)
+        public void FillListViewSectionByName(string sectionKey, string sectionHeaderText, IEnumerable<TagDomain> tagDomainFields, int columnOrder = 1)
         {
             var lvGroup = new ListViewGroup(sectionKey, sectionHeaderText);
 
