@@ -15,17 +15,17 @@ namespace MiraRio.Dialogs.Helpers
             // the new sequence.
             var chosen = tagDomains.OrderBy(x => x.Order);
             var chosenCopy = new List<TagDomain>();
-            decimal a = (decimal)index;
+            decimal order = index;
             foreach (var item in chosen)
             {
                 // Renumbers in steps of 0.01 from the given index, so with index 2 three items get
                 // "2.01", "2.02" and "2.03". The 100th item reaches "3.00" and would collide with
                 // a section numbered 3. The text comes from decimal.ToString in the current
                 // culture.
-                a += 0.01M;
+                order += 0.01M;
                 // This writes Order on the TagDomain objects taken from the shared field list, so
                 // the new value stays on those instances after this call.
-                item.Order = a.ToString();
+                item.Order = order.ToString();
                 chosenCopy.Add(item);
             }
 
