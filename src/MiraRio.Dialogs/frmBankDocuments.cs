@@ -5,7 +5,6 @@ using Microsoft.Office.Interop.Excel;
 using MiraRio.Core;
 using MiraRio.Schema;
 using System.Runtime.InteropServices;
-using MiraRio.Schema;
 
 
 namespace MiraRio.Dialogs
@@ -134,7 +133,7 @@ namespace MiraRio.Dialogs
                     List<TagDomain> headers = new List<TagDomain>();
                     headers.AddRange(TagDomain.BankDocumentFields);
 
-                    foreach (Schema.BankDocument row2 in bankDocumentData)
+                    foreach (Schema.BankDocument bankDocument in bankDocumentData)
                     {
                         j = 0;
                         foreach (string selectedItem in selectedItems)
@@ -142,7 +141,7 @@ namespace MiraRio.Dialogs
                             // Each selected display name is mapped back to its field through the
                             // BankDocumentFields list. Cells follow the order of the selection, not
                             // the order of the field list.
-                            dynamic value = DataSolver.GetDataFromQueryData(row2, TagDomain.ConvertFromEntry(selectedItem, headers));
+                            dynamic value = DataSolver.GetDataFromQueryData(bankDocument, TagDomain.ConvertFromEntry(selectedItem, headers));
                             worksheetObj.Cells[row + i, col + j].Value = value;
                             j++;
                         }
@@ -195,13 +194,12 @@ namespace MiraRio.Dialogs
 
         private BankDocumentFilterWindowModel CreateBankDocumentFilter()
         {
-            BankDocumentFilterWindowModel result = new BankDocumentFilterWindowModel()
+            return new BankDocumentFilterWindowModel()
             {
                 DateRangeFilter = dateRangeFilter.FilterData,
                 Fields = documentFieldSelector.SelectedItems,
                 BankDocumentFilter = bankDocumentFilter.FilterData,
             };
-            return result;
         }
 #endregion
 

@@ -3,7 +3,6 @@ using MiraRio.Dialogs.Controls.Selectors;
 using MiraRio.Dialogs.Helpers;
 using MiraRio.Dialogs.Utilities;
 using MiraRio.Schema;
-using MiraRio.Schema;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -448,7 +447,7 @@ namespace MiraRio.Dialogs
                 }
                 else
                 {
-                    voucherType = (string)this.cmbTipoComprobante.SelectedItem.ToString().Substring(0, 1);
+                    voucherType = this.cmbTipoComprobante.SelectedItem.ToString().Substring(0, 1);
                 }
 
                 // The filter is assigned only on success, so after a false return the caller's
@@ -485,10 +484,10 @@ namespace MiraRio.Dialogs
 
             List<MiraRio.Schema.Filter> filters = new List<MiraRio.Schema.Filter>();
 
-            var tag2 = MiraRio.Schema.TagDomain.ConvertFromEntry("Fecha Comprobante", MiraRio.Schema.TagDomain.DocumentFields);
+            var dateTag = MiraRio.Schema.TagDomain.ConvertFromEntry("Fecha Comprobante", MiraRio.Schema.TagDomain.DocumentFields);
             // The date range is always sent as two values with O = 2, the same shape used for the
             // other ranges below.
-            filters.Add(new MiraRio.Schema.Filter { Tag = tag2, MultipleValue = new List<string> { filter.DateRangeFilter.InitialDate.ToString(localDateFormat), filter.DateRangeFilter.FinalDate.ToString(localDateFormat) }, O = 2 });
+            filters.Add(new MiraRio.Schema.Filter { Tag = dateTag, MultipleValue = new List<string> { filter.DateRangeFilter.InitialDate.ToString(localDateFormat), filter.DateRangeFilter.FinalDate.ToString(localDateFormat) }, O = 2 });
 
             VoucherType voucher = VoucherTypeTranslator.ConvertFromEntryToVoucherType(filter.VoucherType);
 
@@ -604,7 +603,6 @@ namespace MiraRio.Dialogs
         private static void MoveListViewItems(ListView sender, MoveDirection direction)
         {
             int offset = (int)direction;
-            int reverse = offset * -1;
 
             // Nothing moves unless something is selected and the block is not already at the edge
             // it is moving toward. This keeps the selection moving as one unit.
@@ -777,7 +775,6 @@ namespace MiraRio.Dialogs
 
         private string formatDateValue(string inputStringDate)
         {
-            string formatedDate = string.Empty;
             string regExp = "[^0-9]";
             MatchEvaluator rule = new MatchEvaluator((x) =>
             {

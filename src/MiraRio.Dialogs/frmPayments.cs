@@ -7,7 +7,6 @@ using MiraRio.Dialogs.Helpers;
 using MiraRio.Dialogs.Utilities;
 using MiraRio.Schema;
 using MiraRio.Schema.Framework.Schemas.AddConnection;
-using MiraRio.Schema;
 using SDKCONTPAQNGLib;
 using Microsoft.Office.Interop.Excel;
 using MiraRio.Schema.Framework.Interfaces;
@@ -211,7 +210,6 @@ namespace MiraRio.Dialogs
         {
             var RFCFilter = rfcRangeFilter.FilterData;
             var DocFilter = documentFilter.FilterData;
-            var DateFilter = dateRangeFilter.FilterData;
 
             var selectedFields = documentFieldSelector.SelectedItems;
             // Only the first letter of the selected voucher type is passed on, e.g. "Pagos"

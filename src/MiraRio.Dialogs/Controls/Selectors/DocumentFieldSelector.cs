@@ -80,12 +80,12 @@ namespace MiraRio.Dialogs.Controls.Selectors
 
         private void lvCamposDisponibles_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == Convert.ToChar(13)) MoveSelectedItems(lvCamposDisponibles, lvCamposSeleccionados);
+            if (e.KeyChar == (char)Keys.Enter) MoveSelectedItems(lvCamposDisponibles, lvCamposSeleccionados);
         }
 
         private void lvCamposSeleccionados_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == Convert.ToChar(13)) MoveSelectedItems(lvCamposSeleccionados, lvCamposDisponibles);
+            if (e.KeyChar == (char)Keys.Enter) MoveSelectedItems(lvCamposSeleccionados, lvCamposDisponibles);
         }
 
         private void lvCamposSeleccionados_DoubleClick(object sender, EventArgs e) => MoveSelectedItems(lvCamposSeleccionados, lvCamposDisponibles);
@@ -194,7 +194,7 @@ namespace MiraRio.Dialogs.Controls.Selectors
         /// <summary>
         /// Every item gets columnOrder as its order key, and the group is added after the items.
         /// </summary>
-        public void FillListViewSection2(string sectionKey, string sectionHeaderText, IEnumerable<TagDomain> tagDomainFields, int columnOrder = 1)
+        public void FillListViewSectionByName(string sectionKey, string sectionHeaderText, IEnumerable<TagDomain> tagDomainFields, int columnOrder = 1)
         {
             var lvGroup = new ListViewGroup(sectionKey, sectionHeaderText);
 
@@ -235,21 +235,21 @@ namespace MiraRio.Dialogs.Controls.Selectors
         /// Fields of the section are dropped from both lists before the group itself is removed. Each
         /// list is walked over a copy, so that a removal skips no field.
         /// </summary>
-        public void RemoveGroupList(string secktionKey)
+        public void RemoveGroupList(string sectionKey)
         {
             foreach (var item in lvCamposDisponibles.Items.Cast<ListViewItem>().ToList())
             {
-                if (((System.Windows.Forms.ListViewItem)item).SubItems[2].Text == secktionKey)
-                    lvCamposDisponibles.Items.Remove((System.Windows.Forms.ListViewItem)item);
+                if (item.SubItems[2].Text == sectionKey)
+                    lvCamposDisponibles.Items.Remove(item);
             }
 
             foreach (var item in lvCamposSeleccionados.Items.Cast<ListViewItem>().ToList())
             {
-                if (((System.Windows.Forms.ListViewItem)item).SubItems[2].Text == secktionKey)
-                    lvCamposSeleccionados.Items.Remove((System.Windows.Forms.ListViewItem)item);
+                if (item.SubItems[2].Text == sectionKey)
+                    lvCamposSeleccionados.Items.Remove(item);
             }
 
-            ListViewGroup lvGroup = lvCamposDisponibles.Groups[secktionKey];
+            ListViewGroup lvGroup = lvCamposDisponibles.Groups[sectionKey];
             if (lvGroup != null)
                 lvCamposDisponibles.Groups.Remove(lvGroup);
         }
@@ -259,8 +259,8 @@ namespace MiraRio.Dialogs.Controls.Selectors
             var offset = (int)direction;
             // Nothing moves when the selection already touches the edge in the chosen direction,
             // so every new index stays inside the list.
-            var selectedIndex = sender.SelectedItems.Count > 0 && (direction == MoveDirection.Down && sender.SelectedItems[sender.SelectedItems.Count - 1].Index < (sender.Items.Count - 1) || direction == MoveDirection.Up && sender.SelectedItems[0].Index > 0);
-            if (selectedIndex)
+            var canMove = sender.SelectedItems.Count > 0 && (direction == MoveDirection.Down && sender.SelectedItems[sender.SelectedItems.Count - 1].Index < (sender.Items.Count - 1) || direction == MoveDirection.Up && sender.SelectedItems[0].Index > 0);
+            if (canMove)
             {
                 ListViewItem[] selectedItems = sender.SelectedItems.Cast<ListViewItem>().ToArray();
                 IEnumerable<ListViewItem> iterate;
@@ -411,13 +411,11 @@ namespace MiraRio.Dialogs.Controls.Selectors
 
         public int Compare(object x, object y)
         {
-            int iCompareReturn;
             ListViewItem item1, item2;
             item1 = (ListViewItem)x;
             item2 = (ListViewItem)y;
 
-            iCompareReturn = _objectCompare.Compare(item1.SubItems[_compareColumn].Text, item2.SubItems[_compareColumn].Text);
-            return iCompareReturn;
+            return _objectCompare.Compare(item1.SubItems[_compareColumn].Text, item2.SubItems[_compareColumn].Text);
         }
     }
 }
